@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Telrorex
+{
+//================================================================
+public class DebugContext : ScriptableObject
+//================================================================
+{
+}
+
+} // Porthos

@@ -1,0 +1,11 @@
+using UnityEngine;
+using Framework;
+using Framework.Extension;
+
+
+namespace Framework
+{
+	public class DebugScreen : DebugScreenBase
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace Telrorex
+{
+	public enum eCreateSpecialPiecePosition
+	{
+		Average = 0,
+		RandomByList,
+	}
+}

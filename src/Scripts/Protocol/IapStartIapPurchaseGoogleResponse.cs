@@ -1,0 +1,49 @@
+namespace Telrorex.Network
+{
+	using UnityEngine;
+	using System;
+	using System.Collections;
+	using System.Collections.Generic;
+	using Framework;
+
+	public class IapStartIapPurchaseGoogleResponse : ServerWebResponse
+	{
+		public int need_parental_confirm;
+
+		public string item_id;
+
+		public string uniq_id;
+
+		// Constructor
+		public IapStartIapPurchaseGoogleResponse():base()
+		{
+			this.need_parental_confirm = 0;
+			this.item_id = String.Empty;
+			this.uniq_id = String.Empty;
+
+			__type = "IapStartIapPurchaseGoogle";
+		}
+
+		// API result parsing for DICTIONARY
+		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
+		{
+			IEnumerator e = ServerResponseParseHelperExtension.ParseClass_IapStartIapPurchaseGoogleResponse(dictionary, this);
+			while(true)
+			{
+				try
+				{
+					if(!e.MoveNext())
+					{
+						break;
+					}
+				}
+				catch(Exception ex)
+				{
+					SetException(ex);
+					break;
+				}
+				yield return e;
+			}
+		}
+	}
+}

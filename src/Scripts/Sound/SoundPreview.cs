@@ -1,0 +1,9 @@
+using UnityEngine;
+using Telrorex.sound;
+
+namespace Telrorex
+{
+	public class SoundPreview : Framework.SoundPreviewBase
+	{
+	}
+}

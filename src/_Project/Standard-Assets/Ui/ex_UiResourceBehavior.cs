@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Framework
+{
+	public class UiResourceBehavior : ResourceBehavior
+	{}
+}

@@ -1,0 +1,8 @@
+namespace Telrorex.Network
+{
+	public class BoostData
+	{
+		public int enable;
+		public int remain_time;
+	}
+}

@@ -1,0 +1,8 @@
+namespace Telrorex.Network
+{
+	public class OptionVal
+	{
+		public int type;
+		public int val;
+	}
+}

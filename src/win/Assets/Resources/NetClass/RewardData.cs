@@ -1,0 +1,7 @@
+namespace Telrorex.Network
+{
+	public class RewardData
+	{
+		public PrizeData prize;
+	}
+}

@@ -1,0 +1,8 @@
+namespace Telrorex.Network
+{
+	public class RoomItemBonusData
+	{
+		public int bonus_type;
+		public RoomItemBonusParam[] param_list;
+	}
+}

@@ -1,0 +1,8 @@
+namespace Telrorex.Network
+{
+	public class RoomItemParameter
+	{
+		public int type;
+		public int param;
+	}
+}

@@ -1,0 +1,8 @@
+namespace Telrorex.Network
+{
+	public class UrlData
+	{
+		public string name;
+		public string url;
+	}
+}

@@ -1,0 +1,8 @@
+namespace Telrorex.Network
+{
+	public class UserAgreement
+	{
+		public string title;
+		public string text;
+	}
+}
