@@ -1,4 +1,4 @@
-using SimpleJSON;
+//using SimpleJSON;
 using System;
 using System.Collections.Generic;
 using System.IO;

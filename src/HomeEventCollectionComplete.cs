@@ -25,10 +25,9 @@ namespace Telrorex
 		//! 準備処理
 		protected override void onStartPreparing()
 		{
-			var data = PorthosComm.Event;
 
 			//types
-			var is_collection = (data.eventType == GameDef.eEVENT_TYPE.COLLECTION);
+			var is_collection = (PorthosComm.Event.eventType == GameDef.eEVENT_TYPE.COLLECTION);
 
 			if( is_collection )
 			{

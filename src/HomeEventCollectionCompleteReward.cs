@@ -1,5 +1,6 @@
 using UnityEngine;
 using Framework;
+using Telrorex.Network;
 
 namespace Telrorex
 {

@@ -105,7 +105,7 @@ namespace Telrorex
 
 			initFriendList();
 
-			TelrorexComm.networkData.UpdateNewFriendNum();
+			PorthosComm.networkData.UpdateNewFriendNum();
 
 			selfPrepared = true;
 		}
@@ -188,7 +188,7 @@ namespace Telrorex
 						friendListCell.m_buttonLife.isEnabled = false;
 						friendListCell.RefData.time_till_present = 3600000;
 
-						TelrorexHome.Instance.GrayoutHeart(friendListCell.RefData.user_id);
+						PorthosHome.Instance.GrayoutHeart(friendListCell.RefData.user_id);
 					}
 				}
 				friendListCell.toggleValue = false;

@@ -98,7 +98,7 @@ namespace Telrorex
 						onPresentFinished(this);
 					}
 
-					TelrorexHome.Instance.GrayoutHeart(RefData.user_id);
+					PorthosHome.Instance.GrayoutHeart(RefData.user_id);
 				}
 				else if (_ng)
 				{

@@ -57,7 +57,7 @@ namespace Telrorex
 			yield return StartCoroutine(NoahPartyManager.Instance.Coroutine_UpdatePartyFriend(true));
 
 			int[] targetUserId = new int[] {
-				TelrorexComm.userData.user_id
+				PorthosComm.userData.user_id
 			};
 
 			SimServerComm comm = this.gameObject.AddComponent<SimServerComm>();
@@ -105,7 +105,7 @@ namespace Telrorex
 
 			if (resp != null)
 			{
-				TelrorexComm.networkData.Set(resp);
+				PorthosComm.networkData.Set(resp);
 			}
 
 			this.initMenuTop();

@@ -218,7 +218,7 @@ namespace Telrorex
                     return true;
                 }
 
-                if (PuzzleCutScene.currentAct < PuzzleCutScene.eAct.Fairytale5 &&
+                if (PuzzleCutScene.currentAct < PuzzleCutScene.eAct.Revue &&
                     PorthosComm.networkData.gameStartData.isCurtainCallByRestTime)
                 {
                     float total, progress;
@@ -248,7 +248,7 @@ namespace Telrorex
                 if (!LoginManager.isLoggedIn)
                 {
                     // ログインしていなければ通信しない
-                    OpeningMovieMainLilith.ChangeOpeningMovie();
+                    HomeManager.ChangeTitle();
                     yield break;
                 }
 
@@ -300,7 +300,7 @@ namespace Telrorex
             PuzzleContainer.Prepare(PuzzleContainer.ePrefab.EfcReplacePiece, 10, PoolManager.ePOOL_TYPE.OBJECT); // フィーバー中にピース大量生産
             PuzzleContainer.Prepare(PuzzleContainer.ePrefab.EfcFeverTrail, 15, PoolManager.ePOOL_TYPE.OBJECT);
             PuzzleContainer.Prepare(PuzzleContainer.ePrefab.EfcSkillTrail, 15, PoolManager.ePOOL_TYPE.OBJECT);
-            PuzzleContainer.Prepare(PuzzleContainer.ePrefab.UiEfcTimePlus, 1, PoolManager.ePOOL_TYPE.NGUI);
+            PuzzleContainer.Prepare(PuzzleContainer.ePrefab.UiEfcTimePlus, 1, PoolManager.ePOOL_TYPE.OBJECT);
             PuzzleContainer.Prepare(PuzzleContainer.ePrefab.UiEfcPinball, 1, PoolManager.ePOOL_TYPE.OBJECT);
             PuzzleContainer.Prepare(PuzzleContainer.ePrefab.UiEfcMagnet, 1, PoolManager.ePOOL_TYPE.OBJECT);
             PuzzleContainer.Prepare(PuzzleContainer.ePrefab.EfcSkillCharge, 1, PoolManager.ePOOL_TYPE.OBJECT);
@@ -374,7 +374,7 @@ namespace Telrorex
             PuzzleContainer.InitializeSpecialPieceKind(1, PorthosComm.networkData.gameStartData.specialPieceArray);
 
             yield return PuzzleCutScene.Initialize();
-            if (PuzzleCutScene.currentBgAnimType != PuzzleCutScene.eBgAnimType.normal)
+            if (PuzzleCutScene.currentBgAnimType != PuzzleCutScene.BgAnimType.FairyTale)
             {
                 PuzzleCurtain.HideStoryBoard();
             }
@@ -640,6 +640,8 @@ namespace Telrorex
             yield return new WaitForSeconds(0.5f);
 
             yield return coroutine_show_countdown(AnimatorUpdateMode.Normal);
+            PuzzleRiver.SetFlowStopFlag(PuzzleRiver.eFlowStopFlag.Sequence, false);
+            PuzzleCursor.isControllable = true;
 
             // シーケンス開始
 
@@ -907,7 +909,7 @@ namespace Telrorex
             BgmManagerBase.Stop();
 
             CriSeManager<eSE_ID>.Play(eSE_ID.puzzle_finish);
-            if (PuzzleCutScene.currentAct >= PuzzleCutScene.eAct.Fairytale5) // 第5Act, 第5炎の場合
+            if (PuzzleCutScene.currentAct >= PuzzleCutScene.eAct.Revue) // 第5Act, 第5炎の場合
             {
                 CriSeManager<eSE_ID>.Play(eSE_ID.puzzle_end_applause);
             }

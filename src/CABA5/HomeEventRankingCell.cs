@@ -57,7 +57,7 @@ namespace Telrorex
 				}
 			}
 			int sprite_id = CommonContainer.GetSpriteId(in_rankingData.chara);
-			Generic.Pair<UIAtlas, string> atlasSpriteName = CommonContainer.FindSmallIconSpriteData(sprite_id);
+			Pair<UIAtlas, string> atlasSpriteName = CommonContainer.FindSmallIconSpriteData(sprite_id);
 			m_iconSprite.atlas = atlasSpriteName.first;
 			m_iconSprite.spriteName = atlasSpriteName.second;
 			m_nameLabel.text = in_rankingData.name;

@@ -12,20 +12,20 @@ namespace Telrorex
 		public UIScrollView m_scrollView;
 		public UIGrid m_grid;
 		// Use this for initialization
-		void Awake()
+		protected override void UiAwake()
 		{
 		}
-		void Start()
+		protected override void UiStart()
 		{
 		}
 
 		// Update is called once per frame
-		void Update()
+		protected override void UiUpdate()
 		{
 
 		}
 
-		void OnDestroy()
+		protected override void UiOnDestroy()
 		{
 		}
 

@@ -256,7 +256,7 @@ namespace Telrorex
 
 		void load_resource_req()
 		{
-			m_loadCharaId = TelrorexComm.currentCharaId;
+			m_loadCharaId = PorthosComm.currentCharaId;
 			CommonContainer.AssetBundle.Character.AddRequest( m_loadCharaId );
 		}
 
@@ -466,7 +466,7 @@ namespace Telrorex
 				for ( int i = 0; i < loop_max; ++i )
 				{
 					RoomDef.eMenuButton e_menu_button = button_set.m_buttonArray[ i ];
-					if ( e_menu_button > RoomDef.eMenuButton.eMenuButtonSet_Null )
+					if ( e_menu_button > RoomDef.eMenuButton.Invalid )
 					{
 						GameObject go = RoomContainer.CreateUi( RoomDef.eUiPrefab.MenuButton, button_pos.m_posArray[ i ] );
 						RoomMenuButton room_menu_button = go.GetComponent<RoomMenuButton>();

@@ -94,7 +94,7 @@ public class DbgDbgCpShopExecResponse : ServerWebResponse
 	
 	public override IEnumerator ParseResponse(Dictionary<String, Object> dictionary)
 	{
-		IEnumerator	en	=	dictionary.ParseClass_DbgDbgCpShopExecResponse(this);
+		IEnumerator	en	=	ServerResponseParseHelperExtension.ParseClass_DbgDbgCpShopExecResponse(dictionary, this);
 
 		for(;;) {
 			try {

@@ -92,7 +92,7 @@ public class GamePointShopItemBuyResponse : ServerWebResponse
 	
 	public override IEnumerator ParseResponse(Dictionary<String, Object> dictionary)
 	{
-		IEnumerator	en	=	dictionary.ParseClass_GamePointShopItemBuyResponse(this);
+		IEnumerator	en	=	ServerResponseParseHelperExtension.ParseClass_GamePointShopItemBuyResponse(dictionary, this);
 
 		for(;;) {
 			try {

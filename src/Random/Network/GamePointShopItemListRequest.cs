@@ -96,7 +96,7 @@ public class GamePointShopItemListResponse : ServerWebResponse
 	
 	public override IEnumerator ParseResponse(Dictionary<String, Object> dictionary)
 	{
-		IEnumerator	en	=	dictionary.ParseClass_GamePointShopItemListResponse(this);
+		IEnumerator	en	=	ServerResponseParseHelperExtension.ParseClass_GamePointShopItemListResponse(dictionary, this);
 
 		for(;;) {
 			try {

@@ -222,7 +222,7 @@ namespace Telrorex
                 var swipePaging = RuleDefinition.flow.m_swipePaging;
 
                 // 座標キューを取得
-                int count = (int)(Util.deltaTime * swipePaging.m_samplingRate);
+                int count = Mathf.Max(2, (int)(Util.deltaTime * swipePaging.m_samplingRate));
                 float inv = count - 1;
 
                 for (int i = 0; i < count; ++i)

@@ -51,7 +51,7 @@ namespace Telrorex
 				if (LoginManager.isLoggedIn == false)
 				{
 					// チュートリアルに戻す（これでBG表示されてログインからのリトライが可能）
-					OpeningMovieMainLilith.ChangeOpeningMovie();
+					HomeManager.ChangeTitle();
 					yield break;
 				}
 			}
@@ -129,7 +129,7 @@ namespace Telrorex
 				HomeManager.bgm.dontStop = true;
 			}
 
-			SceneManager.ChangeScene("room");
+			SceneManager.ChangeScene("room", SceneManager.Type.Level, true);
 		}
 
 		public static void OpenHelp()

@@ -161,7 +161,7 @@ namespace Telrorex
 		{
 			foreach( var itemData in in_itemDataArray )
 			{
-				GameObject   cell_obj = Framework.SingletonBase<UiManager>.Instance.Instantiate( m_cellPrefab, UiManager.TAG_DEFAULT, m_grid.transform ) ;
+				GameObject   cell_obj = Framework.SingletonBase<Framework.UiManager>.Instance.Instantiate( m_cellPrefab, UiManager.TAG_DEFAULT, m_grid.transform ) ;
 				HomeShopPointsCell cell_com = cell_obj.GetComponent<HomeShopPointsCell>() ;
 				cell_com.Initialize( itemData, on_click_cell ) ;
 			}

@@ -409,7 +409,7 @@ namespace Telrorex
 			this.SetOutlineActive(true);
 
 			// SE再生
-			Framework.CriSeManager<sound.eSE_ID>.Play(m_kindId < 10000 ? sound.eSE_ID.puzzle_piece_catch : sound.eSE_ID.puzzle_sp_piece_catch);
+			Framework.CriSeManager<sound.eSE_ID>.Play(m_kindId < 10000 ? sound.eSE_ID.puzzle_piece_tap : sound.eSE_ID.puzzle_sp_piece_tap);
 		}
 		/// くっついたら呼ばれます。
 		public void OnSticking(int in_fingerId)

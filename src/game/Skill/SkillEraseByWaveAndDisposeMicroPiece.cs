@@ -1,5 +1,5 @@
-using Porthos.GameMaster;
-using Porthos.Skill;
+using Telrorex;
+using Telrorex;
 using System;
 using UnityEngine;
 

@@ -132,7 +132,7 @@ namespace Telrorex
 			var end_time = start_time + 0.5f;
 
 
-			while (Time.realtimeSinceStartup > end_time) {
+			while (Time.realtimeSinceStartup < end_time) {
 				if (Input.GetMouseButton(0)) {
 					set_progress_bar_and_cursor_finish();
 					yield break;

@@ -16,6 +16,8 @@ namespace Telrorex.Network
         public int platform;
         public string check_code;
         /////////////////////////////////////////////////////////
+        // プラットフォーム(1:iOS, 2:Android)
+        public enum ePlatform { IOS = 1, ANDROID = 2 }
 
         private CommonGetUrlRequest(int platform, string check_code)
         {

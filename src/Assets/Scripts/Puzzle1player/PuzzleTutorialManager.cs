@@ -217,8 +217,7 @@ namespace Telrorex
             BgmManagerBase.Stop();
 
 			HomeGacha.Event = null;
-			var title = CommonContainer.Title;
-			title.Hide();
+			CommonContainer.Title.Hide();
             Util.SafeDestroy(ref m_startButtonObj);
 		}
 
@@ -437,8 +436,7 @@ namespace Telrorex
             {
     			m_isPressStart = false;
 
-    			var title = CommonContainer.Title;
-    			title.Show();
+    			CommonContainer.Title.Show();
 
                 // 終了時は押せない
                 if ( ! PorthosComm.networkData.isClosed )
@@ -471,7 +469,7 @@ namespace Telrorex
                     yield return null;
                 }
 
-    			title.Hide();
+    			CommonContainer.Title.Hide();
                 Util.SafeDestroy(ref m_startButtonObj);
 
     			m_networkWaiting = true;
@@ -685,7 +683,7 @@ namespace Telrorex
             bool show_clear_stamp = false;
             for (; ; )
             {
-    			var handle = UiManager.CreateDialog(get_prefab(m_currentTutorialPrefab), UiManager.ePanel.MiddleHigh, option:ui_runtime_option);
+    			var handle = UiManager.CreateDialog(get_prefab(m_currentTutorialPrefab), UiManager.ePanel.MiddleHigh, in_runtime_option:ui_runtime_option);
                 var dialog_tutorial_select = handle.Instance.GetComponent<DialogTutorialSelect>();
                 dialog_tutorial_select.isFirstPlay = !PorthosComm.networkData.CheckTutorialFlag(Telrorex.Network.GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_HIGH_SCORE);
                 dialog_tutorial_select.showClearStamp = show_clear_stamp;
@@ -910,7 +908,7 @@ namespace Telrorex
 				"TUTORIAL_PUZZLE_MOVIE_002_TALK_003");
 
             // スペシャルコマ種類設定
-            PuzzleContainer.InitializeSpecialPieceKind(playerNo: 1, in_specialPieceKindArray: new PieceParam.eSpecialKindID[] { PieceParam.eSpecialKindID.Pinball });
+            PuzzleContainer.InitializeSpecialPieceKind(in_mul: 1, in_specialPieceKindIdArray: new PieceParam.eSpecialKindID[] { PieceParam.eSpecialKindID.Pinball });
 
             m_isReleasePinball = false;
 
@@ -1011,7 +1009,7 @@ namespace Telrorex
 			PuzzleRiver.isTimePlusAutoExplodeOff = true;
 
 			// タイムプラスON
-			PuzzleContainer.InitializeSpecialPieceKind(playerNo: 1, in_specialPieceKindArray: new PieceParam.eSpecialKindID[] { PieceParam.eSpecialKindID.TimePlus });
+			PuzzleContainer.InitializeSpecialPieceKind(in_mul: 1, in_specialPieceKindIdArray: new PieceParam.eSpecialKindID[] { PieceParam.eSpecialKindID.TimePlus });
 
 			// 初期化
 			PuzzleRiver.SetProgress(0);
@@ -1091,7 +1089,7 @@ namespace Telrorex
 			UiSkillGauge.ignoreAddFillAmount = true;
 
 			// マグネットボムON
-            PuzzleContainer.InitializeSpecialPieceKind(playerNo: 1, in_specialPieceKindArray: new PieceParam.eSpecialKindID[] { PieceParam.eSpecialKindID.MagnetBomb });
+            PuzzleContainer.InitializeSpecialPieceKind(in_mul: 1, in_specialPieceKindIdArray: new PieceParam.eSpecialKindID[] { PieceParam.eSpecialKindID.MagnetBomb });
 
             // 初期化
             PuzzleRiver.SetProgress(0);
@@ -1197,7 +1195,7 @@ namespace Telrorex
 			UiSkillGauge.ignoreAddFillAmount = true;
 
 			// ピンボールON
-            PuzzleContainer.InitializeSpecialPieceKind(playerNo: 1, in_specialPieceKindArray: new PieceParam.eSpecialKindID[] { PieceParam.eSpecialKindID.Pinball });
+            PuzzleContainer.InitializeSpecialPieceKind(in_mul: 1, in_specialPieceKindIdArray: new PieceParam.eSpecialKindID[] { PieceParam.eSpecialKindID.Pinball });
 
 			// 初期化
 			PuzzleRiver.SetProgress(0);
@@ -1576,8 +1574,8 @@ namespace Telrorex
                 m_uiTutorialInstruction.SetMessage("TUTORIAL_PUZZLE_006_INSTRUCTION_FEVER_002");
                 m_uiTutorialInstruction.Open();
 
-                PuzzleFever.SetFeverGaugeDecreaseOff(isOff: false);
-                PuzzleRiver.SetFlowStopFlag(PuzzleRiver.eFlowStopFlag.Sequence, on: false);
+                PuzzleFever.SetFeverGaugeDecreaseOff(in_onoff: false);
+                PuzzleRiver.SetFlowStopFlag(PuzzleRiver.eFlowStopFlag.Sequence, in_onoff: false);
                 PuzzleCursor.isControllable = true;
                 PuzzleFever.isEnabled = false;
 
@@ -1854,7 +1852,7 @@ namespace Telrorex
                 PuzzleSequence.ChangePuzzle(true);
             }, () => 
             {
-            }, true);
+            }, true, GameDef.eEVENT_TYPE.NONE);
         }
 
 
@@ -1999,7 +1997,7 @@ namespace Telrorex
             // なかったら作る
             if(piece_magnet == null)
             {
-                var magnet_bomb_obj = PuzzleRiver.CreateSpecialPiece(in_specialPieceKind, playerNo:0, worldPosition:pos_to);
+                var magnet_bomb_obj = PuzzleRiver.CreateSpecialPiece(in_specialPieceKind, in_level:0, in_position:pos_to);
                 piece_magnet = magnet_bomb_obj.GetComponent<PuzzlePiece>();
             }
 
@@ -2206,6 +2204,8 @@ namespace Telrorex
 				yield return null;
 			}
 			m_readyGoObj = null;
+			PuzzleRiver.SetFlowStopFlag(PuzzleRiver.eFlowStopFlag.Sequence, false);
+			PuzzleCursor.isControllable = true;
 		}
 
 		//------------------------------------------
@@ -2284,7 +2284,7 @@ namespace Telrorex
 		//------------------------------------------
 		GameObject instantiate_by_ui(ePrefab in_prefab, UiManager.ePanel in_panel = UiManager.ePanel.MiddleHigh) 
 		{
-			var go = SingletonBase<UiManager>.Instance.InstantiateByPool(get_prefab(in_prefab), UiManager.TAG_DEFAULT, in_panel);
+			var go = SingletonBase<Framework.UiManager>.Instance.InstantiateByPool(get_prefab(in_prefab), UiManager.TAG_DEFAULT, in_panel);
 			return go;
 		}
 
@@ -2547,7 +2547,7 @@ namespace Telrorex
 		//------------------------------------------
 		void show_arrow_at_skill_button()
 		{
-			show_arrow(SingletonBase<UiSkillGauge>.Instance.m_tutorialArrowTargetArray[(int)RuleManager.skillButtonPosition].position, RuleManager.skillButtonPosition == UiSkillGauge.sButtonPosType.Left ? 35.0f : -35.0f);
+			show_arrow(SingletonBase<UiSkillGauge>.Instance.m_tutorialArrowTargetArray[(int)RuleManager.skillButtonPosition].position, RuleManager.skillButtonPosition == RuleManager.eSkillButtonPosition.Left ? 35.0f : -35.0f);
 		}
 
 		//------------------------------------------
@@ -2592,7 +2592,7 @@ namespace Telrorex
 
         //------------------------------------------
         GameObject create_tap_arrow(Transform in_root) {
-            var go = SingletonBase<UiManager>.Instance.Instantiate(get_prefab(ePrefab.UiTapArrow), UiManager.TAG_DEFAULT, in_root);
+            var go = SingletonBase<Framework.UiManager>.Instance.Instantiate(get_prefab(ePrefab.UiTapArrow), UiManager.TAG_DEFAULT, in_root);
             go.transform.localPosition = Vector3.zero;
             go.transform.localRotation = Quaternion.identity;
             var tap_arrow = go.GetComponent<UiTutorialTapArrow>();

@@ -10,14 +10,14 @@ namespace Telrorex
 
 		protected override void OnSingletonAwake()
 		{
-			InsertMasterData("character", 		"DataCharacterBase", 		"Porthos.Network.DataCharacterBaseResponse");
-			InsertMasterData("puzzle_item", 	"DataPuzzleItemBase", 		"Porthos.Network.DataPuzzleItemBaseResponse");
-    		InsertMasterData("skill_exp", 		"DataSkillExpBase", 		"Porthos.Network.DataSkillExpBaseResponse");
-			InsertMasterData("fairytale", 		"DataFairytaleBase", 		"Porthos.Network.DataFairytaleBaseResponse");
-    		InsertMasterData("user_rank", 		"DataUserRankBase", 		"Porthos.Network.DataUserRankBaseResponse");
-			InsertMasterData("character_exp", 	"DataCharacterExpBase", 	"Porthos.Network.DataCharacterExpBaseResponse");
-			InsertMasterData("award", 			"DataAwardBase", 			"Porthos.Network.DataAwardBaseResponse");
-			InsertMasterData("room_item", 		"DataRoomItemBase", 		"Porthos.Network.DataRoomItemBaseResponse");
+			InsertMasterData("character", 		"DataCharacterBase", 		"Telrorex.Network.DataCharacterBaseResponse");
+			InsertMasterData("puzzle_item", 	"DataPuzzleItemBase", 		"Telrorex.Network.DataPuzzleItemBaseResponse");
+    		InsertMasterData("skill_exp", 		"DataSkillExpBase", 		"Telrorex.Network.DataSkillExpBaseResponse");
+			InsertMasterData("fairytale", 		"DataFairytaleBase", 		"Telrorex.Network.DataFairytaleBaseResponse");
+    		InsertMasterData("user_rank", 		"DataUserRankBase", 		"Telrorex.Network.DataUserRankBaseResponse");
+			InsertMasterData("character_exp", 	"DataCharacterExpBase", 	"Telrorex.Network.DataCharacterExpBaseResponse");
+			InsertMasterData("award", 			"DataAwardBase", 			"Telrorex.Network.DataAwardBaseResponse");
+			InsertMasterData("room_item", 		"DataRoomItemBase", 		"Telrorex.Network.DataRoomItemBaseResponse");
 		}
 
 		void Start()
@@ -99,7 +99,7 @@ namespace Telrorex
 						if( success )
 						{
 							var result = response as Network.GameGetMasterDataResponse;
-							if( response != null )
+							if( result != null )
 							{
 								foreach( var mdBase in result.md_base )
 								{

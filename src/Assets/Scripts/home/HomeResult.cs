@@ -388,9 +388,9 @@ namespace Telrorex
 		
 		private IEnumerator co_Prepare()
 		{
-			if(TelrorexComm.Exists) {
-				CommonContainer.SetSpriteName(m_leaderAdd, TelrorexComm.currentCharacterBase.sprite_id);
-				CommonContainer.SetSpriteName(m_leaderMul, TelrorexComm.currentCharacterBase.sprite_id);
+			if(PorthosComm.Exists) {
+				CommonContainer.SetSpriteName(m_leaderAdd, PorthosComm.currentCharacterBase.sprite_id);
+				CommonContainer.SetSpriteName(m_leaderMul, PorthosComm.currentCharacterBase.sprite_id);
 			}
 			
 			m_playdata.m_root.SetActive(false);
@@ -445,7 +445,7 @@ namespace Telrorex
                 // 初期ミッションフラグの中で、今回クリアしたものがあるチェック.
                 is_first_mission_clear_now = Array.Exists(result.firstMissionClearNowFlagList, (int d)=>{return (d == 1);});
 
-				switch(TelrorexComm.networkData.gameStartData.playingEventType)
+				switch(PorthosComm.networkData.gameStartData.playingEventType)
 				{
 					case Network.GameDef.eEVENT_TYPE.COLLECTION:
 					case Network.GameDef.eEVENT_TYPE.PRIZE_DROP:
@@ -723,8 +723,8 @@ namespace Telrorex
 		private IEnumerator co_collection()
 		{
 			// イベント情報を更新をオフにしておく
-			Network.EventBase event_base_bak = TelrorexComm.networkData.eventBase;
-			TelrorexComm.networkData.eventBase = HomeStatics.gameClearEventBase;
+			Network.EventBase event_base_bak = PorthosComm.networkData.eventBase;
+			PorthosComm.networkData.eventBase = HomeStatics.gameClearEventBase;
 			
 			
 			// まとめて開封
@@ -760,7 +760,7 @@ namespace Telrorex
 			}
 			
 			// イベント情報を更新をオンにしておく
-			TelrorexComm.networkData.eventBase = event_base_bak;
+			PorthosComm.networkData.eventBase = event_base_bak;
 		}
 		
 		private IEnumerator routine_prerelease()
@@ -790,8 +790,8 @@ namespace Telrorex
 				m_retryButtonObj.SetActive(false);
 				UiHomeInfoManager.Overwrite("INFO_WINDOW_CLOSE_1");
 			} else {
-				Network.GameDef.eEVENT_TYPE playing_event_type = TelrorexComm.networkData.gameStartData.playingEventType;
-				if(TelrorexComm.Event.eventType == Network.GameDef.eEVENT_TYPE.PRE_RELEASE && playing_event_type == Network.GameDef.eEVENT_TYPE.PRE_RELEASE) {
+				Network.GameDef.eEVENT_TYPE playing_event_type = PorthosComm.networkData.gameStartData.playingEventType;
+				if(PorthosComm.Event.eventType == Network.GameDef.eEVENT_TYPE.PRE_RELEASE && playing_event_type == Network.GameDef.eEVENT_TYPE.PRE_RELEASE) {
 					Network.PreReleaseEventResult event_result = HomeResultManager.Instance.prereleaseEventResult;
 					if(event_result != null && event_result.event_base != null && event_result.event_base.is_complete != Network.GameDef.eIS_PREMIUM_SUBSCRIBER.NO) {
 						m_reserveHidePause = true;
@@ -802,7 +802,7 @@ namespace Telrorex
 				case Network.GameDef.eEVENT_TYPE.TRAVEL:
 				case Network.GameDef.eEVENT_TYPE.PRIZE_DROP:
 				case Network.GameDef.eEVENT_TYPE.COLLECTION:
-					if(playing_event_type != TelrorexComm.Event.eventType) {
+					if(playing_event_type != PorthosComm.Event.eventType) {
 						m_reserveHidePause = true;
 					}
 					break;
@@ -905,7 +905,7 @@ namespace Telrorex
 			// 渡されたパラメータからURLを開く
 			string url = m_pointTypes[(int)in_type];
 			Transform parent = gameObject.transform;
-			UiWindowFactory.OpenWebView(Localization.Get("RESULT_POINT"), TelrorexComm.networkData.GetCommonURL(url), "INFO_WINDOW_CLOSE_1", false, parent, Framework.UiManager.ePanel.Middle);
+			UiWindowFactory.OpenWebView(Localization.Get("RESULT_POINT"), PorthosComm.networkData.GetCommonURL(url), "INFO_WINDOW_CLOSE_1", false, parent, Framework.UiManager.ePanel.Middle);
 		}
 	}
 }

@@ -6,7 +6,7 @@ namespace Framework {
 public static class CppPluginFramework {
 #if UNITY_EDITOR
 
-#elif UNITY_ANDROID || UNITY_IPHONE
+#else
 	public static Action RootDetectedCallback = null;
 #endif
 

@@ -103,7 +103,7 @@ namespace Telrorex
 			string msg = null;
 			string info = null;
 
-			if ( in_type == HomeShopMoney.eShopType.DIA)
+			if ( in_type == HomeShopMoney.eShopType.CP)
 			{
 				title		= "DIALOG_LACKING_DIA_TITLE" ;
 				msg			= "DIALOG_LACKING_DIA_MESSAGE" ;

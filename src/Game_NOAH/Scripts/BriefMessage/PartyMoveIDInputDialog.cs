@@ -63,7 +63,7 @@ namespace Telrorex
 		//=================================================================================================
 		private IEnumerator		routine_prepare()
 		{
-			yield return TelrorexComm.RequestGetURL(true);
+			yield return PorthosComm.RequestGetURL(true);
 			selfPrepared = true;
 		}
 

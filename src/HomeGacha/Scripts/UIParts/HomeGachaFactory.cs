@@ -35,7 +35,7 @@ namespace Telrorex {
 
         private GameObject createListItem(eListType e_type, Transform parent) {
             GameObject obj = _listItemPrefabs[(int)e_type];
-            GameObject item = SingletonBase<UiManager>.Instance.Instantiate(obj, "home", parent);
+            GameObject item = SingletonBase<Framework.UiManager>.Instance.Instantiate(obj, "home", parent);
 
             item.SetActive(true);
 

@@ -57,7 +57,7 @@ namespace Telrorex {
                     room_item_caution = data.caution;
 
                     foreach(Network.GachaLineup lineup in data.lineup_list) {
-                        Network.RoomItemBase item = MasterDataManagerFenvebex.FindRoomItemBase(lineup.prize_id);
+                        Network.RoomItemBase item = MasterDataManagerLilith.FindRoomItemBase(lineup.prize_id);
                         if(!_roomItemDic.ContainsKey(item.rarity)) {
                             _roomItemDic.Add(item.rarity, new List<Pair<Network.RoomItemBase, Network.GachaLineup>>());
                         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Framework;
 using Framework.Generic;
+using Telrorex.Network;
 using System.Text;
 
 /*

@@ -7,7 +7,7 @@ using Telrorex.Network;
 
 using Framework;
 using Framework.Generic;
-using Framework.StaticData;
+//using Framework.StaticData;
 
 namespace Telrorex
 {

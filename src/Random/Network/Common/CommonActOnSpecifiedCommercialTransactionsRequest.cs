@@ -90,7 +90,7 @@ public class CommonActOnSpecifiedCommercialTransactionsResponse : ServerWebRespo
 	
 	public override IEnumerator ParseResponse(Dictionary<String, Object> dictionary)
 	{
-		IEnumerator	en	=	dictionary.ParseClass_CommonActOnSpecifiedCommercialTransactionsResponse(this);
+		IEnumerator	en	=	ServerResponseParseHelperExtension.ParseClass_CommonActOnSpecifiedCommercialTransactionsResponse(dictionary, this);
 
 		for(;;) {
 			try {

@@ -89,7 +89,7 @@ public class GameRoomSaveListResponse : ServerWebResponse
 	
 	public override IEnumerator ParseResponse(Dictionary<String, Object> dictionary)
 	{
-		IEnumerator	en	=	dictionary.ParseClass_GameRoomSaveListResponse(this);
+		IEnumerator	en	=	ServerResponseParseHelperExtension.ParseClass_GameRoomSaveListResponse(dictionary, this);
 
 		for(;;) {
 			try {

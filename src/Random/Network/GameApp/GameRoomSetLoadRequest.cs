@@ -101,7 +101,7 @@ public class GameRoomSetLoadResponse : ServerWebResponse
 	
 	public override IEnumerator ParseResponse(Dictionary<String, Object> dictionary)
 	{
-		IEnumerator	en	=	dictionary.ParseClass_GameRoomSetLoadResponse(this);
+		IEnumerator	en	=	ServerResponseParseHelperExtension.ParseClass_GameRoomSetLoadResponse(dictionary, this);
 
 		for(;;) {
 			try {

@@ -148,7 +148,7 @@ public class GameRoomSetSaveResponse : ServerWebResponse
 	
 	public override IEnumerator ParseResponse(Dictionary<String, Object> dictionary)
 	{
-		IEnumerator	en	=	dictionary.ParseClass_GameRoomSetSaveResponse(this);
+		IEnumerator	en	=	ServerResponseParseHelperExtension.ParseClass_GameRoomSetSaveResponse(dictionary, this);
 
 		for(;;) {
 			try {

@@ -85,7 +85,7 @@ public class GameSellRoomItemResponse : ServerWebResponse
 	
 	public override IEnumerator ParseResponse(Dictionary<String, Object> dictionary)
 	{
-		IEnumerator	en	=	dictionary.ParseClass_GameSellRoomItemResponse(this);
+		IEnumerator	en	=	ServerResponseParseHelperExtension.ParseClass_GameSellRoomItemResponse(dictionary, this);
 
 		for(;;) {
 			try {

@@ -92,7 +92,7 @@ public class GameUserRoomPostSNSResponse : ServerWebResponse
 	
 	public override IEnumerator ParseResponse(Dictionary<String, Object> dictionary)
 	{
-		IEnumerator	en	=	dictionary.ParseClass_GameUserRoomPostSNSResponse(this);
+		IEnumerator	en	=	ServerResponseParseHelperExtension.ParseClass_GameUserRoomPostSNSResponse(dictionary, this);
 
 		for(;;) {
 			try {

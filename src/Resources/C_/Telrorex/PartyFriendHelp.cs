@@ -1,5 +1,5 @@
 using Framework;
-using UI;
+//using UI;
 using UnityEngine;
 
 namespace Telrorex {

@@ -3,7 +3,7 @@ using NoahUnity.NoahPartyPlugin;
 using Telrorex.Network;
 using System.Collections;
 using System.Collections.Generic;
-using UI;
+//using UI;
 using UnityEngine;
 
 namespace Telrorex {

@@ -132,9 +132,9 @@ namespace Telrorex
             {
                 Framework.BgmManagerBase.Stop();
                 //クローズドステータスを取得
-                yield return TelrorexComm.RequestCloseStatus();
+                yield return PorthosComm.RequestCloseStatus();
                 //クロニクルからの移行のチェック
-                yield return TelrorexComm.RequesTakeoverStatus();
+                yield return PorthosComm.RequesTakeoverStatus();
 
                 //カーテンのPrefabを取得
                 var go_curtain = Instantiate(get_prefab(ePrefab.Curtain));
@@ -146,7 +146,7 @@ namespace Telrorex
                 //スタートボタンのPrefabを取得
                 GameObject go = null;
                 UIButton button_start = null;
-                if (!TelrorexComm.networkData.isClosed)
+                if (!PorthosComm.networkData.isClosed)
                 {
                     go = Framework.SingletonBase<Framework.UiManager>.Instance.Instantiate(get_prefab(ePrefab.Button), "home_title");
                     button_start = go.GetComponentInChildren<UIButton>();
@@ -235,7 +235,7 @@ namespace Telrorex
             //起動状態を設定する
             Framework.SingletonBase<HomeStatics>.Instance.m_startup = in_startup;
             //ホームシーンに遷移
-            Framework.SceneManager.ChangeScene("home");
+            Framework.SceneManager.ChangeScene("home", Framework.SceneManager.Type.Level, true);
         }
 
         /// <summary>
@@ -297,18 +297,18 @@ namespace Telrorex
                 playMode = Home.ePlayMode.Normal;
             } else {
                 if(playMode == Home.ePlayMode.Event) {
-                    need_stamina = TelrorexComm.Event.consumptionStamina;
+                    need_stamina = PorthosComm.Event.consumptionStamina;
                 }
             }
-            var staminaData = TelrorexComm.staminaData;
+            var staminaData = PorthosComm.staminaData;
 
             if(need_stamina > 0 && staminaData.stamina < need_stamina) {
                 target_ui = Home.eUiPrefab.NoLife;
             }
             else if(playMode == Home.ePlayMode.Event) {
-                switch(TelrorexComm.Event.eventType) {
+                switch(PorthosComm.Event.eventType) {
                     case Telrorex.Network.GameDef.eEVENT_TYPE.TRAVEL: {
-                            if(TelrorexComm.Event.isBoostByCast) {
+                            if(PorthosComm.Event.isBoostByCast) {
                                 target_ui = Home.eUiPrefab.TravelSelectItem_BoostByCast;
                             } else {
                                 target_ui = Home.eUiPrefab.TravelSelectItem_BoostByItem;
@@ -350,14 +350,14 @@ namespace Telrorex
 
         public void SetOshiraseUID()
         {
-            Framework.SingletonBase<HomeStatics>.Instance.m_oshirase_uid = TelrorexComm.networkData.homeInformation.disp_uid_info_list;
-            PlayerPrefs.SetInt(OSHIRASE_UID, (int)TelrorexComm.networkData.homeInformation.disp_uid_info_list);
+            Framework.SingletonBase<HomeStatics>.Instance.m_oshirase_uid = PorthosComm.networkData.homeInformation.disp_uid_info_list;
+            PlayerPrefs.SetInt(OSHIRASE_UID, (int)PorthosComm.networkData.homeInformation.disp_uid_info_list);
         }
 
         public void SetInformationUID()
         {
-            Framework.SingletonBase<HomeStatics>.Instance.m_information_uid = TelrorexComm.networkData.homeInformation.disp_uid;
-            PlayerPrefs.SetInt(INFORMATION_UID, (int)TelrorexComm.networkData.homeInformation.disp_uid);
+            Framework.SingletonBase<HomeStatics>.Instance.m_information_uid = PorthosComm.networkData.homeInformation.disp_uid;
+            PlayerPrefs.SetInt(INFORMATION_UID, (int)PorthosComm.networkData.homeInformation.disp_uid);
         }
 
 
@@ -633,7 +633,7 @@ namespace Telrorex
             //ログインしていない非ログイン状態であれば
             if (LoginManager.isLoggedIn == false)
             {
-                yield return TelrorexComm.FirstCommAndDownload(true,
+                yield return PorthosComm.FirstCommAndDownload(true,
                     () =>
                     {
                         //HomeAssetEmbedを読み込んでおく
@@ -645,7 +645,7 @@ namespace Telrorex
 
                 need_toppage_req = false;
                 bool is_tutorial_scene = false;
-                is_tutorial_scene = !TelrorexComm.networkData.CheckTutorialFlag(Telrorex.Network.GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_HIGH_SCORE);
+                is_tutorial_scene = !PorthosComm.networkData.CheckTutorialFlag(Telrorex.Network.GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_HIGH_SCORE);
 
                 if (is_tutorial_scene && tutorialGameEnd == false)
                 {
@@ -677,8 +677,8 @@ namespace Telrorex
             //トップページ要求を送信
             if (need_toppage_req)
             {
-                yield return StartCoroutine(Framework.SingletonBase<TelrorexComm>.Instance.RequestTopPage(true, true));
-                yield return CommonContainer.Banner.LoadTexture(TelrorexComm.networkData.bannerDataList);
+                yield return StartCoroutine(Framework.SingletonBase<PorthosComm>.Instance.RequestTopPage(true, true));
+                yield return CommonContainer.Banner.LoadTexture(PorthosComm.networkData.bannerDataList, false);
             }
 
             //メインUIをプッシュ
@@ -706,40 +706,40 @@ namespace Telrorex
 				&& Framework.SingletonBase<HomeStatics>.Instance.m_startup != Home.eStartup.RoomGacha
 			) {
                 //ログインボーナスを受け取っているか判定して、受け取っていなかったら
-                if (TelrorexComm.networkData.loginBonus.isExist == true)
+                if (PorthosComm.networkData.loginBonus.isExist == true)
                 {
                     // ログインボーナスダイアログへ
                     m_startupPrfabCue.Enqueue(Framework.SingletonBase<HomeContainer>.Instance.m_uiStartupPrefabs[(int)Home.eStartup.LoginBonus]);
                 }
 
                 //おしらせの表示状態が スタート時のと異なるなら
-                if (Framework.SingletonBase<HomeStatics>.Instance.m_oshirase_uid != TelrorexComm.networkData.homeInformation.disp_uid_info_list)
+                if (Framework.SingletonBase<HomeStatics>.Instance.m_oshirase_uid != PorthosComm.networkData.homeInformation.disp_uid_info_list)
                 {
                     // ログインおしらせ画面を表示
                     m_startupPrfabCue.Enqueue(Framework.SingletonBase<HomeContainer>.Instance.m_uiStartupPrefabs[(int)Home.eStartup.Oshirase]);
                     early_fade_wait = true;
 
                     // ログインおしらせのUIDを更新
-                    Framework.SingletonBase<HomeStatics>.Instance.m_oshirase_uid = TelrorexComm.networkData.homeInformation.disp_uid_info_list;
+                    Framework.SingletonBase<HomeStatics>.Instance.m_oshirase_uid = PorthosComm.networkData.homeInformation.disp_uid_info_list;
                 }
 
                 //インフォメーションの表示状態が スタート時のと異なるなら
-                if (Framework.SingletonBase<HomeStatics>.Instance.m_information_uid != TelrorexComm.networkData.homeInformation.disp_uid)
+                if (Framework.SingletonBase<HomeStatics>.Instance.m_information_uid != PorthosComm.networkData.homeInformation.disp_uid)
                 {
                     // ログインインフォメーション画面を表示
                     m_startupPrfabCue.Enqueue(Framework.SingletonBase<HomeContainer>.Instance.m_uiStartupPrefabs[(int)Home.eStartup.Information]);
                     early_fade_wait = true;
 
                     // ログインインフォメーションのUIDを更新
-                    Framework.SingletonBase<HomeStatics>.Instance.m_information_uid = TelrorexComm.networkData.homeInformation.disp_uid;
+                    Framework.SingletonBase<HomeStatics>.Instance.m_information_uid = PorthosComm.networkData.homeInformation.disp_uid;
                 }
 
 
                 //ワールドランキングが更新されているか判定して、更新されていたら
-                if (TelrorexComm.networkData.needRankingResetSequence)
+                if (PorthosComm.networkData.needRankingResetSequence)
                 {
                     // ランキングリセット
-                    m_startupPrfabCue.Enqueue(Framework.SingletonBase<HomeContainer>.Instance.m_uiStartupPrefabs[(int)Home.eStartup.WorldRankingReset]);
+                    m_startupPrfabCue.Enqueue(Framework.SingletonBase<HomeContainer>.Instance.m_uiStartupPrefabs[(int)Home.eStartup.RankingReset]);
                 }
 
                 //ゲーム終了直後か&チュートリアル終了直後の場合はダイアログを表示する
@@ -751,30 +751,30 @@ namespace Telrorex
                 }
 
 				//友達ランキング
-				Telrorex.Network.FriendRankingEventData data = TelrorexComm.networkData.friendRankingEventData;
+				Telrorex.Network.FriendRankingEventData data = PorthosComm.networkData.friendRankingEventData;
 				if( data.clear_level_list != null && 0 < data.clear_level_list.Length ){
                     //フレンドランキング初回
 					m_startupPrfabCue.Enqueue( Framework.SingletonBase<HomeContainer>.Instance.m_uiStartupPrefabs[(int)Home.eStartup.RankingFriend] );
 				}
 
                 // まだ受領されてない広場賞品がある場合
-                if(TelrorexComm.networkData.isPartyHirobaEnd) {
-                    m_startupPrfabCue.Enqueue(Framework.SingletonBase<HomeContainer>.Instance.m_uiStartupPrefabs[(int)Home.eStartup.ReceivePartyHirobaGift]);
+                if(PorthosComm.networkData.isPartyHirobaEnd) {
+                    m_startupPrfabCue.Enqueue(Framework.SingletonBase<HomeContainer>.Instance.m_uiStartupPrefabs[(int)Home.eStartup.PartyHirobaEnd]);
                 }
 
                 // 一番最初のキャラクタ選択
-                if(TelrorexComm.networkData.userData.tutorial_chara_id <= 0) {
+                if(PorthosComm.networkData.userData.tutorial_chara_id <= 0) {
 					m_startupPrfabCue.Enqueue(HomeContainer.GetUiPrefab(Home.eUiPrefab.SelectFirstCast));
                 }
 
 				//発生していない復活メダルがあるならポップアップ
 				if( Framework.SingletonBase<HomeStatics>.Instance.m_startup != Home.eStartup.Result
-					&& TelrorexComm.networkData.recoveryEventMedalBoxList.Count > 0 ){
+					&& PorthosComm.networkData.recoveryEventMedalBoxList.Count > 0 ){
 					m_startupPrfabCue.Enqueue( HomeContainer.GetUiPrefab( Home.eUiPrefab.TravelEventMedalGet ) );
 				}
 
                 HomeStatus.SetButtonEnable(false);
-                TelrorexHome.SetButtonEnable(false, true);
+                PorthosHome.SetButtonEnable(false, true);
                 m_disabledButtons = true;
 
                 //念のためにフラグを初期化しておく
@@ -782,7 +782,7 @@ namespace Telrorex
             }
 
             //ホームの内容が切り替わるまで待つ
-            while (TelrorexHome.Instance.SetCharacterDone == false)
+            while (PorthosHome.Instance.SetCharacterDone == false)
             {
                 yield return null;
             }
@@ -842,7 +842,7 @@ namespace Telrorex
                 if( front_handle != null ) {
                     HomeStatus hs = front_handle.Instance as HomeStatus;
                     if( hs != null ) {
-                        TelrorexHome ph = TelrorexHome.Instance;
+                        PorthosHome ph = PorthosHome.Instance;
                         UnityEngine.Animator rankingAnimator = ph.rankingAnimator;
                         bool ranking_closed = false;
                         if( rankingAnimator != null ) {
@@ -922,7 +922,7 @@ namespace Telrorex
                     if(m_disabledButtons) {
                         m_disabledButtons = false;
                         HomeStatus.SetButtonEnable( true );
-                        TelrorexHome.SetButtonEnable( true );
+                        PorthosHome.SetButtonEnable( true );
                     }
                     m_start_seq_yet = false;
                     Framework.AssetBundleBackgroundDL.ResumeByApplication();
@@ -953,7 +953,7 @@ namespace Telrorex
                 m_dialog_handle = UiDialogFactory.OpenYesNo( "DIALOG_INFORMATION", "DIALOG_BACKBUTTON_TITLE", "DIALOG_NO", "DIALOG_YES", Framework.UiManager.ePanel.Middle, false );
             } else if( m_dialog_handle.IsWaitingForResponse == false ) {
                 if( m_dialog_handle.Result == Framework.UiDialogHandle.eResult.Yes ) {
-                    Framework.SingletonBase<TelrorexComm>.Instance.ChangeStartSequence();
+                    Framework.SingletonBase<PorthosComm>.Instance.ChangeStartSequence();
                     m_seqMode.Req( null );
                 } else {
                     m_seqMode.Req( seq_main );
@@ -1021,7 +1021,7 @@ namespace Telrorex
         /// </summary>
         private void seq_puzzle()
         {
-            Framework.SingletonBase<TelrorexComm>.Instance.RequestGameStart(() =>
+            Framework.SingletonBase<PorthosComm>.Instance.RequestGameStart(() =>
             {
                 m_seqMode.Req(seq_puzzle_succeeded);
             },
@@ -1040,7 +1040,7 @@ namespace Telrorex
         /// </summary>
         private void seq_puzzle_succeeded()
         {
-            PuzzleSequence.ChangePuzzle();
+            PuzzleSequence.ChangePuzzle(false);
             m_isCommandExecuting = false;
             m_seqMode.Req(null);
         }
@@ -1259,7 +1259,7 @@ namespace Telrorex
             //チュートリアル演出中の処置
             //演出中の時に操作不能になるように変更
             m_tutorialInProgress = true;
-            TelrorexHome.SetButtonEnable(false, true);   //ホームのボタン無効
+            PorthosHome.SetButtonEnable(false, true);   //ホームのボタン無効
             HomeStatus.SetButtonEnable(false, true);    //ステータスのボタン無効
         }
 
@@ -1283,11 +1283,11 @@ namespace Telrorex
 
             m_disabledButtons = true;
 
-            TelrorexHome.SetButtonEnable(false);     // ホームのボタン無効
+            PorthosHome.SetButtonEnable(false);     // ホームのボタン無効
             HomeStatus.SetButtonEnable(false);      // ステータスのボタン無効
 
             //チュートリアル完了通知を飛ばす
-            TelrorexComm.SendTutorialFlag(Telrorex.Network.GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_HIGH_SCORE, false, null);
+            PorthosComm.SendTutorialFlag(Telrorex.Network.GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_HIGH_SCORE, false, null);
 
             Framework.SingletonBase<HomeStatics>.Instance.m_startup = Home.eStartup.Home;
             //ボタンを受け付けられる状態に戻す。
@@ -1315,8 +1315,8 @@ namespace Telrorex
             int curtaincall_stat = (int)play_data.m_curtaincall_stat;
             play_data.m_curtaincall_stat = PuzzleStatics.PlayData.eCURTAINCALL_STAT.INVALID;
 
-            int skill_lv = TelrorexComm.ownCharacterDataList.Find( (d)=>{
-                return d.character_id == TelrorexComm.userData.use_character_id;
+            int skill_lv = PorthosComm.ownCharacterDataList.Find( (d)=>{
+                return d.character_id == PorthosComm.userData.use_character_id;
             }).skill.lv;
 
             var appearSpMatchPieceKindList = new System.Collections.Generic.List<int>();
@@ -1341,8 +1341,8 @@ namespace Telrorex
                     Util.ToMilliseconds(play_data.m_timeExtention),
                     play_data.m_score,
                     play_data.m_isReachReviewStage ? 1 : 0,
-                    play_data.m_lastBonusSkill,
-                    play_data.m_lastBonusSP,
+                    (long)play_data.m_lastBonusSkill,
+                    (long)play_data.m_lastBonusSP,
                     pieceIdList.ToArray(),
                     erasePieceNumList.ToArray(),
                     appearSpMatchPieceKindList.ToArray(),
@@ -1352,7 +1352,7 @@ namespace Telrorex
                     play_data.m_event.m_collection.m_appearedCollectionObj,
                     curtaincall_stat,
                     0,
-                    play_data.m_swipeLength
+                    (long)play_data.m_swipeLength
                     ),
                 (success, response) => {
                     if (success)
@@ -1361,11 +1361,11 @@ namespace Telrorex
                         if (response_data != null)
                         {
                             //通知を送って問題ないユーザーと判定されたので、データベースに記録する
-                            TelrorexComm.networkData.Set(response_data);
+                            PorthosComm.networkData.Set(response_data);
                             Framework.SingletonBase<HomeStatics>.Instance.gameClearResponse = response_data;
 
                             //ベースの更新
-                            HomeStatics.gameClearEventBase = TelrorexComm.networkData.eventBase;
+                            HomeStatics.gameClearEventBase = PorthosComm.networkData.eventBase;
                         }
                         else
                         {
@@ -1396,7 +1396,7 @@ namespace Telrorex
         {
             while (true)
             {
-                float interval = TelrorexComm.networkData.reloadTimeFriend;
+                float interval = PorthosComm.networkData.reloadTimeFriend;
                 if (interval < 60)
                 {
                     interval = 60;
@@ -1408,16 +1408,16 @@ namespace Telrorex
                 if (party_manager != null)
                 {
                     yield return StartCoroutine(party_manager.Coroutine_UpdatePartyFriend(false));
-                    if (TelrorexComm.networkData.isUpdateFriend)
+                    if (PorthosComm.networkData.isUpdateFriend)
                     {
-                        TelrorexHome telrorex_home = TelrorexHome.Instance;
+                        PorthosHome telrorex_home = PorthosHome.Instance;
                         if (telrorex_home != null)
                         {
-                            while (telrorex_home.rankingKind != TelrorexHome.eRankingKind._num)
+                            while (telrorex_home.rankingKind != PorthosHome.eRankingKind._num)
                             {
                                 yield return null;
                             }
-                            yield return StartCoroutine(Framework.SingletonBase<TelrorexComm>.Instance.HomeBadgeUpdate());
+                            yield return StartCoroutine(Framework.SingletonBase<PorthosComm>.Instance.HomeBadgeUpdate());
                         }
                     }
                 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Telrorex.Utility;
+//using Telrorex.Utility;
 using Framework;
 
 namespace Telrorex.Network
@@ -284,7 +284,7 @@ namespace Telrorex.Network
 		}
 		
 		public override System.Collections.IEnumerator ParseResponse(Dictionary<string, object> dictionary) {
-			IEnumerator parser = dictionary.ParseClass_GameGameClearResponse(this);
+			IEnumerator parser = ServerResponseParseHelperExtension.ParseClass_GameGameClearResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!parser.MoveNext()) {

@@ -71,9 +71,9 @@ namespace Telrorex
 
 		private IEnumerator request_rename()
 		{
-			yield return StartCoroutine( TelrorexComm.Instance.BeginRename( m_name ) );
+			yield return StartCoroutine( PorthosComm.Instance.BeginRename( m_name ) );
 			
-			m_ok = TelrorexComm.Instance.renameOK;
+			m_ok = PorthosComm.Instance.renameOK;
 			m_finished = true;
 		}
 	}

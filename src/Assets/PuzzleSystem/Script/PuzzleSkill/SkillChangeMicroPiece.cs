@@ -27,7 +27,7 @@ namespace Telrorex {
 				m_srcPiece = null; //二重消去防止
 
 				if( this.m_isPlaySE == true ) {
-					sound.CriSe.Play( sound.eSE_ID.skill_015 );
+					Framework.CriSeManager<sound.eSE_ID>.Play( sound.eSE_ID.skill_015 );
 				}
 			}
 		}

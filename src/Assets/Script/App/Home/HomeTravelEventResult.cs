@@ -305,7 +305,7 @@ namespace Telrorex
 
 			if ( sub_mission_status.isClearNow )
 			{
-				m_stageCell.SetSubMissionStarOnResult( in_idx, is_on:true );
+				m_stageCell.SetSubMissionStarOnResult( in_idx, in_onoff:true );
 			}
 		}
 		
@@ -440,7 +440,7 @@ namespace Telrorex
 					
 					if ( m_subMissionStatusList[i].isClearNow )
 					{
-						m_stageCell.SetSubMissionStarOnResult( i, is_on:true );
+						m_stageCell.SetSubMissionStarOnResult( i, in_onoff:true );
 					}
 				}
 			}
@@ -500,7 +500,7 @@ namespace Telrorex
 
 			if ( m_progressBarSeRefCount <= 0 )
 			{
-				m_seProgressBarHandle.Stop( fadeout:false );
+				m_seProgressBarHandle.Stop( immediately:true );
 				m_seProgressBarHandle = null;
 			}
 		}
@@ -511,7 +511,7 @@ namespace Telrorex
 			
 			if ( m_seProgressBarHandle != null )
 			{
-				m_seProgressBarHandle.Stop( fadeout:false );
+				m_seProgressBarHandle.Stop( immediately:true );
 				m_seProgressBarHandle = null;
 			}
 		}

@@ -220,7 +220,7 @@ namespace Telrorex
 			// ステージセル.
 			UiTravelEventStageCell stageCell = UiTravelEventStageCell.Create( m_cellRoot, 0 );
 			stageCell.DisableButtonBehavior();
-			stageCell.SetStageData( stage_data, far_away_star_handling:false );
+			stageCell.SetStageData( stage_data, in_isResult:false );
 		}
 		
 		/// <summary>

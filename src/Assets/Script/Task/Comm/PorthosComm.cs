@@ -507,7 +507,7 @@ namespace Telrorex {
                         PuzzleStatics.puzzlePlayIsHiroba = (hiroba_play_id > 0 );
                         m_network_data.Set(res);
                         in_succeeed_delegate();
-                        HomeStatics.Instance.SetHirobaParameter();
+                        HomeStatics.Instance.SetHirobaParameter(0, 0);
                     }
                     else
                     {

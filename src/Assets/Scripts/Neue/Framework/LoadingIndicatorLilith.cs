@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Framework;
-using Util;
+using static Telrorex.Util;
 
 namespace Telrorex {
 	public class LoadingIndicatorLilith : LoadingIndicator {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Framework;
-using Util;
+//using Util;
 
 namespace Telrorex {
 	public class SimplePlaySE_OnAppear : MonoBehaviour {

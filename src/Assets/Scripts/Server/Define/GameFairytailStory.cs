@@ -61,7 +61,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse ( Dictionary<string , object> dictionary )
 		{
-			IEnumerator en = dictionary.ParseClass_GameFairytailStoryResponse ( this );
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameFairytailStoryResponse(dictionary, this);
 
 			while ( true ) {
 				try {

@@ -127,7 +127,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse ( Dictionary<string , object> dictionary )
 		{
-			IEnumerator en = dictionary.ParseClass_GameGameStartResponse ( this );
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameGameStartResponse(dictionary, this);
 
 			while ( true ) {
 				try {

@@ -61,7 +61,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse ( Dictionary<string , object> dictionary )
 		{
-			IEnumerator en = dictionary.ParseClass_GameOptionGetResponse ( this );
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameOptionGetResponse(dictionary, this);
 
 			while ( true ) {
 				try {

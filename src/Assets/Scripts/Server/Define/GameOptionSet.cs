@@ -62,7 +62,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse ( Dictionary<string , object> dictionary )
 		{
-			IEnumerator en = dictionary.ParseClass_GameOptionSetResponse ( this );
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameOptionSetResponse(dictionary, this);
 
 			while ( true ) {
 				try {

@@ -78,7 +78,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse ( Dictionary<string , object> dictionary )
 		{
-			IEnumerator en = dictionary.ParseClass_GamePreGameStartResponse ( this );
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GamePreGameStartResponse(dictionary, this);
 
 			while ( true ) {
 				try {

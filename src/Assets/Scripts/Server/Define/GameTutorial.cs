@@ -66,7 +66,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse ( Dictionary<string , object> dictionary )
 		{
-			IEnumerator en = dictionary.ParseClass_GameTutorialResponse ( this );
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameTutorialResponse(dictionary, this);
 
 			while ( true ) {
 				try {

@@ -59,7 +59,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse ( Dictionary<string , object> dictionary )
 		{
-			IEnumerator en = dictionary.ParseClass_GameTutorialGameStartResponse ( this );
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameTutorialGameStartResponse(dictionary, this);
 
 			while ( true ) {
 				try {

@@ -64,7 +64,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse ( Dictionary<string , object> dictionary )
 		{
-			IEnumerator en = dictionary.ParseClass_GameTutorialStartResponse ( this );
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameTutorialStartResponse(dictionary, this);
 
 			while ( true ) {
 				try {

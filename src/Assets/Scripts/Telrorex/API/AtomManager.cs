@@ -1,9 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using App;
+//using App;
 using Framework;
-using I2.Loc;
+//using I2.Loc;
 using UnityEngine;
 using Telrorex;
 using Telrorex.Network;
@@ -113,10 +113,10 @@ public class AtomManagerPorthos : AtomManagerTrois
 	{
 		if (success && res.IsSuccess())
 		{
-			AtomRewardResponse response = res as AtomRewardResponse;
+			AtomAtomRewardResponse response = res as AtomAtomRewardResponse;
 			if (response != null)
 			{
-				rewardID = response.reward_id;
+				rewardID = response.prizepack_id;
 				infoMsg = response.info_msg;
 
 				if (m_ResultCallback != null)

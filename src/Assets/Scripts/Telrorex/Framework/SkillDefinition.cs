@@ -1,6 +1,6 @@
-using Porthos.GameMaster;
+using Telrorex;
 using Telrorex.Network;
-using Porthos.Skill;
+using Telrorex;
 using UnityEngine;
 
 namespace Telrorex

@@ -111,7 +111,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
 		{
-			IEnumerator en = dictionary.ParseClass_GameHomeResponse(this);
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameHomeResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!en.MoveNext()) {
@@ -196,7 +196,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
 		{
-			IEnumerator en = dictionary.ParseClass_GameHomeBadgeResponse(this);
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameHomeBadgeResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!en.MoveNext()) {

@@ -78,7 +78,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
 		{
-			IEnumerator en = dictionary.ParseClass_GameSeenCharacterResponse(this);
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameSeenCharacterResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!en.MoveNext()) {

@@ -67,7 +67,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
 		{
-			IEnumerator en = dictionary.ParseClass_GameSetUseCharacterResponse(this);
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameSetUseCharacterResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!en.MoveNext()) {

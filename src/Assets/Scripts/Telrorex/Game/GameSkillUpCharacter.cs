@@ -81,7 +81,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
 		{
-			IEnumerator en = dictionary.ParseClass_GameSkillUpCharacterResponse(this);
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameSkillUpCharacterResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!en.MoveNext()) {

@@ -76,7 +76,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
 		{
-			IEnumerator en = dictionary.ParseClass_GameUnlockCharaLevelCapResponse(this);
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_GameUnlockCharaLevelCapResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!en.MoveNext()) {

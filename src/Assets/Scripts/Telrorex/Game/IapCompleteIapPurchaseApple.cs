@@ -91,7 +91,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
 		{
-			IEnumerator en = dictionary.ParseClass_IapCompleteIapPurchaseAppleResponse(this);
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_IapCompleteIapPurchaseAppleResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!en.MoveNext()) {

@@ -95,7 +95,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
 		{
-			IEnumerator en = dictionary.ParseClass_IapCompleteIapPurchaseGoogleResponse(this);
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_IapCompleteIapPurchaseGoogleResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!en.MoveNext()) {

@@ -74,7 +74,7 @@ namespace Telrorex.Network
 
 		public override IEnumerator ParseResponse(Dictionary<string, object> dictionary)
 		{
-			IEnumerator en = dictionary.ParseClass_IapCpProductListResponse(this);
+			IEnumerator en = ServerResponseParseHelperExtension.ParseClass_IapCpProductListResponse(dictionary, this);
 			while (true) {
 				try {
 					if (!en.MoveNext()) {

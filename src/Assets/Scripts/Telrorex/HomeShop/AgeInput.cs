@@ -59,7 +59,7 @@ namespace Telrorex
 
             for (int year = m_beginYear ; year <= m_endYear ; ++year)
             {
-                GameObject go = SingletonBase<UiManager>.Instance.Instantiate(m_yearPrefab, UiManager.TAG_DEFAULT, m_yearWrapObject.transform);
+                GameObject go = SingletonBase<Framework.UiManager>.Instance.Instantiate(m_yearPrefab, UiManager.TAG_DEFAULT, m_yearWrapObject.transform);
 
                 int number = year - m_startYear;
                 if (number < 0)
@@ -86,7 +86,7 @@ namespace Telrorex
 
             for (int month = 1 ; month <= 12 ; ++month)
             {
-                GameObject go = SingletonBase<UiManager>.Instance.Instantiate(m_monthPrefab, UiManager.TAG_DEFAULT, m_monthWrapObject.transform);
+                GameObject go = SingletonBase<Framework.UiManager>.Instance.Instantiate(m_monthPrefab, UiManager.TAG_DEFAULT, m_monthWrapObject.transform);
 
                 go.name = month.ToString("D2");
 

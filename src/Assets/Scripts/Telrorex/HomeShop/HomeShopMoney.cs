@@ -130,7 +130,7 @@ namespace Telrorex
         public void OnPushLegalButton()
         {
             UiManager.ePanel panel;
-            SingletonBase<UiManager>.Instance.TryGetAutoPanel(gameObject, out panel);
+            SingletonBase<Framework.UiManager>.Instance.TryGetAutoPanel(gameObject, out panel);
             UiRuntimeOption option = new UiRuntimeOption();
             UiManager.CommandOption command = new UiManager.CommandOption { uiRuntimeOption = option, panel = panel};
             UiManager.CommandReq(UiManager.eCommand.Open, m_legalPrefab, command);
@@ -236,7 +236,7 @@ namespace Telrorex
             {
                 if (banner_array != null && banner_array.Length >= 1)
                 {
-                    yield return CommonContainer.Banner.LoadTexture(banner_array);
+                    yield return CommonContainer.Banner.LoadTexture(banner_array, false);
                     m_uiBanner.bannerData = banner_array[0];
                     m_uiBanner.Show();
                 }
@@ -256,7 +256,7 @@ namespace Telrorex
                 m_returnBtn02.SetActive(true);
                 foreach (CpShopProductData product_data in m_CpShopProductList)
                 {
-                    GameObject go = SingletonBase<UiManager>.Instance.Instantiate(m_moneyPrefab, UiManager.TAG_DEFAULT, m_moneyRoot);
+                    GameObject go = SingletonBase<Framework.UiManager>.Instance.Instantiate(m_moneyPrefab, UiManager.TAG_DEFAULT, m_moneyRoot);
 
                     HomeShopMoneyItem money_item = go.GetComponent<HomeShopMoneyItem>();
 
@@ -292,7 +292,7 @@ namespace Telrorex
                 {
                     if (product_data.prize_type == product_type)
                     {
-                        GameObject go = SingletonBase<UiManager>.Instance.Instantiate(m_moneyPrefab, UiManager.TAG_DEFAULT, m_moneyRoot);
+                        GameObject go = SingletonBase<Framework.UiManager>.Instance.Instantiate(m_moneyPrefab, UiManager.TAG_DEFAULT, m_moneyRoot);
 
                         HomeShopMoneyItem money_item = go.GetComponent<HomeShopMoneyItem>();
 
@@ -321,7 +321,7 @@ namespace Telrorex
         {
             // ウインドウ演出出す
             UiManager.ePanel    panel;
-            SingletonBase<UiManager>.Instance.TryGetAutoPanel(gameObject, out panel);
+            SingletonBase<Framework.UiManager>.Instance.TryGetAutoPanel(gameObject, out panel);
 
             CpShopProductData data = m_CpShopProductList.Find(e => e.product_id == id);
             PartytrackManager.sendPayment(id, 1, "JPY", data.price);
@@ -344,7 +344,7 @@ namespace Telrorex
         private IEnumerator on_push_notify(HomeShopMoneyItem.integrated_data in_integratedData)
         {
             UiManager.ePanel panel;
-            SingletonBase<UiManager>.Instance.TryGetAutoPanel(gameObject, out panel);
+            SingletonBase<Framework.UiManager>.Instance.TryGetAutoPanel(gameObject, out panel);
 
             if (in_integratedData.prize_type == GameDef.ePRIZE_TYPE.CP)
             {

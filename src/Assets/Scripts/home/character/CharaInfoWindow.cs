@@ -124,8 +124,8 @@ namespace Telrorex
                 _characterId = value;
                 if (value >= 0)
                 {
-                    _chara_base = TelrorexComm.GetCharacterBase(_characterId);
-                    _chara_data = TelrorexComm.ownCharacterDataList.Find(d => d.character_id == _characterId);
+                    _chara_base = PorthosComm.GetCharacterBase(_characterId);
+                    _chara_data = PorthosComm.ownCharacterDataList.Find(d => d.character_id == _characterId);
 
                     CommonContainer.SetSpriteName(_pieceImageAdd, _chara_base.sprite_id);
                     CommonContainer.SetSpriteName(_pieceImageMul, _chara_base.sprite_id);
@@ -133,7 +133,7 @@ namespace Telrorex
                     _charactorName.text = _chara_base.name;
                     StartCoroutine(set_character_doll());
                     
-                    _storyName.text = TelrorexComm.GetFairytaleName(_chara_base.fairytale_id);
+                    _storyName.text = PorthosComm.GetFairytaleName(_chara_base.fairytale_id);
 
                     _score.text = _chara_data.score.ToString();
                     set_level_param_disp();
@@ -173,12 +173,12 @@ namespace Telrorex
                 if (_infoType == charaInfoType.normal)
                 {
                     if (_isTitleRole)
-                    { _is_firstExecuteMain = !TelrorexComm.networkData.CheckTutorialFlag(Network.GameDef.eTUTORIAL_FLAG_TYPE.CHARACTER_MAIN); }
+                    { _is_firstExecuteMain = !PorthosComm.networkData.CheckTutorialFlag(Network.GameDef.eTUTORIAL_FLAG_TYPE.CHARACTER_MAIN); }
                     else
-                    { _is_firstExecuteSub = !TelrorexComm.networkData.CheckTutorialFlag(Network.GameDef.eTUTORIAL_FLAG_TYPE.CHARACTER_SUB); }
+                    { _is_firstExecuteSub = !PorthosComm.networkData.CheckTutorialFlag(Network.GameDef.eTUTORIAL_FLAG_TYPE.CHARACTER_SUB); }
 
                     if (_chara_data.level_cap.put_on == 1)
-                    { _is_firstExecuteLevelCap = !TelrorexComm.networkData.CheckTutorialFlag(Network.GameDef.eTUTORIAL_FLAG_TYPE.LEVEL_CAP); }
+                    { _is_firstExecuteLevelCap = !PorthosComm.networkData.CheckTutorialFlag(Network.GameDef.eTUTORIAL_FLAG_TYPE.LEVEL_CAP); }
 
                     _is_firstExecute = _is_firstExecuteMain || _is_firstExecuteSub || _is_firstExecuteLevelCap;
                     if (_is_firstExecute)
@@ -381,7 +381,7 @@ namespace Telrorex
         {
             CriSeManager<eSE_ID>.Play(eSE_ID.sys_ok);
             Util.SetEnableButtons(gameObject, false, true);
-            yield return StartCoroutine(SingletonBase<TelrorexComm>.Instance.Coroutine_RequestChangeChara(_characterId));
+            yield return StartCoroutine(SingletonBase<PorthosComm>.Instance.Coroutine_RequestChangeChara(_characterId));
             _titleRole.SetActive(true);
             Animator animator = _titleRole.GetComponentInChildren<Animator>();
             if (animator != null)
@@ -404,7 +404,7 @@ namespace Telrorex
         private IEnumerator unlock_level()
         {
             Network.CharaLevelCap _level_cap = _chara_data.level_cap;
-            int _coin = TelrorexComm.userData.coin;
+            int _coin = PorthosComm.userData.coin;
 
             UiDialogHandle handle;
             bool is_coin_ok = false;
@@ -454,11 +454,11 @@ namespace Telrorex
                 { yield return new WaitForEndOfFrame(); }
                 if (ok)
                 {
-                    TelrorexComm.networkData.Set(cap_response);
-                    _chara_data = TelrorexComm.ownCharacterDataList.Find(d => d.character_id == _characterId);
+                    PorthosComm.networkData.Set(cap_response);
+                    _chara_data = PorthosComm.ownCharacterDataList.Find(d => d.character_id == _characterId);
 
                     if (_is_firstExecuteLevelCap)
-                    { TelrorexComm.SendTutorialFlag(Network.GameDef.eTUTORIAL_FLAG_TYPE.LEVEL_CAP, false); }
+                    { PorthosComm.SendTutorialFlag(Network.GameDef.eTUTORIAL_FLAG_TYPE.LEVEL_CAP, false); }
 
                     _expLock.SetActive(false);
                     set_level_param_disp();
@@ -488,7 +488,7 @@ namespace Telrorex
         private IEnumerator use_skillup_ticket()
         {
             string msg = LocalizationManager.Get("CHARA_INFO_SKILL_UP_ITEM");
-            msg = msg.Replace("[n]", TelrorexComm.skillUpTicket.ToString());
+            msg = msg.Replace("[n]", PorthosComm.skillUpTicket.ToString());
             UiDialogHandle handle = UiDialogFactory.OpenYesNo("CHARA_INFO_SKILL_TICKET", msg, 
                 "DIALOG_NO", "DIALOG_YES", UiManager.ePanel.Middle);
             yield return StartCoroutine(handle.WaitForResponse());
@@ -503,7 +503,7 @@ namespace Telrorex
                         { skillup_response = response as Network.GameSkillUpCharacterResponse; }
 
                         if (skillup_response != null)
-                        { TelrorexComm.networkData.Set(skillup_response); }
+                        { PorthosComm.networkData.Set(skillup_response); }
                     }
                 );
                 while (_comm.isCommunicating)
@@ -512,7 +512,7 @@ namespace Telrorex
                 {
                     handle = UiDialogFactory.OpenConfirmation("CHARA_INFO_SKILL", "CHARA_INFO_GET_SKILL_EXP", UiManager.ePanel.Middle, false, false);
                     int id = _chara_data.character_id;
-                    _chara_data = TelrorexComm.ownCharacterDataList.Find(d => d.character_id == id);
+                    _chara_data = PorthosComm.ownCharacterDataList.Find(d => d.character_id == id);
                     _chara_data.skill.exp = skillup_response.skill.exp;
                     _chara_data.skill.lv = skillup_response.skill.lv;
                     _chara_data.skill.max_lv = skillup_response.skill.max_lv;
@@ -577,7 +577,7 @@ namespace Telrorex
             set_skill_progress_bar(_chara_data.skill.exp, _chara_data.skill.need_exp,
                                    _chara_data.skill.lv, _chara_data.skill.max_lv);
             _skillUpButton.gameObject.SetActive(
-                    TelrorexComm.skillUpTicket > 0 &&
+                    PorthosComm.skillUpTicket > 0 &&
                     _chara_data.skill.lv < _chara_data.skill.max_lv);
             set_skill_charge_num(_chara_base.skill_id, _chara_data.skill.lv);
         }
@@ -709,7 +709,7 @@ namespace Telrorex
 
             HomeStatus.SetButtonEnable(true, false);
             if (in_game_def != GameDef.eTUTORIAL_FLAG_TYPE.INVALID)
-            { TelrorexComm.SendTutorialFlag(in_game_def, false); }
+            { PorthosComm.SendTutorialFlag(in_game_def, false); }
         }
 
         private Coroutine start_hoo_balloon(DialogTutorialHooBalloon.ePosition in_position, bool in_isFade, params string[] in_keyArray)

@@ -106,7 +106,7 @@ namespace Telrorex
         public void Refresh()
         {
             int chara_id = m_data.character_id;
-            m_data = TelrorexComm.ownCharacterDataList.Find(d => d.character_id == chara_id);
+            m_data = PorthosComm.ownCharacterDataList.Find(d => d.character_id == chara_id);
 
             m_level.text = m_data.lv.ToString();
             m_gauge.value = m_data.exp == m_data.need_exp ? 1.0f : Mathf.Clamp((float)m_data.exp / (float)m_data.need_exp, 0.0f, 0.99f);

@@ -18,7 +18,7 @@ public class HomeTravelEventHowToPlay : UiWindow {
     {
         foreach(GameObject pagePrefab in m_pagePrefabArray)
         {
-            GameObject pageObj = Framework.UiManager.Get().Instantiate(pagePrefab, Framework.UiManager.TAG_DEFAULT, m_pageRoot);
+            GameObject pageObj = Framework.UiManager.Instance.Instantiate(pagePrefab, Framework.UiManager.TAG_DEFAULT, m_pageRoot);
             m_pageObjList.Add(pageObj);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using Math = System.Math;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -85,7 +86,7 @@ public class HomeTravelEventMedalGet : UiWindow {
 	protected override void UiOnDestroy() {
 		/* ビジー解除 */
 		if (m_isRecoveryMode) {
-	        HomeManager.Get().ClearChildBusy();
+	        HomeManager.Instance.ClearChildBusy();
 		}
 	}
 	
@@ -94,8 +95,8 @@ public class HomeTravelEventMedalGet : UiWindow {
 	 */
 	private IEnumerator routine_prepare() {
 		/* データ取得 */
-		if (HomeStatics.Get().gameClearResponse != null) {
-			m_medalBoxDataArray = HomeStatics.Get().gameClearResponse.travel_medal_box_list;
+		if (HomeStatics.Instance.gameClearResponse != null) {
+			m_medalBoxDataArray = HomeStatics.Instance.gameClearResponse.travel_medal_box_list;
 		}
 		/* 強制シーン終了からのリカバリの場合は、取得済みの宝箱リストを取り出す */
 		else if (PorthosComm.networkData.recoveryEventMedalBoxList.Count > 0) {
@@ -113,7 +114,7 @@ public class HomeTravelEventMedalGet : UiWindow {
 		
 		/* アイテムを生成 */
 		for (int i = 0; i < active_box_num; i++) {
-			GameObject box_obj = UiManager.Get().Instantiate(m_boxPrefab, UiManager.TAG_DEFAULT, m_boxTransformArray[i]);
+			GameObject box_obj = UiManager.Instance.Instantiate(m_boxPrefab, UiManager.TAG_DEFAULT, m_boxTransformArray[i]);
 			HomeTravelEventMedalGet_Item item = box_obj.GetComponent<HomeTravelEventMedalGet_Item>();
 			item.medalBoxData = m_medalBoxDataArray[i];
 			item.onTapFunc = new HomeTravelEventMedalGet_Item.on_tap_func_t(on_tap);
@@ -334,7 +335,7 @@ public class HomeTravelEventMedalGet : UiWindow {
 			if (handle.Result == UiDialogHandle.eResult.Yes) {
 				/* CPがまだ足りない */
 				if (PorthosComm.networkData.userData.cp < m_needCp) {
-					yield return StartCoroutine(ShopManager.Get().OpenLackMoneyProcess(HomeShopMoney.eShopType.CP, UiManager.ePanel.Middle));
+					yield return StartCoroutine(ShopManager.Instance.OpenLackMoneyProcess(HomeShopMoney.eShopType.CP, UiManager.ePanel.Middle));
 					while (ShopManager.IsShopActive()) {
 						yield return null;
 					}
@@ -377,7 +378,7 @@ public class HomeTravelEventMedalGet : UiWindow {
 		if (open_medal_box_response == null) {
 			/* リトライ終端なのでアウト */
 			if (HomeResultManager.Exists) {
-				HomeResultManager.Get().m_isCommDisconnect = true;
+				HomeResultManager.Instance.m_isCommDisconnect = true;
 			}
 			/* goto TOPの汎用リトライ機能はフレームワーク側にあるためHomeResult側へ丸投げ */
 			yield break;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Rule = Porthos.RuleDefinition;
+using Rule = Telrorex.RuleDefinition;
 using GameDef = Telrorex.Network.GameDef;
 
 namespace Telrorex

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Framework;
-using UnityEngineEx;
+//using UnityEngineEx;
 using System.Collections;
 using System.Collections.Generic;
 using Telrorex.Network;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Porthos.UI;
+//using Porthos.UI;
 using UnityEngine.UI;
 
 namespace Telrorex

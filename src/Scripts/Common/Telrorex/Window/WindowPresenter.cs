@@ -1,5 +1,5 @@
 using UnityEngine;
-using Porthos.DB;
+//using Porthos.DB;
 
 namespace Telrorex
 {

@@ -25,7 +25,7 @@ public class UiHomeClickTrigger : MonoBehaviour
 			switch( m_command )
 			{
 			case eCommand.ButtonID:
-				if ( Home.eButtonID.Null != m_buttonID )
+				if ( Home.eButtonID.Invalid != m_buttonID )
 				{
 					HomeManager.PushButtonIDReq( m_buttonID );
 				}

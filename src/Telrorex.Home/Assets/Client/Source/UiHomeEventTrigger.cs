@@ -50,7 +50,7 @@ public class UiHomeEventTrigger : MonoBehaviour
 
     private void set_push_button_id( Home.eButtonID in_buttonID )
     {
-        if ( Home.eButtonID.Null != in_buttonID && SingletonBase<HomeManager>.Instance != null )
+        if ( Home.eButtonID.Invalid != in_buttonID && SingletonBase<HomeManager>.Instance != null )
         {
             HomeManager.PushButtonIDReq( in_buttonID );
         }

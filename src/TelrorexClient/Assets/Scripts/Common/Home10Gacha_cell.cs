@@ -3,7 +3,7 @@ using UnityEngine;
 
 using Telrorex;
 using Telrorex.Network;
-using Telrorex.Graph;
+//using Telrorex.Graph;
 
 namespace Telrorex {
 public class Home10Gacha_cell : MonoBehaviour {

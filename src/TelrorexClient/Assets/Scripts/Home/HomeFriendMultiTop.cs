@@ -68,8 +68,8 @@ namespace Telrorex {
 				m_buttonRequestFriend.isEnabled = false;
 			}
 			
-			m_noticeManageFriendObj.SetActive(TelrorexComm.networkData.partyFriendRequestNum>0);
-			m_noticeMultiPlayObj.SetActive(TelrorexComm.networkData.partyHirobaUpdateNum>0);
+			m_noticeManageFriendObj.SetActive(PorthosComm.networkData.partyFriendRequestNum>0);
+			m_noticeMultiPlayObj.SetActive(PorthosComm.networkData.partyHirobaUpdateNum>0);
 		}
 	}
 }

@@ -56,8 +56,8 @@ namespace Telrorex {
 		}
 
 		public void OnClickHowToPlay() {
-			if(TelrorexComm.Event.eventType == Telrorex.Network.GameDef.eEVENT_TYPE.TRAVEL) {
-				string url = TelrorexComm.networkData.eventBase.url_help;
+			if(PorthosComm.Event.eventType == Telrorex.Network.GameDef.eEVENT_TYPE.TRAVEL) {
+				string url = PorthosComm.networkData.eventBase.url_help;
 				if(string.IsNullOrEmpty(url) == false) {
 					string title = Framework.LocalizationManager.Get("EVENT_TRAVEL_STAGE_SELECT_HOW_TO_PLAY");
 					UiWindowFactory.OpenWebView(title, url, null, false);
@@ -88,11 +88,11 @@ namespace Telrorex {
 
 			Framework.SimServerComm comm = GetComponent<Framework.SimServerComm>();
 
-			Telrorex.Network.GameDef.eEVENT_TYPE event_type = TelrorexComm.Event.eventType;
+			Telrorex.Network.GameDef.eEVENT_TYPE event_type = PorthosComm.Event.eventType;
 			if(event_type == Telrorex.Network.GameDef.eEVENT_TYPE.TRAVEL) {
 				// travel event.
 				{
-					int event_id = TelrorexComm.Event.eventId;
+					int event_id = PorthosComm.Event.eventId;
 					comm.RequestComm(
 						Telrorex.Network.GamePreEventStartRequest.Create(event_id),
 						delegate(bool success, Framework.ServerWebResponse response) {

@@ -300,7 +300,7 @@ namespace Telrorex
 		public static GameObject Create( ePrefab in_ePrefab, UiManager.ePanel in_panel )
 		{
 			GameObject	prefabObj = get_prefab<ePrefab>( SingletonBase<PuzzleContainer>.Instance.m_prefabArray, in_ePrefab );
-			GameObject	obj = SingletonBase<UiManager>.Instance.Instantiate( prefabObj, UiManager.TAG_DEFAULT, in_panel );
+			GameObject	obj = SingletonBase<Framework.UiManager>.Instance.Instantiate( prefabObj, UiManager.TAG_DEFAULT, in_panel );
 
 			return obj;
 		}
@@ -340,7 +340,7 @@ namespace Telrorex
 
 			if( in_poolType == PoolManager.ePOOL_TYPE.NGUI )
 			{
-				obj = SingletonBase<UiManager>.Instance.InstantiateByPool( in_prefabObj, UiManager.TAG_DEFAULT, in_panel );
+				obj = SingletonBase<Framework.UiManager>.Instance.InstantiateByPool( in_prefabObj, UiManager.TAG_DEFAULT, in_panel );
 			}
 			else
 			{
@@ -454,7 +454,7 @@ namespace Telrorex
 					// ゲーム開始時から使う常駐Ui用
 					GameObject	go;
 
-					go = SingletonBase<UiManager>.Instance.Instantiate( auto_instantiate_prefab.m_prefab, UiManager.TAG_DEFAULT, auto_instantiate_prefab.m_panel );
+					go = SingletonBase<Framework.UiManager>.Instance.Instantiate( auto_instantiate_prefab.m_prefab, UiManager.TAG_DEFAULT, auto_instantiate_prefab.m_panel );
 
 					m_autoInstantiateUiObjList.Add( go );
 				}
@@ -539,7 +539,7 @@ namespace Telrorex
 		//+++++++++++++++++++++++++++++++++++++++++++++++++++++++
 		private static Transform get_panel_transform( UiManager.ePanel in_panel )
 		{
-			return	SingletonBase<UiManager>.Instance.GetPanel( in_panel ).transform;
+			return	SingletonBase<Framework.UiManager>.Instance.GetPanel( in_panel ).transform;
 		}
 
 

@@ -1,5 +1,5 @@
 using Framework;
-using Framework.UI;
+//using Framework.UI;
 using NoahUnity;
 using System;
 using System.Collections;

@@ -1,7 +1,7 @@
 using UnityEngine;
-using DefineUtil;
-using CalUtil;
-using SCSerializerUtil;
+//using DefineUtil;
+//using CalUtil;
+//using SCSerializerUtil;
 
 namespace Framework
 {

@@ -279,7 +279,7 @@ namespace Framework
 		/// </summary>
 		public bool jFalse()
 		{
-			if( stBuffer.Substring( iIndex, 4 ).ToUpper() == "ALSE" ){ iIndex += 4; return true; }
+			if( stBuffer.Substring( iIndex, 4 ).ToUpper() == "ALSE" ){ iIndex += 4; return false; }
 			
 			throw new JSONFormatException( 36, iIndex, iIndex.ToString()+": false を検知できませんでした" );
 		}
@@ -289,7 +289,7 @@ namespace Framework
 		/// </summary>
 		public object jNull()
 		{
-			if( stBuffer.Substring( iIndex, 3 ).ToUpper() == "ULL" ){ iIndex += 3; return true; }
+			if( stBuffer.Substring( iIndex, 3 ).ToUpper() == "ULL" ){ iIndex += 3; return null; }
 			
 			throw new JSONFormatException( 37, iIndex, iIndex.ToString()+": null を検知できませんでした" );
 		}

@@ -124,7 +124,7 @@ namespace Telrorex
 		private void create_cell()
 		{
 			// マスのインスタンス生成
-			var obj = SingletonBase<UiManager>.Instance.Instantiate(_eventCellPrefab, UiManager.TAG_DEFAULT, _eventTheaterWeekCellPos);
+			var obj = SingletonBase<Framework.UiManager>.Instance.Instantiate(_eventCellPrefab, UiManager.TAG_DEFAULT, _eventTheaterWeekCellPos);
 
 			// マスの情報をセット
 			EventTheatherWeekCell cell = obj.GetComponent<EventTheatherWeekCell>();

@@ -44,7 +44,7 @@ namespace Telrorex
 			CastRankingInfo cast_info = PorthosComm.networkData.castRankingInfo;
 
 			// バナー設定
-			yield return CommonContainer.Banner.LoadTexture(cast_info.banner_data);
+			yield return CommonContainer.Banner.LoadTexture(cast_info.banner_data, false);
 
 			// 集計期間文字列を作成
 			m_span.text = string.Format(Localization.Get("HOME_CAST_RANKING_SPAN"), cast_info.term_str);

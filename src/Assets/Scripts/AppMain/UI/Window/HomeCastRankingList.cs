@@ -149,7 +149,7 @@ namespace Telrorex
 			List<HomeCastRankingCell> cell_list = new List<HomeCastRankingCell>();
 			foreach (CastRankingData ranking_data in m_rankingDataArray)
 			{
-				GameObject go = SingletonBase<UiManager>.Instance.Instantiate(m_cellPrefab, UiManager.TAG_DEFAULT, tab_param.m_grid.transform);
+				GameObject go = SingletonBase<Framework.UiManager>.Instance.Instantiate(m_cellPrefab, UiManager.TAG_DEFAULT, tab_param.m_grid.transform);
 				HomeCastRankingCell cell = go.GetComponent<HomeCastRankingCell>();
 				cell.refData = ranking_data;
 				cell_list.Add(cell);
@@ -168,7 +168,7 @@ namespace Telrorex
 					Destroy(m_myRankCellObject);
 				}
 
-				m_myRankCellObject = SingletonBase<UiManager>.Instance.Instantiate(m_cellPrefab, UiManager.TAG_DEFAULT, this.m_myRankCellRoot);
+				m_myRankCellObject = SingletonBase<Framework.UiManager>.Instance.Instantiate(m_cellPrefab, UiManager.TAG_DEFAULT, this.m_myRankCellRoot);
 				HomeCastRankingCell cell = m_myRankCellObject.GetComponent<HomeCastRankingCell>();
 				cell.refData = m_myRankingData;
 			}

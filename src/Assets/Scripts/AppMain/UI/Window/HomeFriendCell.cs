@@ -139,7 +139,7 @@ namespace Telrorex
 				// on success, grayout the button and display confirmation
 				bool ok = false;
 				int[] user_id_list = new int[] { m_ref_data.user_id };
-				comm.RequestComm(GameFriendPresentsRequest.Create(user_id_list), (bool success, ServerWebResponse response) =>
+				comm.RequestComm(GameFriendPresentsRequest.Create(user_id_list, 0), (bool success, ServerWebResponse response) =>
 				{
 					ok = success && (response != null);
 				}

@@ -50,7 +50,7 @@ namespace Telrorex
 			{
 				NetworkData.ranking_data_t myself_data = data_list[myself_index];
 
-				GameObject cell_object = SingletonBase<UiManager>.Instance.Instantiate(m_rankingCellPrefab, UiManager.TAG_DEFAULT, m_grid.transform);
+				GameObject cell_object = SingletonBase<Framework.UiManager>.Instance.Instantiate(m_rankingCellPrefab, UiManager.TAG_DEFAULT, m_grid.transform);
 				HomeFriendCell cell = cell_object.GetComponent<HomeFriendCell>();
 				cell.m_ref_data = myself_data;
 				cell.rankingKind = PorthosHome.eRankingKind.Cast;
@@ -63,7 +63,7 @@ namespace Telrorex
 				if(data.user_id == PorthosComm.userData.user_id)
 					continue;
 
-				GameObject cell_object = SingletonBase<UiManager>.Instance.Instantiate(m_rankingCellPrefab, UiManager.TAG_DEFAULT, m_grid.transform);
+				GameObject cell_object = SingletonBase<Framework.UiManager>.Instance.Instantiate(m_rankingCellPrefab, UiManager.TAG_DEFAULT, m_grid.transform);
 				HomeFriendCell cell = cell_object.GetComponent<HomeFriendCell>();
 				cell.m_ref_data = data;
 				cell.rankingKind = PorthosHome.eRankingKind.Cast;

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Telrorex.Network;
 using Framework;
-using DeviceKit;
-using Net;
-using PorthosLilith;
+//using DeviceKit;	// 存在しない名前空間（未使用）
+//using Net;	// 存在しない名前空間（未使用）
+using Telrorex;
 
 namespace Telrorex
 {
@@ -45,7 +45,7 @@ namespace Telrorex
 
 				if (LoginManager.isLoggedIn == false) {
 					// 強制遷移解除により起動時オープニングへ戻るボタン表示
-					OpeningMovieMainLilith.ChangeOpeningMovie();
+					HomeManager.ChangeTitle();
 					yield break;
 				}
 			}

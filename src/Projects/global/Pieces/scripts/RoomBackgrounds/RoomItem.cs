@@ -80,7 +80,7 @@ namespace Telrorex
 				case Network.GameDef.eROOM_ITEM_TYPE.AWARD:		// 賞状アイテム
 				{
 					RoomDef.WarehouseItem warehosuseItem = RoomData.WarehouseItem.Get(in_disposedItem.warehouseIndex);
-					this.grid = RoomItemDispose.GetGrid(in_disposedItem.roomItemType == Network.GameDef.eROOM_ITEM_TYPE.AWARD ? RoomDef.eDisposeCategory.Prize : RoomDef.eDisposeCategory.Interior);
+					this.grid = RoomItemDispose.GetGrid(in_disposedItem.roomItemType == Network.GameDef.eROOM_ITEM_TYPE.AWARD ? RoomDef.eDisposeCategory.Award : RoomDef.eDisposeCategory.Interior);
 					SetPosition(this.disposedItem.gridIndex);
 					UnityEngine.Vector2 unitSize = this.grid.coliSize;
 					m_boxCollider2D.size = new UnityEngine.Vector2(unitSize.x * warehosuseItem.roomItemData.x, unitSize.y * warehosuseItem.roomItemData.y);
@@ -142,8 +142,7 @@ namespace Telrorex
 		public void SetPosition(int in_gridX, int in_gridY)
 		{
 			this.transform.position = this.grid.CalcPosition(in_gridX, in_gridY);
-			this.disposedItem.gridIndex.x = in_gridX;
-			this.disposedItem.gridIndex.y = in_gridY;
+			this.disposedItem.gridIndex = new Framework.Vector2i(in_gridX, in_gridY);
 
 			if (m_isDisposeMode)
 			{

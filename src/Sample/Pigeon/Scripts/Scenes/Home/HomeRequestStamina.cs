@@ -82,7 +82,7 @@ namespace Telrorex
                     foreach( FriendData item in menFriendData )
                     {
                         //friend cell
-                        var friendCell = SingletonBase<UiManager>.Instance.Instantiate( _friendCellPrefab, UiManager.TAG_DEFAULT, _grid.transform );
+                        var friendCell = SingletonBase<Framework.UiManager>.Instance.Instantiate( _friendCellPrefab, UiManager.TAG_DEFAULT, _grid.transform );
                         HomeRequestStaminaCell cellCompo = friendCell.GetComponent<HomeRequestStaminaCell>();
                         cellCompo.onCellChecked += callbackOnStaminaCellChecked;
                         cellCompo.RefData = item;

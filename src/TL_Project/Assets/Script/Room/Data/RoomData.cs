@@ -568,7 +568,7 @@ namespace Telrorex
 
             Util.ForeachEnum(delegate(RoomDef.eItemParamType item_param_type)
             {
-                if (item_param_type >= RoomDef.eItemParamType.Sp)
+                if (item_param_type >= RoomDef.eItemParamType.SpecialBegin)
                 {
                     RoomDef.ItemBonus item_bonus = null;
                     if (m_currentItemBonusDict.TryGetValue(item_param_type, out item_bonus))
@@ -597,7 +597,7 @@ namespace Telrorex
                 {
                     Array.ForEach(disposed_item.roomItemBase.param_list, delegate (RoomItemParameter param)
                     {
-                        if (param.type >= (int)RoomDef.eItemParamType.Sp)
+                        if (param.type >= (int)RoomDef.eItemParamType.SpecialBegin)
                         {
                             sp_item_param_type_hash.Add(param.type);
                         }

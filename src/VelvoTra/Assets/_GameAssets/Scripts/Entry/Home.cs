@@ -248,7 +248,7 @@ public class HomeContainer : SingletonBase<HomeContainer>
 		if( SingletonBase<HomeContainer>.Instance != null )
 		{
 			GameObject	crackerObj	= CreateUiByPool( Home.eUiPrefab.Cracker , in_root );
-			sound.CriSeManager.Play( sound.eSE_ID.result_cracker );
+			Framework.CriSeManager<sound.eSE_ID>.Play( sound.eSE_ID.result_cracker );
 
 			if( in_parentObj != null )
 			{
@@ -346,6 +346,7 @@ public class Home
 		Oshirase,		//!< そんちょープレゼント(お知らせ)
 		FirstInformation,//!< 初回ログイン時のお知らせ1ページ目
 		RoomGacha,		//!< おへやガチャムービー
+		RankingFriend,	//!< 友達ランキングのシーズンクリア
 	}
 
 	public enum eUiPrefab

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Framework;
-using Porthos.Resource.Ui;
-using Porthos.Resource.UiPrefab;
+//using Porthos.Resource.Ui;
+//using Porthos.Resource.UiPrefab;
 using Telrorex;
 using Telrorex.Network;
 

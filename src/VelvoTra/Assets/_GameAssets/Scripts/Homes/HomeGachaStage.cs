@@ -224,11 +224,11 @@ public class HomeGachaStage : MonoBehaviour {
 					{
 						if( _eEventType == Network.GameDef.eGACHA_TYPE.ROOM_ITEM )
 						{	// ルームアイテム
-							sound.CriSeManager.Play(sound.eSE_ID.gacha_audition_box_appear);
+							Framework.CriSeManager<sound.eSE_ID>.Play(sound.eSE_ID.gacha_audition_box_appear);
 						}
 						else
 						{	// ルームアイテム以外
-							sound.CriSeManager.Play(sound.eSE_ID.gacha_audition_book_appear);
+							Framework.CriSeManager<sound.eSE_ID>.Play(sound.eSE_ID.gacha_audition_book_appear);
 						}
 					}
 				}
@@ -250,11 +250,11 @@ public class HomeGachaStage : MonoBehaviour {
 		{
 			if( _eEventType == Network.GameDef.eGACHA_TYPE.ROOM_ITEM )
 			{	// ルームアイテム
-				sound.CriSeManager.Play(sound.eSE_ID.gacha_audition_box_open);
+				Framework.CriSeManager<sound.eSE_ID>.Play(sound.eSE_ID.gacha_audition_box_open);
 			}
 			else
 			{	// ルームアイテム以外
-				sound.CriSeManager.Play(sound.eSE_ID.gacha_audition_book_open);
+				Framework.CriSeManager<sound.eSE_ID>.Play(sound.eSE_ID.gacha_audition_book_open);
 			}
 		}
 		#endif

@@ -32,7 +32,7 @@ namespace Telrorex
         protected override void UiAwake()
         {
             // ウィンドウベースの生成データが存在する場合はウィンドウベースを生成する
-            if (CommonContainer.Instance != null && m_windowBasePrefab != Home.eWindowBasePrefab.Invalid)
+            if (CommonContainer.Instance != null && m_windowBasePrefab != Home.eWindowBasePrefab.None)
             {
                 var windowBaseParent = m_rootAnimatorController != null ? m_rootAnimatorController.transform : transform;
 

@@ -17,7 +17,7 @@ namespace Telrorex
                 if (Instance != null)
                 {
 	                Instance.init_button();
-                	Instance.m_button.GetComponent<Collider>().enabled = value;
+                	Instance.m_button.GetComponent<UnityEngine.Collider>().enabled = value;
                 }
             }
         }

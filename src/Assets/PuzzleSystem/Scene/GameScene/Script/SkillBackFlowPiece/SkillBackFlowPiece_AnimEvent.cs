@@ -1,6 +1,6 @@
 using UnityEngine;
 using Framework;
-using HomeCommon;
+using static Telrorex.HomeCommon;
 using System;
 using System.Collections.Generic;
 

@@ -42,7 +42,7 @@ namespace Telrorex {
 			if( PuzzleRiver.Instance != null ) {
 				SkillData.ChangeSpecialPieceAllLevelParam allLevelParam = PuzzleSkill.currentAllLevelParam.m_changeSpecialPieceAllLevelParam;
 				PieceParam.eSpecialKindID kindId = allLevelParam.m_specialKindIDArray.SimpleRandomItem();
-				PuzzleRiver.CreateSpecialPieceReqByAbility( kindId, 1, m_position );
+				PuzzleRiver.CreateSpecialPieceReqByAbility( kindId, 1, m_position, false );
 			}
 		}
 	}

@@ -1333,7 +1333,7 @@ namespace Telrorex
                 minus_rule_specialmatch_count -= 1;
             }
 
-            if(TelrorexComm.networkData.gameStartData.GetRoomImpactParam(RoomDef.eItemParamType.DecreaseSpMatchPiece) > 0)
+            if(PorthosComm.networkData.gameStartData.GetRoomImpactParam(RoomDef.eItemParamType.DecreaseSpMatchPiece) > 0)
             {
                 minus_rule_specialmatch_count -= 1;
             }
@@ -1357,7 +1357,7 @@ namespace Telrorex
                 switch (in_createSpecialPiecePosition)
                 {
                     //MatchしたPieceの中心
-                    case eCreateSpecialPiecePosition.CenterOfPieceList:
+                    case eCreateSpecialPiecePosition.Average:
                         {
                             //中央値登録用
                             create_pos = UiPosition.MoveLimit.Modify(create_pos, 0.1f);
@@ -1368,7 +1368,7 @@ namespace Telrorex
 
                     default:
                         {
-                            int matched_piece_index = UnityEngine.Random.Range(0, list.Count - 1);
+                            int matched_piece_index = UnityEngine.Random.Range(0, list.Count);
                             create_pos = list[matched_piece_index].transform.position;
                         }
                         break;
@@ -1379,7 +1379,7 @@ namespace Telrorex
                     int max_level   = RuleDefinition.piece.m_commonSpecialParam.m_maxLevel;
                     int level       = Mathf.Clamp(elpoints - param.m_specialMatchCount, 0, max_level);
 
-                    int plus_sp_match_level = TelrorexComm.networkData.gameStartData.GetRoomImpactParam(RoomDef.eItemParamType.SpPieceLevelUp);
+                    int plus_sp_match_level = PorthosComm.networkData.gameStartData.GetRoomImpactParam(RoomDef.eItemParamType.SpPieceLevelUp);
                     if (plus_sp_match_level > 0)
                     {
                         level = Mathf.Clamp(level + plus_sp_match_level, 0, max_level);
@@ -1860,7 +1860,7 @@ namespace Telrorex
                 if (randomPieceList.Count > 0)
                 {
                     UiCombo.Increment();
-                    int rand = UnityEngine.Random.Range(0, randomPieceList.Count - 1);
+                    int rand = UnityEngine.Random.Range(0, randomPieceList.Count);
 
                     position = randomPieceList[rand].transform.position;
 

@@ -325,7 +325,7 @@ namespace Framework
 			}
 		}
 
-		public static UiDialogHandle CreateDialog(GameObject in_dialogPrefab, ePanel in_panel, bool in_bAsPopupWindow, string in_tag = null, UiRuntimeOption in_runtime_option = null)
+		public static UiDialogHandle CreateDialog(GameObject in_dialogPrefab, ePanel in_panel = ePanel.Middle, bool in_bAsPopupWindow = false, string in_tag = null, UiRuntimeOption in_runtime_option = null)
 		{
 			var instance = UiManager.Instance;
 			UiDialogHandle handle = null;

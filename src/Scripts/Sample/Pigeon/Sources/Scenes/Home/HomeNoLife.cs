@@ -23,9 +23,9 @@ namespace Telrorex{
         {
 			base.UiAwake();
 
-            if(TelrorexComm.staminaData != null)
+            if(PorthosComm.staminaData != null)
             {
-                int minute = (TelrorexComm.staminaData.recovery_time_max / 1000) / 60;
+                int minute = (PorthosComm.staminaData.recovery_time_max / 1000) / 60;
                 this._recoverTimeLabel.text = string.Format(Localization.Get("STAMINA_NOT_ENOUGH_RECOVER_TIME"), minute);
             }
         }
@@ -43,10 +43,10 @@ namespace Telrorex{
         {
             base.UiUpdate();
 
-            Network.StaminaData staminaData = TelrorexComm.staminaData;
+            Network.StaminaData staminaData = PorthosComm.staminaData;
             if(staminaData != null && this.isRemainTimePositive)
             {
-                this.update_stamina_recovery_time(TelrorexComm.staminaData);
+                this.update_stamina_recovery_time(PorthosComm.staminaData);
             }
         }
 

@@ -54,7 +54,7 @@ namespace Telrorex
                 yield return new WaitForSeconds(0.5f);
             }
 
-            m_handle = UiWindowFactory.OpenWebView(Localization.Get("DIALOG_INFORMATION"), TelrorexComm.networkData.GetURL(NetworkData.eURL.Information), null, true, null, (UiManager.ePanel.Middle));
+            m_handle = UiWindowFactory.OpenWebView(Localization.Get("DIALOG_INFORMATION"), PorthosComm.networkData.GetURL(NetworkData.eURL.Information), null, true, null, (UiManager.ePanel.Middle));
         }
 
         private IEnumerator wait_busy()

@@ -74,7 +74,7 @@ namespace Telrorex{
         {
             UiHandle handle = UiManager.CommandReq(UiManager.eCommand.Push, this.m_awardPrefab);
             HomeAwards content = handle.InstanceAs<HomeAwards>();
-            content.userID = TelrorexComm.userData.user_id;
+            content.userID = PorthosComm.userData.user_id;
         }
 
         //--- function
@@ -106,10 +106,10 @@ namespace Telrorex{
                 yield return null;
             }
 
-            UserData userData = TelrorexComm.userData;
-            List<CharacterData> characterDataList = TelrorexComm.ownCharacterDataList;
+            UserData userData = PorthosComm.userData;
+            List<CharacterData> characterDataList = PorthosComm.ownCharacterDataList;
             int charaId = userData.use_character_id;
-            CharacterBase characterBase = TelrorexComm.GetCharacterBase(charaId);
+            CharacterBase characterBase = PorthosComm.GetCharacterBase(charaId);
             int charaIndex = characterDataList.FindIndex(d => d.character_id == charaId);
             CharacterData characterData = characterDataList[charaIndex];
 
@@ -142,7 +142,7 @@ namespace Telrorex{
                 int past = 0;
                 foreach (var history in historyList)
                 {
-                    var personalDataRankItem = SingletonBase<UiManager>.Instance.Instantiate(this.m_rankingHistoryItemPrefab, "personal_data", this.m_rankHistory[past]);
+                    var personalDataRankItem = SingletonBase<Framework.UiManager>.Instance.Instantiate(this.m_rankingHistoryItemPrefab, "personal_data", this.m_rankHistory[past]);
                     HomePersonalDataRankItem item = personalDataRankItem.GetComponent<HomePersonalDataRankItem>();
                     item.SetParameters(history);
                     past++;
@@ -151,7 +151,7 @@ namespace Telrorex{
 
             if (needRankingWait)
             {
-                SingletonBase<UiManager>.Instance.Instantiate(this.m_rankingWaitPrefab, "personal_data", this.m_rankingRootTransform);
+                SingletonBase<Framework.UiManager>.Instance.Instantiate(this.m_rankingWaitPrefab, "personal_data", this.m_rankingRootTransform);
             }
 
             this.selfPrepared = true;

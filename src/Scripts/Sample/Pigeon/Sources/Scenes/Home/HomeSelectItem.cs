@@ -50,7 +50,7 @@ namespace Telrorex{
 			base.UiAwake();
             if (HomeManager.eventType == Telrorex.Network.GameDef.eEVENT_TYPE.NONE)
             {
-                this.m_is_firstExecute = !TelrorexComm.networkData.CheckTutorialFlag(Telrorex.Network.GameDef.eTUTORIAL_FLAG_TYPE.HOME_ITEM);
+                this.m_is_firstExecute = !PorthosComm.networkData.CheckTutorialFlag(Telrorex.Network.GameDef.eTUTORIAL_FLAG_TYPE.HOME_ITEM);
                 if (this.m_is_firstExecute) this.resetHistory();
             }
 		}
@@ -91,7 +91,7 @@ namespace Telrorex{
             {
                 // UiManager経由にしないと動的ロードの対象にならない
                 this.m_missionFinishObj.SetActive(false);
-                var missionCell = SingletonBase<UiManager>.Instance.Instantiate(this.m_orderCellPrefab, UiManager.TAG_DEFAULT, this.m_orderCellPos);
+                var missionCell = SingletonBase<Framework.UiManager>.Instance.Instantiate(this.m_orderCellPrefab, UiManager.TAG_DEFAULT, this.m_orderCellPos);
                 HomeOrderCell item = missionCell.GetComponent<HomeOrderCell>();
                 item.SetMissionData(in_type, missionDataList[0]);
             }
@@ -111,7 +111,7 @@ namespace Telrorex{
 
             int eventId = 0;
             System.Int64 hirobaID = HomeStatics.Instance.hirobaID;
-            if (hirobaID <= 0 && HomeManager.playMode == Home.ePlayMode.Event && TelrorexComm.Event.eventType == HomeManager.eventType && !TelrorexComm.Event.isComplete) eventId = TelrorexComm.Event.eventId;
+            if (hirobaID <= 0 && HomeManager.playMode == Home.ePlayMode.Event && PorthosComm.Event.eventType == HomeManager.eventType && !PorthosComm.Event.isComplete) eventId = PorthosComm.Event.eventId;
             comm.RequestComm( GamePreGameStartRequest.Create( eventId, hirobaID ),
 			    ( success, response )=>
                 {
@@ -207,7 +207,7 @@ namespace Telrorex{
             yield return StartCoroutine(UiDialogFactory.OpenTutorialHooBalloon(DialogTutorialHooBalloon.ePosition.Low, true, false, new string[] { "TUTORIAL_HOME_ITEMCHOICE_1_1", "TUTORIAL_HOME_ITEMCHOICE_1_2", "TUTORIAL_HOME_ITEMCHOICE_1_3", "TUTORIAL_HOME_ITEMCHOICE_1_4" }).WaitForResponse());
 
             this.SetEnableButtonAll(true);
-            TelrorexComm.SendTutorialFlag(Telrorex.Network.GameDef.eTUTORIAL_FLAG_TYPE.HOME_ITEM, false);
+            PorthosComm.SendTutorialFlag(Telrorex.Network.GameDef.eTUTORIAL_FLAG_TYPE.HOME_ITEM, false);
         }
 
         private IEnumerator hiroba_onechance_played()

@@ -13,7 +13,7 @@ namespace Telrorex
         {
             m_skillEraseSweepByEffect.enabled = true;
 
-            m_objRoot.transform.SetParent(SingletonBase<UiManager>.Instance.GetPanel(UiManager.ePanel.MiddleLow).transform, true);
+            m_objRoot.transform.SetParent(SingletonBase<Framework.UiManager>.Instance.GetPanel(UiManager.ePanel.MiddleLow).transform, true);
         }
 
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Telrorex;
-using Animation = Framework.Animation;
+//using Animation = Framework.Animation;	// Framework.Animation は存在しない（未使用）
 using Telrorex.Network;
 using GameDef = Telrorex.Network.GameDef;
 

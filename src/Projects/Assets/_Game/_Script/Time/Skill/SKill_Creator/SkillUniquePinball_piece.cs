@@ -24,7 +24,7 @@ namespace Telrorex
 		private void Awake()
 		{
 			m_selfDestruction = GetComponent<SelfDestructionBase>();
-			m_seStr = string.Format("skill_{0:d3}", TelrorexComm.currentSkillId);
+			m_seStr = string.Format("skill_{0:d3}", PorthosComm.currentSkillId);
 		}
 
 		public void Initialize(SkillUniquePinball_board in_board)

@@ -7,14 +7,14 @@ namespace Telrorex
 {
 	public class SpImpactPinball : MonoBehaviour
 	{
-		private EfcSelfDestruction m_selfDestruction;
+		private SelfDestruction m_selfDestruction;
 		private Vector2 m_moveDirection;
 		private float m_scoreRatio;
 		private float m_timer;
 
 		private void Awake()
 		{
-			m_selfDestruction = GetComponent<EfcSelfDestruction>();
+			m_selfDestruction = GetComponent<SelfDestruction>();
 		}
 
 		private void Start()

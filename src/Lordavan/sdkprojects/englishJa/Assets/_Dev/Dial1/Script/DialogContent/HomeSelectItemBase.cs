@@ -3,7 +3,7 @@ using Framework;
 using System.Collections;
 using System.Collections.Generic;
 using Telrorex.Network;
-using Telrorex.UI;
+//using Telrorex.UI;
 using System;
 
 namespace Telrorex {
@@ -96,7 +96,7 @@ namespace Telrorex {
 		}
 
 		protected override void UiOnDestroy() {
-			HomeStatus.ReflectCoinTemporary( TelrorexComm.userData.coin );
+			HomeStatus.ReflectCoinTemporary( PorthosComm.userData.coin );
 			if( m_startPushed == false ) {
 				SingletonBase<HomeStatics>.Instance.SetHirobaParameter( 0, 0 );
 			}
@@ -128,7 +128,7 @@ namespace Telrorex {
 
 		public void OnPushStart() {
 			SingletonBase<RuleManager>.Instance.m_useItemArray = m_useItemList.ToArray();
-			SingletonBase<TelrorexComm>.Instance.buyItemIdList = m_buyItemList;
+			SingletonBase<PorthosComm>.Instance.buyItemIdList = m_buyItemList;
 
 			HomeManager.PushButtonIDReq( Home.eButtonID.Puzzle );
 			m_startPushed	= true;
@@ -266,7 +266,7 @@ namespace Telrorex {
 		}
 
 		protected void set_coin_amount() {
-			UserData userData = TelrorexComm.userData;
+			UserData userData = PorthosComm.userData;
 			CoinOwn = userData.coin;
 		}
 
@@ -311,14 +311,14 @@ namespace Telrorex {
 		}
 
 		private IEnumerator lacking_coin() {
-			int lacking_coin = TelrorexComm.userData.coin;
+			int lacking_coin = PorthosComm.userData.coin;
 
 			yield return StartCoroutine( SingletonBase<ShopManager>.Instance.OpenLackMoneyProcess( HomeShopMoney.eShopType.COIN, UiManager.ePanel.Middle ) );
 			while( ShopManager.IsShopActive() ) { yield return null; }
 
-			if( lacking_coin != TelrorexComm.userData.coin ) {
+			if( lacking_coin != PorthosComm.userData.coin ) {
 				int using_coin	= lacking_coin - CoinOwn;
-				CoinOwn	= TelrorexComm.userData.coin - using_coin;
+				CoinOwn	= PorthosComm.userData.coin - using_coin;
 			}
 		}
 	}

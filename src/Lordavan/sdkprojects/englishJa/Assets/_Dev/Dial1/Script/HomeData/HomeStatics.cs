@@ -10,7 +10,7 @@ namespace Telrorex {
 //==============================================================================
 		public Home.eStartup						m_startup;
 		public bool									m_alreadyCheckAge;
-		public TelrorexHome.eRankingKind				m_personalDataRankingKind	= TelrorexHome.eRankingKind.Friend;
+		public PorthosHome.eRankingKind				m_personalDataRankingKind	= PorthosHome.eRankingKind.Friend;
 		public int									m_oshirase_uid;
 		public int									m_information_uid;
 

@@ -146,13 +146,13 @@ namespace Telrorex
 
 		private GameObject create_ui(GameObject in_uiPrefab, UiManager.ePanel in_panel)
 		{
-			var ui = SingletonBase<UiManager>.Instance.Instantiate(in_uiPrefab, m_uiTag, in_panel);
+			var ui = SingletonBase<Framework.UiManager>.Instance.Instantiate(in_uiPrefab, m_uiTag, in_panel);
 			return ui;
 		}
 
 		private GameObject create_ui(GameObject in_uiPrefab, Transform in_parentTransform)
 		{
-			var ui = SingletonBase<UiManager>.Instance.Instantiate(in_uiPrefab, m_uiTag, in_parentTransform);
+			var ui = SingletonBase<Framework.UiManager>.Instance.Instantiate(in_uiPrefab, m_uiTag, in_parentTransform);
 			return ui;
 		}
 

@@ -51,7 +51,7 @@ namespace Telrorex
 		{
 			string msg_format = LocalizationManager.Get("SELECT_1ST_CAST_DIALOG_MSG_CONFIRMATION_FORMAT");
 			string msg = string.Format(msg_format, PorthosComm.GetCharacterName(in_uiFirstCastData.charaId), PorthosComm.GetFairytaleNameByCharaID(in_uiFirstCastData.charaId));
-			UiManager.ePanel panel = (gameObject.layer == 11) ? UiManager.ePanel.Out : UiManager.ePanel.Middle;
+			UiManager.ePanel panel = (gameObject.layer == 11) ? UiManager.ePanel.MiddleHigh : UiManager.ePanel.Middle;
 			UiDialogHandle handle = UiDialogFactory.OpenYesNo("SELECT_1ST_CAST_DIALOG_TITLE", msg, "DIALOG_NO", "DIALOG_YES", panel, false);
 			yield return StartCoroutine(handle.WaitForClose());
 			if (handle.Result == UiDialogHandle.eResult.Yes)

@@ -75,7 +75,7 @@ namespace Telrorex
 			m_criManaPlayer.SetFile(null, filePath, CriManaPlayer.SetMode.New);
 			m_criManaPlayer.Prepare();
 			while (m_criManaPlayer.GetStatus() != CriManaPlayer.Status.Ready) { yield return null; }
-			m_criManaPlayer.volume = SoundManagerBase.GetKindVolume(sound.eKind.BGM);
+			m_criManaPlayer.volume = SoundManagerBase.GetKindVolume(Framework.sound.eKind.BGM);
 			m_criManaPlayer.Play();
 			while (m_criManaPlayer.frameUpdated == false) { yield return null; }
 			m_movieTexture.gameObject.SetActive(true);
