@@ -175,6 +175,7 @@ namespace Telrorex
 			//新ストーリーが付いていたら
 			if( in_data.new_story_flg == 1 ){
 				m_pushedNewStories.Add( in_data.character_id );
+				in_data.new_story_flg = 0;
 				in_data.new_flg = 0 ;		//対応キャラフラグも解除されたことにし、重複送信を防止
 			}
 
@@ -271,7 +272,7 @@ namespace Telrorex
 //! フェードアウト待ち
 		private IEnumerator fade_wait()
 		{
-			if( !Opened )
+			while( !Opened )
 			{
 				yield return null;
 			}

@@ -27,7 +27,7 @@ namespace Telrorex
 		{
 
 			//types
-			var is_collection = (PorthosComm.Event.eventType == GameDef.eEVENT_TYPE.COLLECTION);
+			var is_collection = (PorthosComm.Event.eventType == GameDef.eEVENT_TYPE.COLLECTION || PorthosComm.Event.eventType == GameDef.eEVENT_TYPE.PRIZE_DROP);
 
 			if( is_collection )
 			{

@@ -169,6 +169,7 @@ namespace Telrorex
 				UiDialogHandle handle = UiDialogFactory.OpenConfirmation(
 					"PARTY_SEARCH_RESULT_TITLE", "PARTY_SEARCH_RESULT_NOTFOUND");
 				yield return this.StartCoroutine(handle.WaitForResponse());
+				m_confirmed = false;
 			}
 			else
 			{

@@ -46,7 +46,7 @@ namespace Telrorex
 		}
 		protected override void onStartPreparing()
 		{
-			if (PorthosComm.Event.eventType == Network.GameDef.eEVENT_TYPE.COLLECTION)
+			if (PorthosComm.Event.eventType == Network.GameDef.eEVENT_TYPE.COLLECTION || PorthosComm.Event.eventType == Network.GameDef.eEVENT_TYPE.PRIZE_DROP)
 			{
 				StartCoroutine(routine_prepare());
 			}

@@ -46,7 +46,7 @@ namespace Telrorex
 			set {
 				_missionDataList = value;
 
-				var remain = value[0].remain_time_milli;
+				var remain = value.Count > 0 ? value[0].remain_time_milli : 0;
 				_missionRemainTime = TimeSpan.FromMilliseconds(remain);
 			}
 		}

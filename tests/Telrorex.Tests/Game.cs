@@ -1,7 +1,8 @@
-// The tests' host: one game world for the whole run (the game keeps its singletons in statics, as in Unity),
-// the game server stand-in on a free loopback port, serving a copy of its data that each test may add answers to.
+// The tests' host: one game world for the whole run, started as host/ starts it (scene 0's root object) and booted to
+// the home, with the game server stand-in on a free loopback port serving a copy of its data that tests may add answers to.
 using System;
 using System.IO;
+using System.Linq;
 using Framework;
 using GameServer;
 using UnityEngine;
@@ -20,19 +21,35 @@ namespace Telrorex.Tests
 		public static void Start()
 		{
 			if (s_server != null) return;
+			Engine.ProjectRoot = Root();
 			var temp = Path.Combine(Path.GetTempPath(), "telrorex-tests-" + Guid.NewGuid().ToString("N"));
 			Application.persistentDataPath = Path.Combine(temp, "persistent");
 			s_data = Path.Combine(temp, "server");
 			Copy(Path.Combine(Engine.ProjectRoot, "stubs/GameServer/data"), s_data);
-			s_server = new GameServerStandIn(s_data, 0);
-			s_server.Start();
-			var root = new GameObject("Root");
-			root.AddComponent<NetworkContext>();
-			root.AddComponent<AssetBundleData>();
+			s_server = Program.StartServer(s_data, 0);
+			Program.Boot();
 			NetworkContext.baseURL = s_server.BaseUrl;
-			new GameObject("webaccess_initializer").AddComponent<ServerWebAccessInitializer>();
 			Engine.Step();
+			// The boot as the player sees it, once: logo and first download up to the title, then the title tap's first
+			// communication up to the home (what each reached is kept for the boot's tests).
+			TitleReached = RunUntil(() => UnityEngine.Object.FindObjectOfType<Telrorex.UiHomeStartButton>()?.GetComponent<UIButton>()?.isEnabled == true, 3000);
+			LogoShown = SceneManager.IsPrevScene("logo") && SceneManager.IsCurrentScene("home");
+			FixedDownloaded = AssetBundleData.Instance.IsComplete;
+			int from = s_server.Requests.Count;
+			HomeReached = TitleReached && Program.TapTitle() && RunUntil(AtHome, 3000);
+			lock (s_server.Requests) TitleTapCalls = s_server.Requests.Skip(from).Select(c => c.Path).Where(p => p.EndsWith(".do")).ToArray();
+			if (HomeReached) HomeLabels = new[] { Telrorex.HomeStatus.Instance.m_player.m_nameLabel.text, Telrorex.HomeStatus.Instance.m_money.m_coinLabel.text };
 		}
+
+		// The home open with its start-up over: no command running and its buttons enabled again.
+		public static bool AtHome()
+		{
+			return Program.ReachedHome() && Telrorex.HomeManager.isInitialized && !Telrorex.HomeManager.Instance.isCommandExecuting
+				&& Telrorex.PorthosHome.Instance.GetComponentInChildren<UIButton>().isEnabled;
+		}
+
+		public static bool TitleReached, LogoShown, FixedDownloaded, HomeReached;
+		public static string[] TitleTapCalls = new string[0], HomeLabels = new string[0];
 
 		// What the server answers to <group>/<name>.do from now on.
 		public static void Answer(string call, string json)
@@ -42,6 +59,9 @@ namespace Telrorex.Tests
 		}
 
 		public static bool RunUntil(Func<bool> done, int frames = 1200) { return Engine.Run(done, frames); }
+
+		// The project folder (holding Assets/), from this file's place in the source tree: the build output may be anywhere.
+		static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "") { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", "..")); }
 
 		static void Copy(string from, string to)
 		{

@@ -216,7 +216,8 @@ namespace Framework {
 		/// <param name="dipIndex">Dip index.</param>
 		/// <typeparam name="T">Enumの型</typeparam>
 		public bool Get<T>(T dipIndex) where T : System.IConvertible {
-			return false;
+			var category = Find<T>();
+			return category != null && category[dipIndex.ToInt32(null)];
 		}
 
 		/// <summary>

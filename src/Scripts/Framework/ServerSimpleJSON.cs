@@ -51,7 +51,12 @@ namespace Framework
 			}
 
 			IEnumerator en = this.jObject( ( System.Object o ) =>{ this.oResultDictionary = o as Dictionary<string, object>; } );
-			while ( en.MoveNext() ) { yield return en; }
+			// 途中の例外も Exception に格納する(外へ投げるとコルーチンごと止まる)
+			while ( true ) {
+				try{ if( !en.MoveNext() ) break; }
+				catch( Exception e ){ this.oException = e; yield break; }
+				yield return null;
+			}
 		}
 		
 		// --------------------------------------------------

@@ -13,7 +13,7 @@
 // An Animator's "fields": { "defaultState": "In", "speed": 1, "states": { "In": { "length": 0.5, "tag": "In",
 //   "loop": false, "events": [ { "time": 0.5, "function": "OnOpened", "int": 0, "float": 0, "string": "" } ] } },
 //   "transitions": { "trigger or bool": "State", "!bool": "State when the bool is false" } }
-// A ScriptableObject file is the JSON object of its fields (or { "fields": {...} }).
+// A ScriptableObject file is the JSON object of its fields (or { "fields": {...} }); "m_Script" (or "type") may name its own subclass.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -78,7 +78,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Component types by full name, else by simple name; assemblies not loaded yet are loaded from references.
+		// Component and ScriptableObject types by full name, else by simple name; assemblies not loaded yet are loaded from references.
 		internal static Type FindType(string name)
 		{
 			lock (s_types)
@@ -98,7 +98,7 @@ namespace UnityEngine
 							if (a.IsDynamic) continue;
 							Type[] types;
 							try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(x => x != null).ToArray(); }
-							t = types.FirstOrDefault(x => typeof(Component).IsAssignableFrom(x) && (x.Name == name || x.FullName.Replace('+', '.') == name));
+							t = types.FirstOrDefault(x => (typeof(Component).IsAssignableFrom(x) || typeof(ScriptableObject).IsAssignableFrom(x)) && (x.Name == name || x.FullName.Replace('+', '.') == name));
 							if (t != null) break;
 						}
 				}
@@ -109,7 +109,7 @@ namespace UnityEngine
 		internal static void Fill(object target, JsonElement fields)
 		{
 			if (fields.TryGetProperty("fields", out var inner) && inner.ValueKind == JsonValueKind.Object) fields = inner;
-			foreach (var f in fields.EnumerateObject()) SetMember(target, f.Name, f.Value, null);
+			foreach (var f in fields.EnumerateObject()) if (f.Name != "m_Script" && f.Name != "type") SetMember(target, f.Name, f.Value, null);
 		}
 
 		static void SetMember(object target, string name, JsonElement v, GameObject root)

@@ -6,6 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using System.Reflection;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -67,16 +68,24 @@ namespace UnityEngine
 			type = type ?? typeof(Object);
 			string leaf = path.Substring(path.LastIndexOf('/') + 1);
 			Object asset = null;
+			string soId = Find(path, ".asset.json") ?? Find(path, ".json");
+			Type soType = soId != null && type.IsAssignableFrom(typeof(ScriptableObject)) ? ScriptType(soId) : null;
+			if (soType != null) type = soType;   // a request for Object or ScriptableObject gets the asset's own class
 			if (typeof(TextAsset).IsAssignableFrom(type)) asset = Text(path, leaf);
 			else if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject))
 			{
-				string id = Find(path, ".asset.json") ?? Find(path, ".json");
+				string id = soId;
 				if (id != null) asset = Cached(id, type.FullName, () =>
 				{
-					var so = (Object)Cloner.New(type);
-					so.name = leaf;
-					using (var doc = JsonDocument.Parse(Bytes(id), s_json)) Prefab.Fill(so, doc.RootElement);
-					return so;
+					using (var doc = JsonDocument.Parse(Bytes(id), s_json))
+					{
+						var t = ScriptType(id) ?? type;
+						var so = (Object)Cloner.New(t);
+						so.name = leaf;
+						Prefab.Fill(so, doc.RootElement);
+						t.GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(so, null);
+						return so;
+					}
 				});
 			}
 			else if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
@@ -116,6 +125,22 @@ namespace UnityEngine
 			if (!m_cache.TryGetValue(key, out var o) || Object.IsNull(o)) m_cache[key] = o = make();
 			return o;
 		}
+		// "m_Script" (or "type") names the asset's own class, a ScriptableObject subclass, as Unity's asset files do.
+		Type ScriptType(string id)
+		{
+			try
+			{
+				using (var doc = JsonDocument.Parse(Bytes(id), s_json))
+				{
+					var r = doc.RootElement;
+					if (r.ValueKind != JsonValueKind.Object || !(r.TryGetProperty("m_Script", out var n) || r.TryGetProperty("type", out n)) || n.ValueKind != JsonValueKind.String) return null;
+					var t = Prefab.FindType(n.GetString());
+					return t != null && typeof(ScriptableObject).IsAssignableFrom(t) ? t : null;
+				}
+			}
+			catch (JsonException) { return null; }
+		}
+
 		bool LooksLikePrefab(string id)
 		{
 			try

@@ -435,13 +435,14 @@ namespace Framework
 			BGM prev_peek = _bgm_stack.Peek();	// 現在トップのスタックを確認
 			// スタックに要求元を追加し優先度の高いものをトップにして要求順に並び替える
 			_bgm_stack.Add(bgm);
+			var requested = new List<BGM>(_bgm_stack);	// 要求順
 			_bgm_stack.Sort(
 				delegate(BGM a, BGM b)
 				{
 					if (a.Priority != b.Priority)
 				    return (a.Priority - b.Priority);
 
-					return _bgm_stack.FindIndex(i => i == a) - _bgm_stack.FindIndex(i => i == b);
+					return requested.IndexOf(a) - requested.IndexOf(b);
 				}
 			);
 			BGM peek = _bgm_stack.Peek();

@@ -253,7 +253,7 @@ namespace Telrorex.Network {
 				var tinfo = this.CurrentTransactionInfo;
 				this.CompletePurchaseSuccessCallback();
 				PorthosComm.networkData.Set(r);
-				this.OnPurchaseSuccess(tinfo, r.cp_destination, 0);
+				this.OnPurchaseSuccess(tinfo, r.cp, r.cp_destination);
 			} else {
 				var ret_code = PURCHASE_COMPLETE_RESULT.FAILURE;
 				if (res.res_code == 301) { // Server 側の validation に失敗

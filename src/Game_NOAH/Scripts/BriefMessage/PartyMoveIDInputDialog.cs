@@ -112,7 +112,7 @@ namespace Telrorex
 						{
 							//引継ぎ成功!
 							SaveContext.loginAccount = accountTransferResponse.account_id;
-							NoahPartyManager.Instance.transferedAccount = (int)accountTransferResponse.party_id;
+							NoahPartyManager.Instance.transferedAccount = accountTransferResponse.party_id;
 
 							//アカウント引継を元のアカウントにメッセージをリクエストするので、引継アカウントのinquiryIDを引き継ぎます。
 							if( string.IsNullOrEmpty( accountTransferResponse.inquiry_id) == false )

@@ -1295,6 +1295,7 @@ namespace Telrorex {
                         {
                             int type_num = (int)type;
                             OptionVal param = opt_array.Find(d => d.type == type_num);
+                            if (param == null) continue;
 
                             switch (type_num)
                             {

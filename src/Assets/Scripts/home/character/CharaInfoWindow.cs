@@ -666,7 +666,7 @@ namespace Telrorex
             { btn.isEnabled = true; }
             GameObject dialog = null;
             while (dialog == null)
-            { yield return null; dialog = GameObject.Find("Dialog_Itemuse(Clone)"); }
+            { yield return null; dialog = GameObject.Find("Dialog_itemuse(Clone)"); }
             //#   押せるまでは矢印表示しない
             //#   NOに押せないように
             hide_arrow();

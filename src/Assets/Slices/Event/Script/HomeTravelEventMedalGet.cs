@@ -381,6 +381,7 @@ public class HomeTravelEventMedalGet : UiWindow {
 				HomeResultManager.Instance.m_isCommDisconnect = true;
 			}
 			/* goto TOPの汎用リトライ機能はフレームワーク側にあるためHomeResult側へ丸投げ */
+			other_close_item_list.ForEach((item)=>{item.m_button.isEnabled = true;}); isReturnButtonEnabled = true; m_coroutineOnTap = null; /* 失敗時もタップを戻す */
 			yield break;
 		}
 		

@@ -127,7 +127,7 @@ namespace Telrorex {
 			comm.RequestComm(
 				Telrorex.Network.GamePartyFriendRequestRequest.Create(user_list.ToArray()),
 				delegate(bool success, Framework.ServerWebResponse response) {
-					is_success = true;
+					is_success = success;
 				}
 			);
 

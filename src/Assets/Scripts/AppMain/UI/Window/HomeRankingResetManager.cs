@@ -53,7 +53,7 @@ namespace Telrorex
 
 				//ウィンドウオープンを待ちフェードで紛れさせる
 				HomeRankingResetRankBonus rank = obj.GetComponent<HomeRankingResetRankBonus>();
-				if (!rank.Opened)
+				while (!rank.Opened)
 					yield return null;
 				Fade.Start(Color.clear);
 				fade_ok = true;
@@ -80,7 +80,7 @@ namespace Telrorex
 				{
 					//ウィンドウオープンを待ちフェードで紛れさせる
 					HomeRankingResetScoreBonus rank = obj.GetComponent<HomeRankingResetScoreBonus>();
-					if (!rank.Opened)
+					while (!rank.Opened)
 					{
 						yield return null;
 					}

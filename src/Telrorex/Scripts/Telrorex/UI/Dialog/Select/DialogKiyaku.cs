@@ -34,7 +34,7 @@ namespace Telrorex
 		{
 			this.PlaySE(UiConfig.eSE.Select);
 
-			m_pageIndex = (m_pageIndex + 1) % m_userResponseAgreement.user_agreements.Length;
+			m_pageIndex = (m_pageIndex + 1) % m_userResponseAgreement.user_agreement_list.Length;
 			change_page(m_pageIndex);
 		}
 
