@@ -73,7 +73,7 @@ public static class Program
 		{
 			var type = typeof(Framework.SceneManager).Assembly.GetType(name);
 			if (type == null) { Debug.LogWarning("host: " + name + " is not in the build"); continue; }
-			var c = go.AddComponent(type);
+			var c = (name == "Framework.PoolManager" ? new GameObject("PoolManager") : go).AddComponent(type); // its children are the pooled objects
 			if (c is Framework.SceneManager)
 			{
 				Set(c, "m_BootScene", new Framework.SceneManager.Scene("logo", Framework.SceneManager.Type.Object, false));

@@ -55,7 +55,9 @@ namespace Telrorex.Tests
 		public static void Answer(string call, string json)
 		{
 			Start();
-			File.WriteAllText(Path.Combine(s_data, call + ".json"), json);
+			var path = Path.Combine(s_data, call + ".json");
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.WriteAllText(path, json);
 		}
 
 		public static bool RunUntil(Func<bool> done, int frames = 1200) { return Engine.Run(done, frames); }

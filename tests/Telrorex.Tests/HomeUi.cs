@@ -36,6 +36,9 @@ namespace Telrorex.Tests
 			var chara = md["md_base"].AsArray().First(t => (string)t["name"] == "character")["data"].AsObject();
 			chara["character_base_list"] = list;
 			chara["mVerSV"] = "chara" + bases;
+			var tale = md["md_base"].AsArray().First(t => (string)t["name"] == "fairytale")["data"].AsObject();
+			tale["fairytale_base_list"] = new JsonArray(Enumerable.Range(1, bases).Select(i => JsonNode.Parse("{\"id\":" + i + ",\"name\":\"Tale" + i + "\",\"normal_bgm_name\":\"puzzle_w1\",\"fever_bgm_name\":\"puzzle_fever_w\"}")).ToArray());
+			tale["mVerSV"] = "tale" + bases;
 			Game.Answer("game/GetMasterData", md.ToJsonString());
 			var home = ShippedHome();
 			home["user_data"]["use_character_id"] = (int)owned[0]["character_id"];

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MaterialInfo = CharacterMaterialInfo.MaterialInfoClass;
-using ItemInfo = CharacterMaterialInfo.ConsumeItemInfo;
+//using MaterialInfo = CharacterMaterialInfo.MaterialInfoClass;
+//using ItemInfo = CharacterMaterialInfo.ConsumeItemInfo;
 using System.Text;
 using Framework;
 

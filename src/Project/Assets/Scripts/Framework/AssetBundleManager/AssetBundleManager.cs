@@ -538,6 +538,7 @@ namespace Framework
 		//=====================================================================================
 		public static void ReleaseWebStream( DownloadData data )
 		{
+			if (data != null)	// LoadStorageOrDownloadFile と同じく一覧に無いファイルは対象外
 			data.ReleaseWebStream();
 		}
 
