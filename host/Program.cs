@@ -124,6 +124,7 @@ public static class Program
 				cc.m_mission.m_poster.m_pictureNameFormat = "Picture{0:d2}.png";
 				cc.m_room = new Telrorex.CommonContainer.room_t { m_itemFileFormat = "Assets/AssetBundleRes/Room/Item/{0:d5}.prefab" };
 			}
+			if (c is Telrorex.RoomStatics) Set(c, "m_roomDefinitionFile", "Assets/Resources/ScriptableObjects/Room/RoomDefinition.asset");
 			if (c is Telrorex.ShopManager) Set(c, "m_ShopMoneyPrefab", Resources.Load<GameObject>("Prefabs/UI/Shop/HomeShopMoney"));
 			if (c is Telrorex.RuleManager rule)
 			{

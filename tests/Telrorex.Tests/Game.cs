@@ -55,9 +55,16 @@ namespace Telrorex.Tests
 		public static void Answer(string call, string json)
 		{
 			Start();
-			var path = Path.Combine(s_data, call + ".json");
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			File.WriteAllText(path, json);
+			Serve(call + ".json", System.Text.Encoding.UTF8.GetBytes(json));
+		}
+
+		// A file the server serves (asset server) at <path> from now on.
+		public static void Serve(string path, byte[] bytes)
+		{
+			Start();
+			var file = Path.Combine(s_data, path);
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllBytes(file, bytes);
 		}
 
 		public static bool RunUntil(Func<bool> done, int frames = 1200) { return Engine.Run(done, frames); }

@@ -188,6 +188,7 @@ namespace Telrorex {
 						{
 								// ガチャシーケンス終了時にイベントを解除
 								HomeGacha.Event -= callbackGachaEvent;
+								isReturnButtonEnabled = true;
 								
 								// ルームアイテムが重複でメールボックスに送られた場合
 								if( PorthosComm.networkData.lastGachaExecResponse != null && PorthosComm.networkData.lastGachaExecResponse.is_room_item_over == 1)

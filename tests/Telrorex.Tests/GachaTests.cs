@@ -1,0 +1,100 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using Framework;
+using UnityEngine;
+using Xunit;
+
+namespace Telrorex.Tests
+{
+	// Job 13: the gacha list from the home's gacha button (game/GachaBanner), a cell's price button and its checks.
+	public class GachaTests
+	{
+		static string Banner(int id, int type, string name, int coin, int cp) => "{\"gacha_group_id\":" + id + ",\"name\":\"" + name + "\",\"gacha_type\":" + type
+			+ ",\"info\":\"\",\"disp_image_id\":0,\"banner_file\":\"\",\"now_step\":0,\"price\":[{\"gacha_id\":" + (id * 10) + ",\"count\":1,\"price_coin\":" + coin
+			+ ",\"price_cp\":" + cp + ",\"have_free_ticket_num\":0,\"enable\":1,\"step\":0}]}";
+
+		static readonly string List = "{\"res_code\":0,\"gacha_list\":[" + Banner(1, 3, "Event", 0, 50) + "," + Banner(2, 1, "Coin", 300, 0)
+			+ "],\"banner_list\":[],\"gacha_badge_normal\":0,\"gacha_badge_event\":0,\"tab_name_coin_gacha\":\"COIN\",\"tab_name_cp_gacha\":\"DIA\",\"tab_name_gakuya_gacha\":\"ROOM\"}";
+
+		static HomeGachaSelector Open()
+		{
+			Game.Start();
+			Assert.True(Game.RunUntil(Game.AtHome, 6000), "the boot did not reach the home");
+			Game.Answer("game/GachaBanner", List);
+			HomeUi.Tap(PorthosHome.Instance, "menu/gacha");
+			return HomeUi.Window<HomeGachaSelector>();
+		}
+
+		static HomeGachaListItem[] Cells(HomeGachaSelector selector, string tab) { return selector.transform.Find(tab + "/scroll/cells").GetComponentsInChildren<HomeGachaListItem>(); }
+
+		static void Close(HomeGachaSelector selector)
+		{
+			HomeUi.Close(selector);
+			Assert.True(Game.RunUntil(Game.AtHome));
+		}
+
+		[Fact]
+		public void HomeGachaButtonListsTheBanners()
+		{
+			var selector = Open();
+			// The list opens on the event tab; the normal tab shows the coin banner.
+			Assert.Equal(new[] { 1 }, Cells(selector, "event").Select(c => c.Data.gacha_group_id));
+			Assert.Equal("50", HomeUi.Text(Cells(selector, "event")[0], "first/money/label"));
+			HomeUi.Tap(selector, "normal_btn");
+			Assert.False(selector.transform.Find("event").gameObject.activeSelf);
+			Assert.Equal(new[] { 2 }, Cells(selector, "normal").Select(c => c.Data.gacha_group_id));
+			Assert.Equal("300", HomeUi.Text(Cells(selector, "normal")[0], "first/money/label"));
+			Assert.Equal("COIN", HomeUi.Text(selector, "normal_btn/label"));
+			Close(selector);
+		}
+
+		// Yes on the confirmation draws: GachaExec with the banner's gacha id and count, the doors open, a tap turns the
+		// book over, the drawn cast's information shows, OK ends the draw with the coins the server left.
+		[Fact]
+		public void YesDrawsAndShowsTheDrawnCast()
+		{
+			var selector = Open();
+			var user = HomeUi.ShippedHome()["user_data"].AsObject();
+			user["coin"] = 900;
+			Game.Answer("game/GachaExec", "{\"res_code\":0,\"result\":[{\"character_id\":1,\"new_flg\":0,\"rarity\":3,\"exp_percent\":50,\"skill\":{\"lv\":2,\"max_lv\":5,\"exp\":0,\"need_exp\":10},"
+				+ "\"skill_old\":{\"lv\":1,\"max_lv\":5,\"exp\":0,\"need_exp\":10},\"prize\":{\"prize_type\":800,\"prize_id\":1,\"prize_num\":1}}],\"user_data\":" + user.ToJsonString() + "}");
+			HomeUi.Tap(selector, "normal_btn");
+			HomeUi.Tap(Cells(selector, "normal")[0], "first");
+			HomeUi.Answer("DialogGacha", "right_btn");
+			var ui = HomeUi.Window<HomeGachaEffectUI>();
+			var exec = Game.Server.Requests.Last(r => r.Path.EndsWith("game/GachaExec.do"));
+			Assert.Equal(new[] { "20", "1" }, new[] { exec.Params["gacha_id"], exec.Params["count"] });
+			var info = ui.transform.Find("information").gameObject;
+			Assert.True(Game.RunUntil(() => ui.transform.Find("doors").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsTag("open")));
+			Assert.False(info.activeSelf);
+			for (int i = 0; i < 30 && !info.activeSelf; i++) { Input.SetMouse(Vector3.zero, true); Engine.Step(); Input.SetMouse(Vector3.zero, false); Game.RunUntil(() => info.activeSelf, 10); }
+			Assert.True(info.activeSelf, "the drawn cast was not shown");
+			Assert.Equal("Cast1", HomeUi.Text(info.transform, "skill/name"));
+			HomeUi.Tap(info.transform, "ok_btn");
+			Assert.True(Game.RunUntil(() => ui == null), "the effect did not close");
+			Assert.Equal(900, PorthosComm.userData.coin);
+			Assert.True(selector.isReturnButtonEnabled);
+			Close(selector);
+		}
+
+		// A price button checks the money first: 50 dia with none asks to go to the shop; 300 of 1,200 coins asks to confirm
+		// with the cost. Answered No, nothing is drawn and the list stays usable.
+		[Theory]
+		[InlineData("event", "DialogYesNo", null)]
+		[InlineData("normal", "DialogGacha", "300")]
+		public void PriceButtonChecksTheMoneyThenAsks(string tab, string dialog, string cost)
+		{
+			var selector = Open();
+			int draws = HomeUi.Calls("game/GachaExec");
+			HomeUi.Tap(selector, tab + "_btn");
+			HomeUi.Tap(Cells(selector, tab)[0], "first");
+			GameObject d = null;
+			Assert.True(Game.RunUntil(() => (d = GameObject.Find(dialog + "(Clone)")) != null), dialog + " did not open");
+			if (cost != null) Assert.Equal(cost, HomeUi.Text(d.transform, "cost/label"));
+			HomeUi.Answer(dialog, "left_btn");
+			Assert.Equal(draws, HomeUi.Calls("game/GachaExec"));
+			Assert.True(selector.isReturnButtonEnabled);
+			Close(selector);
+		}
+	}
+}

@@ -1,0 +1,114 @@
+// Job 10: the puzzle round as the home's play button starts it (GameStart, then the "puzzle" scene), fed with touches like a player.
+using System.Linq;
+using System.Text.Json.Nodes;
+using Framework;
+using UnityEngine;
+using Xunit;
+
+namespace Telrorex.Tests
+{
+	public class PuzzleTests
+	{
+		// What the server answers to GameStart: the home's full user data and the round's settings.
+		static string GameStart()
+		{
+			var res = JsonNode.Parse(@"{ ""res_code"": 0, ""client_wait"": 0, ""error_msg"": """", ""stamina"": {},
+				""chara_score_data"": [ { ""character_id"": 1, ""score"": 100, ""max_score"": 100, ""sprite_id"": 1 }, { ""character_id"": 2, ""score"": 100, ""max_score"": 100, ""sprite_id"": 2 },
+					{ ""character_id"": 3, ""score"": 100, ""max_score"": 100, ""sprite_id"": 3 }, { ""character_id"": 4, ""score"": 100, ""max_score"": 100, ""sprite_id"": 4 },
+					{ ""character_id"": 5, ""score"": 100, ""max_score"": 100, ""sprite_id"": 5 } ],
+				""game_extension"": { ""weekly_high_score"": 0, ""extension_score"": 0, ""extension_cp"": 0 }, ""last_bonus_roulette_list"": [ 100, 200 ],
+				""stage_def"": ""StageDef_001"", ""sp_list"": [ 10001, 10002, 10003 ], ""use_item_id_array"": [], ""event_type"": 0, ""puzzle_play_id"": 1 }").AsObject();
+			res["user_data"] = HomeUi.ShippedHome()["user_data"].DeepClone();
+			return res.ToJsonString();
+		}
+
+		// The player's way into a round: the home's play button, the item selection's start (PreGameStart, GameStart,
+		// then the "puzzle" scene); returns at "GO", when the pieces start to flow and the cursor takes touches.
+		public static void StartRound()
+		{
+			Game.Start();
+			if (SingletonBase<PuzzleSequence>.Instance != null && PuzzleCursor.isControllable) return;
+			Assert.True(Game.HomeReached, "the boot did not reach the home");
+			Game.Answer("game/GameStart", GameStart());
+			HomeUi.Tap(PorthosHome.Instance, "play/start");
+			HomeUi.Tap(HomeUi.Window<HomeSelectItem>(), "start", 1);
+			Assert.True(Game.RunUntil(() => SceneManager.IsCurrentScene("puzzle") && SingletonBase<PuzzleSequence>.Instance != null, 600));
+			Assert.False(PuzzleCursor.isControllable);
+			Assert.True(Game.RunUntil(() => PuzzleCursor.isControllable, 1800));
+		}
+
+		public static Vector2 Screen(Vector3 world) { return UICamera.mainCamera.WorldToScreenPoint(world); }
+
+		// Drags finger 1 from the first piece through the others, one frame per step, then lifts it.
+		public static void Drag(params PuzzlePiece[] pieces)
+		{
+			Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Began, position = Screen(pieces[0].transform.position) });
+			Engine.Step();
+			foreach (var p in pieces.Skip(1))
+				for (int i = 0; i < 6; i++)
+				{
+					Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Moved, position = Screen(p.transform.position) });
+					Engine.Step();
+				}
+			Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Ended, position = Screen(pieces.Last().transform.position) });
+			Engine.Step();
+			Input.SetTouches();
+		}
+
+		// A row of three pieces of one kind that all lie inside the play area.
+		public static PuzzlePiece[] Row(int notKind = 0)
+		{
+			PuzzlePiece[] row = null;
+			Game.RunUntil(() => (row = PuzzleRiver.GetTouchablePieceList().Where(p => p.kindId < 10000 && p.kindId != notKind && p.transform.position.y < 0.6f && p.transform.position.y > -0.5f)
+				.GroupBy(p => p.kindId).Select(g => g.OrderBy(p => p.transform.position.x).ToArray()).FirstOrDefault(g => g.Length >= 3)) != null, 600);
+			Assert.NotNull(row);
+			return row;
+		}
+
+		[Fact]
+		public void RoundFlowsAndDraggingThreeOfAKindErasesThemForScore()
+		{
+			StartRound();
+			var piece = PuzzleRiver.GetTouchablePieceList().First();
+			float y = piece.transform.position.y;
+			Game.RunUntil(() => false, 30);
+			Assert.True(piece.transform.position.y < y);
+
+			var row = Row();
+			ulong score = UiScore.Value;
+			int combo = UiCombo.Count;
+			Drag(row);
+			Game.RunUntil(() => false, 5);
+			Assert.All(row, p => Assert.DoesNotContain(p, PuzzleRiver.GetTouchablePieceList()));
+			// 3 pieces of 100 points, ratio by match size and the combo counting this match, x the act's ratio
+			float ratio = RuleDefinition.basic.CalcScoreRatio(3, combo + 1) * RuleDefinition.act.GetScoreRatio(PuzzleCutScene.currentAct);
+			Assert.Equal(score + 3 * (ulong)(100 * ratio), UiScore.Value);
+		}
+
+		[Fact]
+		public void DraggingOntoAnotherKindIsAMiss()
+		{
+			StartRound();
+			var row = Row();
+			var other = PuzzleRiver.GetTouchablePieceList().Where(p => p.kindId < 10000 && p.kindId != row[0].kindId)
+				.OrderBy(p => (p.transform.position - row[0].transform.position).sqrMagnitude).First();
+			Drag(row[0], other);
+			Game.RunUntil(() => false, 5);
+			Assert.DoesNotContain(row[0], PuzzleRiver.GetTouchablePieceList());
+			Assert.Contains(other, PuzzleRiver.GetTouchablePieceList());
+		}
+
+		[Theory]
+		[InlineData(2, 0, 1.0f)]
+		[InlineData(3, 0, 1.5f)]
+		[InlineData(5, 0, 2.5f)]
+		[InlineData(2, 4, 1.4f)]
+		[InlineData(4, 2, 2.4f)]
+		public void ScoreRatioGrowsWithMatchAndCombo(int match, int combo, float expected)
+		{
+			Game.Start();
+			var rule = Resources.Load<RuleDefinition>("ScriptableObjects/Puzzle/RuleDefinition");
+			Assert.Equal(expected, rule.m_basic.CalcScoreRatio(match, combo), 3);
+		}
+	}
+}
