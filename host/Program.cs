@@ -110,7 +110,7 @@ public static class Program
 				travel.m_stageCastIconFile = "{0}/{1}/StageCastIcon.prefab";
 				var coll = cc.m_event.m_collection;
 				coll.m_resourceRoot = "Assets/AssetBundleRes/Event/Collection";
-				coll.m_subDirectoryArray = new[] { "{0}/{1}" };
+				coll.m_subDirectoryArray = new[] { "{0}/{1}/" };
 				coll.m_collectionBtnDecoFormat = "{0}/{1}/BtnDeco.prefab";
 				coll.m_boxFormat = "{0}/{1}/Box{2:d2}.prefab";
 				coll.m_boxPrizeFormat = "{0}/{1}/BoxPrize.prefab";

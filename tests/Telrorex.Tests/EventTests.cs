@@ -6,7 +6,8 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 17: the travel event's medal boxes left unopened, offered again at the home's start; opening one, and a refused open.
+	// Job 17: the travel event's medal boxes left unopened, offered again at the home's start; opening one, and a refused open;
+	// the collection event's box from the home's event button.
 	public class EventTests
 	{
 		const int Play = 77;
@@ -78,6 +79,42 @@ namespace Telrorex.Tests
 			Assert.Equal(before + 2, HomeUi.Calls("game/OpenMedalBox"));
 			Assert.False(boxes[0].m_button.isEnabled);
 			Finish(w, home);
+		}
+
+		// The collection event's window from the home's event button: the server's status (round, collected objects, prize,
+		// rank) shown with the event's files from the asset server; the how-to-play opens once, the first time, and is reported seen.
+		[Theory]
+		[InlineData(1)]
+		[InlineData(0)]
+		public void CollectionEventShowsTheServersBoxFromTheHome(int seen)
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			HomeUi.ServeCollectionEventFiles();
+			home["event_base"] = HomeUi.CollectionEventBase(seen);
+			HomeUi.Restart(home);
+			Game.Answer("game/SetEventView", "{\"res_code\":0}");
+			Game.Answer("game/CollectionEventInfo", "{\"res_code\":0,\"collection_event_info\":{\"is_enable\":1,\"event_base\":" + home["event_base"].ToJsonString() +
+				",\"status\":{\"now_round\":2,\"round_max\":3,\"round_clear\":1,\"all_complete\":0,\"text_reword\":\"Gift\",\"collection_max\":3,\"have_collection_list\":[1,3]," +
+				"\"prize_list\":[{\"prize_type\":2,\"prize_id\":0,\"prize_num\":300}],\"ranking_enable\":1,\"my_ranking\":{\"rank\":12,\"user_id\":1,\"chara\":1,\"name\":\"Me\",\"point\":40}}}}");
+			int views = HomeUi.Calls("game/SetEventView");
+			Assert.True(Game.RunUntil(() => PorthosHome.Instance.transform.Find("play/event/BtnDeco(Clone)")?.gameObject.activeInHierarchy == true));	// the event's button, decorated
+			HomeUi.Tap(PorthosHome.Instance, "play/event");
+			var w = HomeUi.Window<HomeEventCollectionList>();
+			Assert.Equal(HomeUi.CollectionEventId.ToString(), Game.Server.Requests.Last(c => c.Path.EndsWith("game/CollectionEventInfo.do")).Params["event_id"]);
+			Assert.Equal(new[] { "開催期間 12/25 23:59", "12位" }, new[] { HomeUi.Text(w, "period"), HomeUi.Text(w, "rank") });
+			var prize = w.GetComponentInChildren<HomeEventCollectionListPrize>();
+			Assert.Equal(new[] { "2", "Gift", "money_icon" }, new[] { prize.m_labelNumberOfBox.text, prize.m_labelPresentCondition.text, prize.m_spritePresentIcon.spriteName });
+			Assert.True(prize.m_halfwayRootObj.activeSelf);
+			var box = w.GetComponentInChildren<HomeEventCollectionBox>();
+			Assert.Equal("Box02(Clone)", box.name);		// the second round's box
+			Assert.Equal(new[] { "Obj01(Clone)", null, "Obj03(Clone)" }, box.m_attachNodeArray.Select(n => n.GetComponentInChildren<HomeEventCollectionBox_ObjFrame>()?.m_objRoot.GetChild(0).name));
+			var help = Object.FindObjectOfType<WindowWebView>();
+			Assert.Equal(seen == 0, help != null);
+			Assert.Equal(views + (seen == 0 ? 1 : 0), HomeUi.Calls("game/SetEventView"));
+			if (help != null) HomeUi.Tap(help, "close");
+			HomeUi.Close(w);
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
 		}
 	}
 }

@@ -9,8 +9,8 @@ namespace Telrorex.Tests
 		[Fact]
 		public void TimerRunsOutAndTheRoundsFiguresGoToTheServerWithGameClear()
 		{
-			PuzzleTests.StartRound();
-			PuzzleTests.Drag(PuzzleTests.Row());
+			Round.Start();
+			Round.Drag(Round.Row());
 			Game.RunUntil(() => false, 5);
 			ulong score = UiScore.Value;
 			Assert.True(score > 0);

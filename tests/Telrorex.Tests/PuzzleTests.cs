@@ -9,6 +9,56 @@ namespace Telrorex.Tests
 {
 	public class PuzzleTests
 	{
+		[Fact]
+		public void RoundFlowsAndDraggingThreeOfAKindErasesThemForScore()
+		{
+			Round.Start();
+			var piece = PuzzleRiver.GetTouchablePieceList().First();
+			float y = piece.transform.position.y;
+			Game.RunUntil(() => false, 30);
+			Assert.True(piece.transform.position.y < y);
+
+			var row = Round.Row();
+			ulong score = UiScore.Value;
+			int combo = UiCombo.Count;
+			Round.Drag(row);
+			Game.RunUntil(() => false, 5);
+			Assert.All(row, p => Assert.DoesNotContain(p, PuzzleRiver.GetTouchablePieceList()));
+			// 3 pieces of 100 points, ratio by match size and the combo counting this match, x the act's ratio
+			float ratio = RuleDefinition.basic.CalcScoreRatio(3, combo + 1) * RuleDefinition.act.GetScoreRatio(PuzzleCutScene.currentAct);
+			Assert.Equal(score + 3 * (ulong)(100 * ratio), UiScore.Value);
+		}
+
+		[Fact]
+		public void DraggingOntoAnotherKindIsAMiss()
+		{
+			Round.Start();
+			var row = Round.Row();
+			var other = PuzzleRiver.GetTouchablePieceList().Where(p => p.kindId < 10000 && p.kindId != row[0].kindId)
+				.OrderBy(p => (p.transform.position - row[0].transform.position).sqrMagnitude).First();
+			Round.Drag(row[0], other);
+			Game.RunUntil(() => false, 5);
+			Assert.DoesNotContain(row[0], PuzzleRiver.GetTouchablePieceList());
+			Assert.Contains(other, PuzzleRiver.GetTouchablePieceList());
+		}
+
+		[Theory]
+		[InlineData(2, 0, 1.0f)]
+		[InlineData(3, 0, 1.5f)]
+		[InlineData(5, 0, 2.5f)]
+		[InlineData(2, 4, 1.4f)]
+		[InlineData(4, 2, 2.4f)]
+		public void ScoreRatioGrowsWithMatchAndCombo(int match, int combo, float expected)
+		{
+			Game.Start();
+			var rule = Resources.Load<RuleDefinition>("ScriptableObjects/Puzzle/RuleDefinition");
+			Assert.Equal(expected, rule.m_basic.CalcScoreRatio(match, combo), 3);
+		}
+	}
+
+	// The round as a player reaches and plays it (shared with the skill and end-of-round tests).
+	static class Round
+	{
 		// What the server answers to GameStart: the home's full user data and the round's settings.
 		static string GameStart()
 		{
@@ -24,7 +74,7 @@ namespace Telrorex.Tests
 
 		// The player's way into a round: the home's play button, the item selection's start (PreGameStart, GameStart,
 		// then the "puzzle" scene); returns at "GO", when the pieces start to flow and the cursor takes touches.
-		public static void StartRound()
+		public static void Start()
 		{
 			Game.Start();
 			if (SingletonBase<PuzzleSequence>.Instance != null && PuzzleCursor.isControllable) return;
@@ -63,52 +113,6 @@ namespace Telrorex.Tests
 				.GroupBy(p => p.kindId).Select(g => g.OrderBy(p => p.transform.position.x).ToArray()).FirstOrDefault(g => g.Length >= 3)) != null, 600);
 			Assert.NotNull(row);
 			return row;
-		}
-
-		[Fact]
-		public void RoundFlowsAndDraggingThreeOfAKindErasesThemForScore()
-		{
-			StartRound();
-			var piece = PuzzleRiver.GetTouchablePieceList().First();
-			float y = piece.transform.position.y;
-			Game.RunUntil(() => false, 30);
-			Assert.True(piece.transform.position.y < y);
-
-			var row = Row();
-			ulong score = UiScore.Value;
-			int combo = UiCombo.Count;
-			Drag(row);
-			Game.RunUntil(() => false, 5);
-			Assert.All(row, p => Assert.DoesNotContain(p, PuzzleRiver.GetTouchablePieceList()));
-			// 3 pieces of 100 points, ratio by match size and the combo counting this match, x the act's ratio
-			float ratio = RuleDefinition.basic.CalcScoreRatio(3, combo + 1) * RuleDefinition.act.GetScoreRatio(PuzzleCutScene.currentAct);
-			Assert.Equal(score + 3 * (ulong)(100 * ratio), UiScore.Value);
-		}
-
-		[Fact]
-		public void DraggingOntoAnotherKindIsAMiss()
-		{
-			StartRound();
-			var row = Row();
-			var other = PuzzleRiver.GetTouchablePieceList().Where(p => p.kindId < 10000 && p.kindId != row[0].kindId)
-				.OrderBy(p => (p.transform.position - row[0].transform.position).sqrMagnitude).First();
-			Drag(row[0], other);
-			Game.RunUntil(() => false, 5);
-			Assert.DoesNotContain(row[0], PuzzleRiver.GetTouchablePieceList());
-			Assert.Contains(other, PuzzleRiver.GetTouchablePieceList());
-		}
-
-		[Theory]
-		[InlineData(2, 0, 1.0f)]
-		[InlineData(3, 0, 1.5f)]
-		[InlineData(5, 0, 2.5f)]
-		[InlineData(2, 4, 1.4f)]
-		[InlineData(4, 2, 2.4f)]
-		public void ScoreRatioGrowsWithMatchAndCombo(int match, int combo, float expected)
-		{
-			Game.Start();
-			var rule = Resources.Load<RuleDefinition>("ScriptableObjects/Puzzle/RuleDefinition");
-			Assert.Equal(expected, rule.m_basic.CalcScoreRatio(match, combo), 3);
 		}
 	}
 }

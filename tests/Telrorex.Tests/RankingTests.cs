@@ -6,7 +6,8 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 18: the cast ranking from the home's ranking button; the ranking-reset rewards at the home's start.
+	// Job 18: the cast ranking from the home's ranking button; the ranking-reset rewards at the home's start; the event ranking
+	// from the collection event's window.
 	public class RankingTests
 	{
 		const string CastRanking = "{\"term_str\":\"4/1-4/7\",\"ranking_character_id_list\":[3,1,2,1,1],\"status\":1,\"banner_data\":{\"path\":\"\",\"type\":0,\"action\":0,\"param\":\"\"}," +
@@ -104,6 +105,44 @@ namespace Telrorex.Tests
 			HomeUi.Close(info);
 			Assert.True(Game.RunUntil(() => !HomeRankingResetManager.Exists && Game.AtHome(), 3000));
 			Home();		// the home data without rewards again
+		}
+
+		static string[] EventCells(Component list, string tab) { return list.transform.Find(tab + "/scroll/grid").GetComponentsInChildren<HomeEventRankingCell>().Select(c => HomeUi.Text(c, "rank") + " " + HomeUi.Text(c, "name") + " " + HomeUi.Text(c, "point")).ToArray(); }
+
+		static string SentEvent(string param) { lock (Game.Server.Requests) return Game.Server.Requests.Last(c => c.Path.EndsWith("game/EventRankingInfo.do")).Params[param]; }
+
+		[Fact]
+		public void EventRankingFromTheCollectionEventSwitchesTabs()
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			HomeUi.ServeCollectionEventFiles();
+			home["event_base"] = HomeUi.CollectionEventBase(1);
+			HomeUi.Restart(home);
+			int me = PorthosComm.userData.user_id;
+			Game.Answer("game/CollectionEventInfo", "{\"res_code\":0,\"collection_event_info\":{\"is_enable\":1,\"event_base\":" + home["event_base"].ToJsonString() +
+				",\"status\":{\"now_round\":1,\"round_max\":3,\"round_clear\":0,\"all_complete\":0,\"text_reword\":\"Gift\",\"collection_max\":3,\"have_collection_list\":[]," +
+				"\"prize_list\":[{\"prize_type\":2,\"prize_id\":0,\"prize_num\":300}],\"ranking_enable\":1,\"my_ranking\":" + User(57, me, "Me", 1200) + "}}}");
+			HomeUi.Tap(PorthosHome.Instance, "play/event");
+			var coll = HomeUi.Window<HomeEventCollectionList>();
+
+			Game.Answer("game/EventRankingInfo", "{\"res_code\":0,\"event_ranking_list\":[" + User(1, 901, "Ann", 123456) + "," + User(2, 902, "Bob", 99000) + "],\"my_ranking\":" + User(57, me, "Me", 1200) + "}");
+			HomeUi.Tap(coll, "ranking_btn");
+			var list = HomeUi.Window<HomeEventRanking2Tab>();
+			Assert.Equal(new[] { HomeUi.CollectionEventId.ToString(), "0" }, new[] { SentEvent("event_id"), SentEvent("my_ranking") });
+			Assert.Equal(new[] { "1 Ann 123,456個", "2 Bob 99,000個" }, EventCells(list, "top100"));
+			Assert.Equal("現在57位", HomeUi.Text(list, "label"));
+			Assert.Equal(new[] { false, true }, new[] { "top100_btn", "my_btn" }.Select(b => list.transform.Find(b).GetComponent<UIButton>().isEnabled));
+
+			Game.Answer("game/EventRankingInfo", "{\"res_code\":0,\"event_ranking_list\":[" + User(56, 903, "Cy", 1300) + "," + User(57, me, "Me", 1200) + "],\"my_ranking\":" + User(57, me, "Me", 1200) + "}");
+			HomeUi.Tap(list, "my_btn");
+			Assert.Equal("1", SentEvent("my_ranking"));
+			Assert.Equal(new[] { false, true }, new[] { "top100", "my" }.Select(t => list.transform.Find(t).gameObject.activeSelf));
+			Assert.Equal(new[] { "56 Cy 1,300個", "57 Me 1,200個" }, EventCells(list, "my"));
+			Assert.Equal("ranking_cell_base_me", list.transform.Find("my/scroll/grid").GetComponentsInChildren<HomeEventRankingCell>().Last().GetComponent<UISprite>().spriteName);
+			Assert.Equal(new[] { true, false }, new[] { "top100_btn", "my_btn" }.Select(b => list.transform.Find(b).GetComponent<UIButton>().isEnabled));
+			HomeUi.Close(list, coll);
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
 		}
 	}
 }

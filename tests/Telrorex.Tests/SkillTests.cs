@@ -11,11 +11,11 @@ namespace Telrorex.Tests
 		[Fact]
 		public void AFullGaugeTappedFiresTheSkillAndItsAppleBombErasesThePiecesAroundIt()
 		{
-			PuzzleTests.StartRound();
+			Round.Start();
 			UiSkillGauge.targetFillAmount = 1f;
 			Assert.True(Game.RunUntil(() => UiSkillGauge.fillAmount >= 1f, 120));
 			var button = Object.FindObjectOfType<UiSkillGaugeEventTrigger>().transform.position;
-			Input.SetTouches(new Touch { fingerId = 2, phase = TouchPhase.Began, position = PuzzleTests.Screen(button) });
+			Input.SetTouches(new Touch { fingerId = 2, phase = TouchPhase.Began, position = Round.Screen(button) });
 			Engine.Step();
 			Input.SetTouches();
 			Assert.True(Game.RunUntil(() => PuzzleSkill.IsImpact(), 300));

@@ -1,0 +1,64 @@
+// Job 12: the puzzle tutorial as a new player meets it (no account yet): title, terms, registration, first login with
+// no tutorial flag set, Hoo's balloons and the first cast's choice, up to the gacha that greets the cast.
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Framework;
+using UnityEngine;
+using Xunit;
+
+namespace Telrorex.Tests
+{
+	public class TutorialTests
+	{
+		static JsonObject Shipped(string call) { return JsonNode.Parse(File.ReadAllText(Path.Combine(Engine.ProjectRoot, "stubs/GameServer/data", call + ".json"))).AsObject(); }
+
+		// The game's way back to its start (after a fatal network error) with no account on the device goes to the
+		// tutorial's first play; the player registers and the tutorial steps on from the server's answers.
+		[Fact]
+		public void ANewPlayerRegistersThenHooTalksAndTheFirstCastIsChosen()
+		{
+			Game.Start();
+			Assert.True(Game.HomeReached && LoginManager.accountID == "");
+			var home = HomeUi.ShippedHome();
+			home["user_data"]["tutorial_flag"] = 0;
+			home["user_data"]["tutorial_chara_id"] = 0;
+			Game.Answer("game/Home", home.ToJsonString());
+			var login = Shipped("game/Login");
+			login["tutorial_chara_list"] = new JsonArray(1, 1);
+			Game.Answer("game/Login", login.ToJsonString());
+			Game.Answer("common/UserAgreement", "{\"res_code\":0,\"user_agreement_list\":[{\"title\":\"A\",\"text\":\"terms A\"}]}");
+			Game.Answer("game/RegistAccount", "{\"res_code\":0,\"account_id\":\"new1\"}");
+			home["user_data"]["tutorial_chara_id"] = 1;
+			Game.Answer("game/SelectTutorialCharacter", "{\"res_code\":0,\"user_data\":" + home["user_data"].ToJsonString() + "}");
+
+			PorthosComm.Instance.ChangeStartSequence();
+			UiTutorialStartButton start = null;
+			Assert.True(Game.RunUntil(() => (start = Object.FindObjectOfType<UiTutorialStartButton>()) != null, 600));
+			Assert.True(SceneManager.IsCurrentScene("puzzle_tutorial"));
+			HomeUi.Tap(start.gameObject);
+			HomeUi.Answer("DialogKiyaku", "Yes");
+			Assert.True(Game.RunUntil(() => LoginManager.isLoggedIn, 1200));
+			Assert.Equal("new1", LoginManager.accountID);
+
+			// after the loading balloon, Hoo's balloon: each tap shows the next line, the last one closes it
+			DialogTutorialHooBalloon hoo = null;
+			Assert.True(Game.RunUntil(() => (hoo = Object.FindObjectOfType<DialogTutorialHooBalloon>()) != null && hoo.Opened && hoo.currentKey.StartsWith("SELECT_1ST"), 1200));
+			Assert.False(PorthosComm.networkData.CheckTutorialFlag(Network.GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_2MATCH));
+			foreach (var key in new[] { "SELECT_1ST_CAST_TUTORIAL_BEFORE_01", "SELECT_1ST_CAST_TUTORIAL_BEFORE_02", "SELECT_1ST_CAST_TUTORIAL_BEFORE_03" })
+			{
+				Assert.Equal(key, hoo.currentKey);
+				HomeUi.Tap(hoo.gameObject);
+			}
+			Assert.True(Game.RunUntil(() => hoo == null, 300));
+
+			var cast = HomeUi.Window<UiSelectFirstCast>();
+			HomeUi.Tap(cast, "Cast1");
+			HomeUi.Answer("DialogYesNo", "right_btn");
+			Assert.True(Game.RunUntil(() => cast == null, 600));
+			Assert.Equal("1", Game.Server.Requests.Last(r => r.Path.EndsWith("game/SelectTutorialCharacter.do")).Params["character_id"]);
+			Assert.Equal(1, PorthosComm.networkData.userData.tutorial_chara_id);
+			Assert.True(Game.RunUntil(() => Object.FindObjectOfType<HomeGachaEffectUI>() != null, 300));
+		}
+	}
+}
