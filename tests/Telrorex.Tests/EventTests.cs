@@ -7,7 +7,7 @@ using Xunit;
 namespace Telrorex.Tests
 {
 	// Job 17: the travel event's medal boxes left unopened, offered again at the home's start; opening one, and a refused open;
-	// the collection event's box from the home's event button.
+	// the collection event's box from the home's event button; the theater week's season clear at the home's start.
 	public class EventTests
 	{
 		const int Play = 77;
@@ -114,6 +114,32 @@ namespace Telrorex.Tests
 			if (help != null) HomeUi.Tap(help, "close");
 			HomeUi.Close(w);
 			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
+		}
+
+		// A season of the theater week cleared: the home's start shows the window with the server's points and the last season's
+		// reward, the cleared seasons' icons (the last one animated), and whether a season is left; it closes back to the home.
+		[Theory]
+		[InlineData(2, "RESULT_DAILY_HAVE_NEXT_MISSION")]
+		[InlineData(3, "RESULT_DAILY_NO_MISSION_LEFT")]
+		public void TheaterWeekClearOpensAtTheHomeStart(int level, string message)
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			home["friend_ranking_event"] = JsonNode.Parse("{\"is_enable\":1,\"next_clear_point\":3000,\"point\":1500,\"clear_level_list\":[{\"level\":1,\"clear_point\":500," +
+				"\"point\":600,\"prize_type\":600,\"prize_id\":0,\"prize_num\":10},{\"level\":" + level + ",\"clear_point\":1000,\"point\":1500,\"prize_type\":700,\"prize_id\":0,\"prize_num\":50}]}");
+			HomeUi.Reload(home);
+			HomeManager.ChangeHome(Telrorex.Home.eStartup.Home);
+			var w = HomeUi.Window<EventTheaterWeekClear>();
+			Engine.Step();		// the cell's Start
+			var cell = w.GetComponentInChildren<EventTheatherWeekCell>();
+			Assert.Equal(new[] { "1,500", "3,000", "dia_icon", "50", message }, new[] { HomeUi.Text(cell, "total"), HomeUi.Text(cell, "goal"),
+				w.transform.Find("bonus").GetComponent<UISprite>().spriteName, HomeUi.Text(w, "bonus/amount"), HomeUi.Text(w, "msg") });
+			Assert.Equal(0.5f, cell.transform.Find("gauge").GetComponent<UIProgressBar>().value, 3);
+			Assert.Equal(new[] { true, true, level == 3 }, new[] { 1, 2, 3 }.Select(i => w.transform.Find("icons/" + i + "/clear").gameObject.activeSelf));
+			Assert.Equal(new[] { false, level == 2, level == 3 }, new[] { 1, 2, 3 }.Select(i => w.transform.Find("icons/" + i).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("On")));
+			HomeUi.Close(w);
+			Assert.True(Game.RunUntil(Game.AtHome, 3000));
+			home["friend_ranking_event"] = HomeUi.ShippedHome()["friend_ranking_event"].DeepClone();
 			HomeUi.Restart(home);
 		}
 	}

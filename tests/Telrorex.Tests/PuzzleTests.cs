@@ -42,6 +42,46 @@ namespace Telrorex.Tests
 			Assert.Contains(other, PuzzleRiver.GetTouchablePieceList());
 		}
 
+		// Pieces other than the key (kind 1) send trails to the fever gauge, each adding its share on arrival; the full gauge starts fever.
+		[Fact]
+		public void ErasedPiecesFillTheFeverGaugeThroughTrailsAndAFullGaugeStartsFever()
+		{
+			Round.Start();
+			float gauge = UiFeverGauge.targetFillAmount;
+			Round.Drag(Round.Row(1));
+			Assert.NotEmpty(Object.FindObjectsOfType<EfcMoveFeverTrail>());
+			Assert.Equal(gauge, UiFeverGauge.targetFillAmount);
+			Assert.True(Game.RunUntil(() => Object.FindObjectsOfType<EfcMoveFeverTrail>().Length == 0, 120));
+			Assert.Equal(gauge + 3f / RuleDefinition.feverGauge.m_numberOfPiece, UiFeverGauge.targetFillAmount, 3);
+
+			// four rows more at most: twelve pieces' shares add up to just under 1, so a fifth row fills it
+			float extension = PuzzleStatics.playData.m_timeExtention;
+			for (int i = 0; i < 4 && !PuzzleFever.isFever; i++)
+			{
+				Round.Drag(Round.Row(1));
+				Game.RunUntil(() => PuzzleFever.isFever, 120);
+			}
+			Assert.True(PuzzleFever.isFever);
+			Assert.Equal(extension + RuleDefinition.fever.m_addFeverTime, PuzzleStatics.playData.m_timeExtention);
+			Assert.True(Game.RunUntil(() => !PuzzleFever.isFever, 600));
+			Assert.Equal(0f, UiFeverGauge.targetFillAmount);
+		}
+
+		// A TimePlus special piece (as a big match makes one) goes off after its delay and adds its seconds to the timer.
+		[Fact]
+		public void ATimePlusPieceGoingOffAddsItsSecondsToTheTimer()
+		{
+			Round.Start();
+			PuzzleRiver.CreateSpecialPieceReq(PieceParam.eSpecialKindID.TimePlus, 1, Vector3.zero);
+			Assert.True(Game.RunUntil(() => PuzzleRiver.GetTouchablePieceList().Any(p => p.kindId == 10001), 10));
+			float before = 0, after = 0;
+			Assert.True(Game.RunUntil(() => { before = after; after = UiGameTimer.Timer; return before > 0 && after > before; }, 400));
+			var param = RuleDefinition.piece.m_timePlusParam;
+			float sec = param.m_addSpan + 1 * param.m_addSpanByLevel;
+			Assert.Equal(sec, after - before, 1);
+			Assert.True(Game.RunUntil(() => Object.FindObjectsOfType<EfcTimePlus>().Any(e => e.m_label.text == "+" + sec), 5));
+		}
+
 		[Theory]
 		[InlineData(2, 0, 1.0f)]
 		[InlineData(3, 0, 1.5f)]
@@ -110,7 +150,7 @@ namespace Telrorex.Tests
 		{
 			PuzzlePiece[] row = null;
 			Game.RunUntil(() => (row = PuzzleRiver.GetTouchablePieceList().Where(p => p.kindId < 10000 && p.kindId != notKind && p.transform.position.y < 0.6f && p.transform.position.y > -0.5f)
-				.GroupBy(p => p.kindId).Select(g => g.OrderBy(p => p.transform.position.x).ToArray()).FirstOrDefault(g => g.Length >= 3)) != null, 600);
+				.GroupBy(p => p.kindId).Select(g => g.OrderBy(p => p.transform.position.x).ToArray()).FirstOrDefault(g => g.Length >= 3)?.Take(3).ToArray()) != null, 600);
 			Assert.NotNull(row);
 			return row;
 		}

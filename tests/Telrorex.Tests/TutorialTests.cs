@@ -1,5 +1,5 @@
 // Job 12: the puzzle tutorial as a new player meets it (no account yet): title, terms, registration, first login with
-// no tutorial flag set, Hoo's balloons and the first cast's choice, up to the gacha that greets the cast.
+// no tutorial flag set, Hoo's balloons, the first cast's choice and the gacha that greets the cast.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -58,7 +58,16 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => cast == null, 600));
 			Assert.Equal("1", Game.Server.Requests.Last(r => r.Path.EndsWith("game/SelectTutorialCharacter.do")).Params["character_id"]);
 			Assert.Equal(1, PorthosComm.networkData.userData.tutorial_chara_id);
-			Assert.True(Game.RunUntil(() => Object.FindObjectOfType<HomeGachaEffectUI>() != null, 300));
+
+			// the gacha greets the cast: its book waits for a tap, then the cast's information shows and Hoo speaks again
+			HomeGachaStage stage = null;
+			Assert.True(Game.RunUntil(() => (stage = Object.FindObjectOfType<HomeGachaStage>()) != null && stage.IsWaitingForInput, 600));
+			Input.SetKey(KeyCode.Mouse0, true);
+			Engine.Step();
+			Input.SetKey(KeyCode.Mouse0, false);
+			Assert.True(Game.RunUntil(() => (hoo = Object.FindObjectOfType<DialogTutorialHooBalloon>()) != null && hoo.Opened, 600));
+			Assert.Equal("SELECT_1ST_CAST_TUTORIAL_AFTER_01", hoo.currentKey);
+			Assert.Equal(PorthosComm.GetCharacterBase(1).name, HomeUi.Text(Object.FindObjectOfType<HomeGachaEffectInformation>(), "skill/name"));
 		}
 	}
 }
