@@ -45,6 +45,7 @@ namespace UnityEngine
 					}
 					catch (Exception e) { Debug.LogError("Prefab '" + defaultName + "': fields of " + p.Key.GetType().Name + ": " + e.Message); }
 				}
+				foreach (var c in root.GetComponentsInChildren<Component>(true)) Cloner.FillNulls(c, 0);
 				return root;
 			}
 		}
@@ -246,6 +247,27 @@ namespace UnityEngine
 				try { return c.Invoke(c.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray()); }
 				catch (Exception) { }
 			return RuntimeHelpers.GetUninitializedObject(t);
+		}
+
+		// Unity never leaves a serialized string, array, list or [Serializable] class field of a loaded prefab null.
+		internal static void FillNulls(object o, int depth)
+		{
+			if (depth > 5) return;
+			for (var t = o.GetType(); t != null && t.Assembly != s_stubs && t != typeof(object); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!Serialized(f) || f.GetValue(o) != null) continue;
+					var ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && !typeof(IDictionary).IsAssignableFrom(ft))
+					{
+						var v = New(ft);
+						f.SetValue(o, v);
+						FillNulls(v, depth + 1);
+					}
+				}
 		}
 
 		// Unity's rule: public or [SerializeField], not static/readonly/[NonSerialized]; for the stand-ins' own types,
