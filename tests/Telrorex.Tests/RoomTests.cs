@@ -30,7 +30,7 @@ namespace Telrorex.Tests
 		static bool s_data;
 
 		// The home's room button, up to the room ready for touches (menu buttons up, items placed).
-		static void OpenRoom(string set = @"{ ""item_id"": 100001, ""loc_x"": 1, ""loc_y"": 0 }")
+		static void OpenRoom(string set = @"{ ""item_id"": 100001, ""loc_x"": 1, ""loc_y"": 0 }", int postReward = 0)
 		{
 			HomeUi.Home(1, 1200, HomeUi.Chara(1, 1, 20, 0));
 			Assert.True(Game.RunUntil(Game.AtHome, 3000));
@@ -45,7 +45,7 @@ namespace Telrorex.Tests
 				s_data = true;
 			}
 			Game.Answer("game/RoomEditStart", @"{ ""res_code"": 0, ""room_max_x"": 5, ""room_max_y"": 5, ""award_max_x"": 3, ""floor_max_y"": 2,
-				""wall_max_y"": 5, ""active_save_slot"": 1, ""room_item_list"": [], ""rality_price_list"": [], ""is_post_reward_enable"": 0,
+				""wall_max_y"": 5, ""active_save_slot"": 1, ""room_item_list"": [], ""rality_price_list"": [], ""is_post_reward_enable"": " + postReward + @",
 				""help_url"": """", ""tutorial_flg"": 0, ""room_item_bonus_list"": [ { ""bonus_type"": 2, ""param_list"": [
 				{ ""min_param"": 10, ""bonus_value"": 3 }, { ""min_param"": 30, ""bonus_value"": 5 } ] } ] }");
 			Game.Answer("game/RoomSetLoad", Layout(set));
@@ -171,6 +171,29 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => window == null));
 			Assert.Equal("2", Param("game/RoomSetLoad", "save_slot"));
 			Assert.Equal(2, RoomData.currentSlot);
+			ReturnHome();
+		}
+
+		// The share button: the room's screenshot posted to LINE (the share dialog's "no"), then the post reward asked for.
+		[Fact]
+		public void ASharedRoomEarnsThePostReward()
+		{
+			OpenRoom(postReward: 1);
+			var share = RoomHome.Instance.transform.Find("share_btn");
+			Assert.True(share.Find("on").gameObject.activeSelf);
+			Game.Answer("game/UserRoomPostSNS", @"{ ""res_code"": 0, ""is_reword_get"": 1, ""present_num"": 1 }");
+			int calls = HomeUi.Calls("game/UserRoomPostSNS");
+			// The device has LINE installed.
+			AndroidJavaObject.installedApps.Add("jp.naver.line.android");
+			try
+			{
+				HomeUi.Tap(share.gameObject);
+				HomeUi.Answer("DialogShareRoom", "line_btn");
+				Assert.Equal(LocalizationManager.Get("DIALOG_SHARE_END_LINE"), HomeUi.Answer("DialogConfirmation", "Ok"));
+			}
+			finally { AndroidJavaObject.installedApps.Remove("jp.naver.line.android"); }
+			Assert.Equal(calls + 1, HomeUi.Calls("game/UserRoomPostSNS"));
+			Assert.True(Game.RunUntil(() => !RoomData.isRewardSNSPost && share.Find("off").gameObject.activeSelf && !share.Find("on").gameObject.activeSelf));
 			ReturnHome();
 		}
 

@@ -13,6 +13,7 @@ namespace UnityEngine
         delegate object Handler(AndroidJavaObject self, string member, object[] args);
 
         static readonly HashSet<string> logged = new HashSet<string>();
+        public static readonly HashSet<string> installedApps = new HashSet<string>();
         static readonly Dictionary<string, Handler> classes = new Dictionary<string, Handler>
         {
             ["com.lanvania.cpppluginframework.jni.CpppluginFrameworkJniInterface"] = (self, m, a) =>
@@ -24,9 +25,9 @@ namespace UnityEngine
                 m == "getPackageManager" ? new AndroidJavaObject("android.content.pm.PackageManager") :
                 m == "getIntent" ? new AndroidJavaObject("android.content.Intent") :
                 m == "getPackageName" ? Application.identifier : Unknown(self, m),
-            // No other app is installed on this device: getApplicationInfo finds nothing.
+            // getApplicationInfo finds only the apps in installedApps (none unless the host or a test adds one).
             ["android.content.pm.PackageManager"] = (self, m, a) =>
-                m == "GET_META_DATA" ? 128 : m == "getApplicationInfo" ? null : Unknown(self, m),
+                m == "GET_META_DATA" ? 128 : m == "getApplicationInfo" ? (installedApps.Contains((string)a[0]) ? self : null) : Unknown(self, m),
             ["android.content.Intent"] = (self, m, a) =>
                 m == "getAction" ? "android.intent.action.MAIN" : m == "getData" ? null : Unknown(self, m),
             ["com.dorbetor.cs1.Storage"] = Storage,
