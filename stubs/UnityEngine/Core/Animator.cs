@@ -25,7 +25,7 @@ namespace UnityEngine
 	public sealed class Animator : Behaviour
 	{
 		internal sealed class Event { public float time; public string function; public int intParameter; public float floatParameter; public string stringParameter; }
-		internal sealed class State { public float length; public string tag; public bool loop; public List<Event> events = new List<Event>(); }
+		internal sealed class State { public float length; public string tag; public bool loop; public string next; public List<Event> events = new List<Event>(); }
 		internal sealed class Data : Cloner.IShared
 		{
 			public readonly Dictionary<string, State> states = new Dictionary<string, State>();
@@ -109,6 +109,8 @@ namespace UnityEngine
 			float before = m_elapsed;
 			m_elapsed += dt * speed;
 			Fire(before, m_elapsed);
+			var cur = Find(m_state);
+			if (cur?.next != null && !cur.loop && m_elapsed >= cur.length) Enter(cur.next, float.NegativeInfinity, true);   // exit-time transition
 		}
 
 		void Enter(string state, float normalizedTime, bool fire)
@@ -174,6 +176,7 @@ namespace UnityEngine
 					if (p.Value.TryGetProperty("length", out var l)) st.length = l.GetSingle();
 					if (p.Value.TryGetProperty("tag", out var tg)) st.tag = tg.GetString();
 					if (p.Value.TryGetProperty("loop", out var lp)) st.loop = lp.GetBoolean();
+					if (p.Value.TryGetProperty("next", out var nx)) st.next = nx.GetString();
 					if (p.Value.TryGetProperty("events", out var evs))
 						foreach (var e in evs.EnumerateArray())
 							st.events.Add(new Event

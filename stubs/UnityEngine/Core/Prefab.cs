@@ -11,7 +11,8 @@
 //       (a field name may also be a public writable property)
 //   "children": [ { ...same shape... } ] }
 // An Animator's "fields": { "defaultState": "In", "speed": 1, "states": { "In": { "length": 0.5, "tag": "In",
-//   "loop": false, "events": [ { "time": 0.5, "function": "OnOpened", "int": 0, "float": 0, "string": "" } ] } },
+//   "loop": false, "next": "Stay" (entered when the state ends), "events": [ { "time": 0.5, "function": "OnOpened",
+//   "int": 0, "float": 0, "string": "" } ] } },
 //   "transitions": { "trigger or bool": "State", "!bool": "State when the bool is false" } }
 // A ScriptableObject file is the JSON object of its fields (or { "fields": {...} }); "m_Script" (or "type") may name its own subclass.
 using System;
