@@ -9,11 +9,11 @@ namespace Telrorex.Tests
 	// Job 13: the gacha list from the home's gacha button (game/GachaBanner), a cell's price button and its checks.
 	public class GachaTests
 	{
-		static string Banner(int id, int type, string name, int coin, int cp) => "{\"gacha_group_id\":" + id + ",\"name\":\"" + name + "\",\"gacha_type\":" + type
+		static string Banner(int id, int type, string name, int coin, int cp, string ten = "") => "{\"gacha_group_id\":" + id + ",\"name\":\"" + name + "\",\"gacha_type\":" + type
 			+ ",\"info\":\"\",\"disp_image_id\":0,\"banner_file\":\"\",\"now_step\":0,\"price\":[{\"gacha_id\":" + (id * 10) + ",\"count\":1,\"price_coin\":" + coin
-			+ ",\"price_cp\":" + cp + ",\"have_free_ticket_num\":0,\"enable\":1,\"step\":0}]}";
+			+ ",\"price_cp\":" + cp + ",\"have_free_ticket_num\":0,\"enable\":1,\"step\":0}" + ten + "]}";
 
-		static readonly string List = "{\"res_code\":0,\"gacha_list\":[" + Banner(1, 3, "Event", 0, 50) + "," + Banner(2, 1, "Coin", 300, 0)
+		static readonly string List = "{\"res_code\":0,\"gacha_list\":[" + Banner(1, 3, "Event", 0, 50) + "," + Banner(2, 1, "Coin", 300, 0, ",{\"gacha_id\":21,\"count\":10,\"price_coin\":900,\"price_cp\":0,\"have_free_ticket_num\":0,\"enable\":1,\"step\":0}")
 			+ "],\"banner_list\":[],\"gacha_badge_normal\":0,\"gacha_badge_event\":0,\"tab_name_coin_gacha\":\"COIN\",\"tab_name_cp_gacha\":\"DIA\",\"tab_name_gakuya_gacha\":\"ROOM\"}";
 
 		static HomeGachaSelector Open()
@@ -70,9 +70,43 @@ namespace Telrorex.Tests
 			for (int i = 0; i < 30 && !info.activeSelf; i++) { Input.SetMouse(Vector3.zero, true); Engine.Step(); Input.SetMouse(Vector3.zero, false); Game.RunUntil(() => info.activeSelf, 10); }
 			Assert.True(info.activeSelf, "the drawn cast was not shown");
 			Assert.Equal("Cast1", HomeUi.Text(info.transform, "skill/name"));
+			var ok = info.transform.Find("ok_btn").GetComponent<UIButton>();
+			Assert.False(ok.isEnabled);
+			Assert.True(Game.RunUntil(() => ok.isEnabled), "OK was not enabled after the information's animation");
 			HomeUi.Tap(info.transform, "ok_btn");
 			Assert.True(Game.RunUntil(() => ui == null), "the effect did not close");
 			Assert.Equal(900, PorthosComm.userData.coin);
+			Assert.True(selector.isReturnButtonEnabled);
+			Close(selector);
+		}
+
+		// The 10-draw button draws ten: GachaExec with count 10, the skip button ends the effect, the result list shows a cell
+		// per drawn cast from the server's answer, OK goes back to the list.
+		[Fact]
+		public void TenDrawShowsTheResultList()
+		{
+			var selector = Open();
+			var user = HomeUi.ShippedHome()["user_data"].AsObject();
+			user["coin"] = 900;
+			var results = string.Join(",", Enumerable.Range(0, 10).Select(i => "{\"character_id\":1,\"new_flg\":" + (i % 3 == 0 ? 1 : 0) + ",\"rarity\":3,\"exp_percent\":0,"
+				+ "\"skill\":{\"lv\":1,\"max_lv\":5,\"exp\":0,\"need_exp\":10},\"skill_old\":{\"lv\":1,\"max_lv\":5,\"exp\":0,\"need_exp\":10},\"prize\":{\"prize_type\":800,\"prize_id\":1,\"prize_num\":1}}"));
+			Game.Answer("game/GachaExec", "{\"res_code\":0,\"result\":[" + results + "],\"user_data\":" + user.ToJsonString() + "}");
+			HomeUi.Tap(selector, "normal_btn");
+			HomeUi.Tap(Cells(selector, "normal")[0], "second_root/second");
+			HomeUi.Answer("DialogGacha", "right_btn");
+			var ui = HomeUi.Window<HomeGachaEffectUI>();
+			var exec = Game.Server.Requests.Last(r => r.Path.EndsWith("game/GachaExec.do"));
+			Assert.Equal(new[] { "21", "10" }, new[] { exec.Params["gacha_id"], exec.Params["count"] });
+			var skip = ui.transform.Find("skip_btn").gameObject;
+			Assert.True(Game.RunUntil(() => skip.activeSelf), "the skip button did not show");
+			HomeUi.Tap(skip);
+			var result = ui.transform.Find("result10");
+			Assert.True(Game.RunUntil(() => result.gameObject.activeSelf), "the 10-draw result did not show");
+			var cells = result.GetComponentsInChildren<Home10Gacha_cell>();
+			Assert.Equal(Enumerable.Range(0, 10).Select(i => i % 3 == 0), cells.Select(c => c.transform.Find("new").gameObject.activeSelf));
+			Assert.False(ui.transform.Find("information").gameObject.activeSelf);
+			HomeUi.Tap(result, "ok_btn");
+			Assert.True(Game.RunUntil(() => ui == null), "the effect did not close");
 			Assert.True(selector.isReturnButtonEnabled);
 			Close(selector);
 		}

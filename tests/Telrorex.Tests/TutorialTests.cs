@@ -1,5 +1,5 @@
 // Job 12: the puzzle tutorial as a new player meets it (no account yet): title, terms, registration, first login with
-// no tutorial flag set, Hoo's balloons, the first cast's choice and the gacha that greets the cast.
+// no tutorial flag set, Hoo's balloons, the first cast's choice, the gacha that greets the cast, then the challenges.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -68,6 +68,23 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => (hoo = Object.FindObjectOfType<DialogTutorialHooBalloon>()) != null && hoo.Opened, 600));
 			Assert.Equal("SELECT_1ST_CAST_TUTORIAL_AFTER_01", hoo.currentKey);
 			Assert.Equal(PorthosComm.GetCharacterBase(1).name, HomeUi.Text(Object.FindObjectOfType<HomeGachaEffectInformation>(), "skill/name"));
+
+			// the tutorial starts on the server and the challenge-select dialog opens on its first page
+			Game.Answer("game/TutorialStart", "{\"res_code\":0,\"user_data\":" + home["user_data"].ToJsonString() + ",\"piece_chara_list\":[1,2,3,4,5],\"prize_data_list\":[{\"prize_type\":1,\"prize_id\":0,\"prize_num\":100}],\"prize_tutorial_id_list\":[1]}");
+			HomeUi.Tap(hoo.gameObject);
+			var select = HomeUi.Window<DialogTutorialSelect>();
+			Assert.Equal("1/8", HomeUi.Text(select, "PageLabel"));
+			Assert.True(select.transform.Find("Prize/Coin").gameObject.activeSelf);	// the server's prize for the first challenge
+			Assert.Equal(1, HomeUi.Calls("game/TutorialStart"));
+
+			// the first challenge: Hoo explains, the pieces come, then READY-GO hands the cursor to the player
+			HomeUi.Tap(select, "Challenge");
+			foreach (var key in new[] { "TUTORIAL_PUZZLE_MOVIE_001_TALK_001", "TUTORIAL_PUZZLE_MOVIE_001_TALK_002", "TUTORIAL_PUZZLE_MOVIE_001_TALK_003" })
+			{
+				Assert.True(Game.RunUntil(() => (hoo = Object.FindObjectOfType<DialogTutorialHooBalloon>()) != null && hoo.Opened && hoo.currentKey == key, 600), key);
+				HomeUi.Tap(hoo.gameObject);
+			}
+			Assert.True(Game.RunUntil(() => PuzzleCursor.isControllable, 1200));
 		}
 	}
 }
