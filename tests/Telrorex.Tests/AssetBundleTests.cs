@@ -68,7 +68,7 @@ namespace Telrorex.Tests
 			{
 				bool done = false;
 				StartReadList(() => done = true, Line(name, "md5m", "first_data"));
-				var button = ClickableButton<DialogButton>("center_btn");
+				var button = HomeUi.ClickableButton<DialogButton>("center_btn");
 				Assert.False(done);
 				Assert.Equal(1, Downloads(file));
 				Assert.True(ABD.GetDataFullPath(file).NeedDownload);
@@ -143,19 +143,6 @@ namespace Telrorex.Tests
 		static int Downloads(string file)
 		{
 			lock (Game.Server.Requests) return Game.Server.Requests.Count(c => c.Path.TrimStart('/') == ServerPath(file));
-		}
-
-		// The named button of the open dialog of type T, once it takes clicks.
-		static GameObject ClickableButton<T>(string name) where T : Component
-		{
-			UIButton button = null;
-			Assert.True(Game.RunUntil(() =>
-			{
-				var dialog = Object.FindObjectOfType<T>();
-				button = dialog != null ? dialog.transform.Find(name)?.GetComponent<UIButton>() : null;
-				return button != null && button.isEnabled;
-			}), "no clickable " + name + " on a " + typeof(T).Name);
-			return button.gameObject;
 		}
 
 		// A bundle as the engine stand-in reads it: a zip of prefab JSON files.

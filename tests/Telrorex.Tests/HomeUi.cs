@@ -116,7 +116,20 @@ namespace Telrorex.Tests
 			}
 		}
 
-		public static int Calls(string call) { return Game.Server.Requests.Count(r => r.Path.EndsWith(call + ".do")); }
+		public static int Calls(string call) { lock (Game.Server.Requests) return Game.Server.Requests.Count(r => r.Path.EndsWith(call + ".do")); }
+
+		// The named button of the open dialog of type T, once it takes clicks.
+		public static GameObject ClickableButton<T>(string name) where T : Component
+		{
+			UIButton button = null;
+			Assert.True(Game.RunUntil(() =>
+			{
+				var dialog = Object.FindObjectOfType<T>();
+				button = dialog != null ? dialog.transform.Find(name)?.GetComponent<UIButton>() : null;
+				return button != null && button.isEnabled;
+			}), "no clickable " + name + " on a " + typeof(T).Name);
+			return button.gameObject;
+		}
 
 		// A collection event (id 9, root "xmas") in the home data, and its files (button decoration, boxes 1 and 2, prize,
 		// object frame, objects 1..3) on the asset server and in its download list, read again as the title tap reads it.

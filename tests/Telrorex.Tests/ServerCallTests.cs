@@ -34,12 +34,12 @@ namespace Telrorex.Tests
 		{
 			Game.Start();
 			Game.Answer(Agreement, answer);
-			int before = Calls(Agreement);
+			int before = HomeUi.Calls(Agreement);
 			bool? success = null;
 			ServerWebResponse res = null;
 			Assert.True(new GameObject("comm").AddComponent<SimServerComm>().RequestComm(CommonUserAgreementRequest.Create(), (ok, r) => { success = ok; res = r; }));
-			var retry = ClickableButton<Dialog2Buttons>("right_btn");
-			Assert.Equal(before + 1, Calls(Agreement));
+			var retry = HomeUi.ClickableButton<Dialog2Buttons>("right_btn");
+			Assert.Equal(before + 1, HomeUi.Calls(Agreement));
 			Assert.Null(success);
 
 			Game.Answer(Agreement, "{\"res_code\":0,\"client_wait\":0,\"user_agreement\":\"agreed\"}");
@@ -47,7 +47,7 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => success != null));
 			Assert.True(success);
 			Assert.Equal("agreed", ((CommonUserAgreementResponse)res).user_agreement);
-			Assert.Equal(before + 2, Calls(Agreement));
+			Assert.Equal(before + 2, HomeUi.Calls(Agreement));
 		}
 
 		// A refusal (positive res_code) opens the one-button error dialog; closing it hands the failure to the caller, no resend.
@@ -56,17 +56,17 @@ namespace Telrorex.Tests
 		{
 			Game.Start();
 			Game.Answer(Agreement, "{\"res_code\":10,\"client_wait\":0}");
-			int before = Calls(Agreement);
+			int before = HomeUi.Calls(Agreement);
 			bool? success = null;
 			ServerWebResponse res = null;
 			new GameObject("comm").AddComponent<SimServerComm>().RequestComm(CommonUserAgreementRequest.Create(), (ok, r) => { success = ok; res = r; });
-			var ok_btn = ClickableButton<DialogButton>("center_btn");
+			var ok_btn = HomeUi.ClickableButton<DialogButton>("center_btn");
 			Assert.Null(success);
 			ok_btn.SendMessage("OnClick");
 			Assert.True(Game.RunUntil(() => success != null));
 			Assert.False(success);
 			Assert.Equal(10, res.res_code);
-			Assert.Equal(before + 1, Calls(Agreement));
+			Assert.Equal(before + 1, HomeUi.Calls(Agreement));
 		}
 
 		// Parse rules: numbers arrive as strings (allString) and still fill int/long fields, a missing key is reported
@@ -86,24 +86,6 @@ namespace Telrorex.Tests
 			Assert.Equal((-2, 1, 5L, (string)null), (missions[2][0].id, missions[2][0].level, missions[2][0].remain_time_milli, missions[2][0].title));
 			Assert.Contains("convert error title", sb.ToString());
 			Assert.DoesNotContain("convert error id", sb.ToString());
-		}
-
-		static int Calls(string call)
-		{
-			lock (Game.Server.Requests) return Game.Server.Requests.Count(c => c.Path.EndsWith(call + ".do"));
-		}
-
-		// The named button of the open dialog of type T, once it takes clicks.
-		static GameObject ClickableButton<T>(string name) where T : Component
-		{
-			UIButton button = null;
-			Assert.True(Game.RunUntil(() =>
-			{
-				var dialog = Object.FindObjectOfType<T>();
-				button = dialog != null ? dialog.transform.Find(name)?.GetComponent<UIButton>() : null;
-				return button != null && button.isEnabled;
-			}), "no clickable " + name + " on a " + typeof(T).Name);
-			return button.gameObject;
 		}
 	}
 }
