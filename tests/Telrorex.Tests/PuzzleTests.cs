@@ -129,18 +129,19 @@ namespace Telrorex.Tests
 
 		public static Vector2 Screen(Vector3 world) { return UICamera.mainCamera.WorldToScreenPoint(world); }
 
-		// Drags finger 1 from the first piece through the others, one frame per step, then lifts it.
+		// Drags finger 1 from the first piece to where the others were when it began (a joined piece moves with the finger), then lifts it.
 		public static void Drag(params PuzzlePiece[] pieces)
 		{
-			Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Began, position = Screen(pieces[0].transform.position) });
+			var at = pieces.Select(p => Screen(p.transform.position)).ToArray();
+			Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Began, position = at[0] });
 			Engine.Step();
-			foreach (var p in pieces.Skip(1))
+			foreach (var pos in at.Skip(1))
 				for (int i = 0; i < 6; i++)
 				{
-					Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Moved, position = Screen(p.transform.position) });
+					Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Moved, position = pos });
 					Engine.Step();
 				}
-			Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Ended, position = Screen(pieces.Last().transform.position) });
+			Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Ended, position = at.Last() });
 			Engine.Step();
 			Input.SetTouches();
 		}

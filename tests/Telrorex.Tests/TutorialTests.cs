@@ -70,6 +70,7 @@ namespace Telrorex.Tests
 			Assert.Equal(PorthosComm.GetCharacterBase(1).name, HomeUi.Text(Object.FindObjectOfType<HomeGachaEffectInformation>(), "skill/name"));
 
 			// the tutorial starts on the server and the challenge-select dialog opens on its first page
+			Game.Answer("game/TutorialGameStart", "{\"res_code\":0}");
 			Game.Answer("game/TutorialStart", "{\"res_code\":0,\"user_data\":" + home["user_data"].ToJsonString() + ",\"piece_chara_list\":[1,2,3,4,5],\"prize_data_list\":[{\"prize_type\":1,\"prize_id\":0,\"prize_num\":100}],\"prize_tutorial_id_list\":[1]}");
 			HomeUi.Tap(hoo.gameObject);
 			var select = HomeUi.Window<DialogTutorialSelect>();
@@ -85,6 +86,19 @@ namespace Telrorex.Tests
 				HomeUi.Tap(hoo.gameObject);
 			}
 			Assert.True(Game.RunUntil(() => PuzzleCursor.isControllable, 1200));
+
+			// the guided 2-match: the player joins two pieces of a kind; the challenge is cleared and its flag goes to the server
+			home["user_data"]["tutorial_flag"] = 1L << (int)Network.GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_2MATCH;
+			Game.Answer("game/Tutorial", "{\"res_code\":0,\"present_num\":0,\"user_data\":" + home["user_data"].ToJsonString() + "}");
+			Assert.Equal(1, HomeUi.Calls("game/TutorialGameStart"));
+			var pair = PuzzleRiver.GetTouchablePieceList().Where(p => p.kindId == 5).OrderBy(p => p.transform.position.x).Take(2).ToArray();
+			Round.Drag(pair);
+			Assert.Equal(1, UiCombo.Count);
+			Assert.True(Game.RunUntil(() => HomeUi.Calls("game/Tutorial") == 1, 600));
+			Assert.Equal("1", Game.Server.Requests.Last(r => r.Path.EndsWith("game/Tutorial.do")).Params["tutorial_flag"]);
+			select = HomeUi.Window<DialogTutorialSelect>();
+			Assert.True(Game.RunUntil(() => select.transform.Find("ClearMark").gameObject.activeSelf, 300));
+			Assert.False(select.transform.Find("Prize").gameObject.activeSelf);
 		}
 	}
 }
