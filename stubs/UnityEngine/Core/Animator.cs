@@ -25,7 +25,7 @@ namespace UnityEngine
 	public sealed class Animator : Behaviour
 	{
 		internal sealed class Event { public float time; public string function; public int intParameter; public float floatParameter; public string stringParameter; }
-		internal sealed class State { public float length; public string tag; public bool loop; public string next; public List<Event> events = new List<Event>(); }
+		internal sealed class State { public float length; public string tag; public bool loop; public string next; public Dictionary<string, string> transitions; public List<Event> events = new List<Event>(); }
 		internal sealed class Data : Cloner.IShared
 		{
 			public readonly Dictionary<string, State> states = new Dictionary<string, State>();
@@ -98,19 +98,26 @@ namespace UnityEngine
 			if (m_state == null) Enter(m_data.defaultState, float.NegativeInfinity, true);
 			else if (m_fresh) { m_fresh = false; Fire(float.NegativeInfinity, m_elapsed); }
 			if (m_pending != null) { var p = m_pending; m_pending = null; Enter(p, m_pendingTime, true); }
-			foreach (var kv in m_data.transitions)
-			{
-				bool neg = kv.Key.StartsWith("!");
-				string name = neg ? kv.Key.Substring(1) : kv.Key;
-				bool hit = !neg && m_triggers.Remove(name);
-				if (!hit && m_bools.TryGetValue(name, out var b) && b != neg && m_state != kv.Value) hit = true;
-				if (hit) { Enter(kv.Value, float.NegativeInfinity, true); break; }
-			}
+			if (!Transit(Find(m_state)?.transitions)) Transit(m_data.transitions);   // the state's own, then AnyState's
 			float before = m_elapsed;
 			m_elapsed += dt * speed;
 			Fire(before, m_elapsed);
 			var cur = Find(m_state);
 			if (cur?.next != null && !cur.loop && m_elapsed >= cur.length) Enter(cur.next, float.NegativeInfinity, true);   // exit-time transition
+		}
+
+		bool Transit(Dictionary<string, string> transitions)
+		{
+			if (transitions != null)
+				foreach (var kv in transitions)
+				{
+					bool neg = kv.Key.StartsWith("!");
+					string name = neg ? kv.Key.Substring(1) : kv.Key;
+					bool hit = !neg && m_triggers.Remove(name);
+					if (!hit && m_bools.TryGetValue(name, out var b) && b != neg && m_state != kv.Value) hit = true;
+					if (hit) { Enter(kv.Value, float.NegativeInfinity, true); return true; }
+				}
+			return false;
 		}
 
 		void Enter(string state, float normalizedTime, bool fire)
@@ -177,6 +184,8 @@ namespace UnityEngine
 					if (p.Value.TryGetProperty("tag", out var tg)) st.tag = tg.GetString();
 					if (p.Value.TryGetProperty("loop", out var lp)) st.loop = lp.GetBoolean();
 					if (p.Value.TryGetProperty("next", out var nx)) st.next = nx.GetString();
+					if (p.Value.TryGetProperty("transitions", out var str))
+						foreach (var q in str.EnumerateObject()) (st.transitions ??= new Dictionary<string, string>())[q.Name] = q.Value.GetString();
 					if (p.Value.TryGetProperty("events", out var evs))
 						foreach (var e in evs.EnumerateArray())
 							st.events.Add(new Event

@@ -11,9 +11,10 @@
 //       (a field name may also be a public writable property)
 //   "children": [ { ...same shape... } ] }
 // An Animator's "fields": { "defaultState": "In", "speed": 1, "states": { "In": { "length": 0.5, "tag": "In",
-//   "loop": false, "next": "Stay" (entered when the state ends), "events": [ { "time": 0.5, "function": "OnOpened",
+//   "loop": false, "next": "Stay" (entered when the state ends), "transitions": { ...same as below, checked only
+//   while this state is current, before the global ones }, "events": [ { "time": 0.5, "function": "OnOpened",
 //   "int": 0, "float": 0, "string": "" } ] } },
-//   "transitions": { "trigger or bool": "State", "!bool": "State when the bool is false" } }
+//   "transitions": { "trigger or bool": "State", "!bool": "State when the bool is false" } (from any state) }
 // A ScriptableObject file is the JSON object of its fields (or { "fields": {...} }); "m_Script" (or "type") may name its own subclass.
 using System;
 using System.Collections;
