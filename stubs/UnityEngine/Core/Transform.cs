@@ -26,13 +26,13 @@ namespace UnityEngine
 		}
 		public Quaternion rotation
 		{
-			get { return m_parent == null ? m_localRotation : QMath.Mul(m_parent.rotation, m_localRotation); }
-			set { m_localRotation = m_parent == null ? value : QMath.Mul(QMath.Inverse(m_parent.rotation), value); }
+			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
+			set { m_localRotation = m_parent == null ? value : QMath.Inverse(m_parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 right { get { return QMath.Rotate(rotation, new Vector3(1, 0, 0)); } }
-		public Vector3 up { get { return QMath.Rotate(rotation, new Vector3(0, 1, 0)); } }
-		public Vector3 forward { get { return QMath.Rotate(rotation, new Vector3(0, 0, 1)); } }
+		public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
+		public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
+		public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
 		Vector3 lossyScale
 		{
 			get
@@ -47,19 +47,19 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			var s = new Vector3(p.x * m_localScale.x, p.y * m_localScale.y, p.z * m_localScale.z);
-			var l = QMath.Rotate(m_localRotation, s) + m_localPosition;
+			var l = m_localRotation * s + m_localPosition;
 			return m_parent == null ? l : m_parent.TransformPoint(l);
 		}
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (m_parent != null) p = m_parent.InverseTransformPoint(p);
-			var r = QMath.Rotate(QMath.Inverse(m_localRotation), p - m_localPosition);
+			var r = QMath.Inverse(m_localRotation) * (p - m_localPosition);
 			return new Vector3(Div(r.x, m_localScale.x), Div(r.y, m_localScale.y), Div(r.z, m_localScale.z));
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 translation) { position = position + QMath.Rotate(rotation, translation); }
+		public void Translate(Vector3 translation) { position = position + rotation * translation; }
 		public void LookAt(Transform target) { if (target != null) rotation = QMath.LookRotation(target.position - position, new Vector3(0, 1, 0)); }
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
@@ -109,29 +109,11 @@ namespace UnityEngine
 
 	static class QMath
 	{
-		public static Quaternion Mul(Quaternion a, Quaternion b)
-		{
-			return new Quaternion(
-				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		}
 		public static Quaternion Inverse(Quaternion q)
 		{
 			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
 			if (n == 0f) return new Quaternion(0, 0, 0, 1);
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-		public static Vector3 Rotate(Quaternion q, Vector3 v)
-		{
-			float x = q.x * 2f, y = q.y * 2f, z = q.z * 2f;
-			float xx = q.x * x, yy = q.y * y, zz = q.z * z, xy = q.x * y, xz = q.x * z, yz = q.y * z;
-			float wx = q.w * x, wy = q.w * y, wz = q.w * z;
-			return new Vector3(
-				(1f - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
-				(xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
-				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
 		}
 		public static Quaternion LookRotation(Vector3 f, Vector3 up)
 		{
