@@ -132,7 +132,7 @@ namespace Telrorex.Tests
 			var w = HomeUi.Window<EventTheaterWeekClear>();
 			Engine.Step();		// the cell's Start
 			var cell = w.GetComponentInChildren<EventTheatherWeekCell>();
-			Assert.Equal(new[] { "1,500", "3,000", "dia_icon", "50", message }, new[] { HomeUi.Text(cell, "total"), HomeUi.Text(cell, "goal"),
+			Assert.Equal(new[] { "1,500", "3,000", "dia_icon", "50", Localization.Get(message) }, new[] { HomeUi.Text(cell, "total"), HomeUi.Text(cell, "goal"),
 				w.transform.Find("bonus").GetComponent<UISprite>().spriteName, HomeUi.Text(w, "bonus/amount"), HomeUi.Text(w, "msg") });
 			Assert.Equal(0.5f, cell.transform.Find("gauge").GetComponent<UIProgressBar>().value, 3);
 			Assert.Equal(new[] { true, true, level == 3 }, new[] { 1, 2, 3 }.Select(i => w.transform.Find("icons/" + i + "/clear").gameObject.activeSelf));

@@ -34,5 +34,26 @@ namespace Telrorex.Tests
 			Assert.Equal(items[1], list.value);
 			Object.Destroy(go);
 		}
+
+		// A formatted text from a real screen: the characters screen's level cap dialog carries the levels it unlocks
+		// (CHARA_INFO_MAX_LEVEL_RESULT's [before] and [after]) or, short of coin, the coin it needs ([coin]).
+		[Theory]
+		[InlineData(50, "Dialog_itemuse", "right_btn", new[] { "20", "30" })]
+		[InlineData(500, "DialogConfirmation", "Ok", new[] { "500" })]
+		public void TheLevelCapDialogCarriesItsLevelsOrCoin(int needCoin, string dialog, string button, string[] values)
+		{
+			var home = HomeUi.Home(1, 100, HomeUi.Chara(1, 20, 20, needCoin));
+			HomeUi.Reload(home);
+			Game.Answer("game/UnlockCharaLevelCap", "{\"res_code\":0,\"user_data\":" + home["user_data"].ToJsonString() + ",\"characters\":[" + HomeUi.Chara(1, 20, 30, 0).ToJsonString() + "],\"enable_character_id_list\":[1]}");
+			var list = HomeUi.Open<HomeCharactersList>("Prefabs/UI/Home/HomeCharactersList");
+			HomeUi.Tap(list.GetComponentInChildren<HomeCastOn>().gameObject);
+			var info = HomeUi.Window<CharaInfoWindow>();
+			HomeUi.Tap(info, "exp/lock");
+			string message = HomeUi.Answer(dialog, button);
+			foreach (var value in values) Assert.Contains(value, message);
+			Assert.DoesNotContain("[", message);
+			HomeUi.Answer(needCoin > 100 ? "DialogYesNo" : "DialogConfirmation", needCoin > 100 ? "left_btn" : "Ok");
+			HomeUi.Close(info, list);
+		}
 	}
 }
