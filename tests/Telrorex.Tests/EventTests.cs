@@ -111,7 +111,7 @@ namespace Telrorex.Tests
 			var help = Object.FindObjectOfType<WindowWebView>();
 			Assert.Equal(seen == 0, help != null);
 			Assert.Equal(views + (seen == 0 ? 1 : 0), HomeUi.Calls("game/SetEventView"));
-			if (help != null) HomeUi.Tap(help, "close");
+			if (help != null) HomeUi.Tap(help, "return_btn");
 			HomeUi.Close(w);
 			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
 			HomeUi.Restart(home);

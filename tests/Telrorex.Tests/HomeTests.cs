@@ -57,7 +57,7 @@ namespace Telrorex.Tests
 				var news = HomeUi.Window<WindowWebView>();
 				Assert.EndsWith("web/notice.html", news.url);
 				Assert.Null(Object.FindObjectOfType<UiInfoWindow>());
-				HomeUi.Tap(news, "close");
+				HomeUi.Tap(news, "return_btn");
 				var info = HomeUi.Window<UiInfoWindow>();
 				HomeUi.Close(info);
 				Assert.True(Game.RunUntil(() => PorthosHome.Instance.transform.Find("play/start").GetComponent<UIButton>().isEnabled));

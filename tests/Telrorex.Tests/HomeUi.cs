@@ -185,5 +185,14 @@ namespace Telrorex.Tests
 			HomeManager.ChangeHome(Telrorex.Home.eStartup.Home);
 			Assert.True(Game.RunUntil(() => old == null && PorthosHome.Instance != null && Game.AtHome(), 3000), "the home did not restart");
 		}
+
+		// The device's back key, pressed for one frame.
+		public static void Back(int frames = 30)
+		{
+			Input.SetKey(KeyCode.Escape, true);
+			Engine.Step();
+			Input.SetKey(KeyCode.Escape, false);
+			for (int i = 0; i < frames; i++) Engine.Step();
+		}
 	}
 }

@@ -21,19 +21,20 @@ namespace Telrorex.Tests
 		// The world settled at the home, as the player reaches these screens.
 		static void Home() { Game.Start(); Assert.True(Game.RunUntil(Game.AtHome, 3600), "the home did not settle"); }
 
-		// Closes the front window as its return button does, once the home takes commands again.
-		static void Pop(Component window)
+		// Closes the window with its return button or with the device's back key, once the home takes commands again.
+		static void Close(UiWindow window, bool backKey = false)
 		{
-			Assert.True(Game.RunUntil(() => !HomeManager.Instance.isCommandExecuting));
-			HomeManager.PopUiReq();
+			Assert.True(Game.RunUntil(() => !HomeManager.Instance.isCommandExecuting && window.Opened));
+			if (backKey) HomeUi.Back();
+			else HomeUi.Tap(window.returnButton.gameObject);
 			Assert.True(Game.RunUntil(() => window == null), window.name + " did not close");
 		}
 
+		// The menu, opened by the home's menu button.
 		static HomeMenuTopList OpenMenu()
 		{
 			Home();
-			HomeManager.PushUiReq(Resources.Load<GameObject>("Prefabs/Home/MenuTop"));
-			return Opened<HomeMenuTopList>("MenuTop(Clone)");
+			return HomeUi.Open<HomeMenuTopList>("Prefabs/Home/MenuTop");
 		}
 
 		static void ClickMenu(HomeMenuTopList menu, HomeMenuTopList.eMenuButton button)
@@ -56,11 +57,39 @@ namespace Telrorex.Tests
 			config.transform.Find("BGM").GetComponent<UISlider>().value = 0.3f;
 			Assert.Equal("3", config.transform.Find("BGM/Label").GetComponent<UILabel>().text);
 			int before = Game.Server.Requests.Count;
-			Pop(config);
+			Close(config);
 			Assert.StartsWith("1,3:", SentOptions(before));
 			Assert.Equal(0.3f, SoundManagerBase.GetKindVolume(Framework.sound.eKind.BGM), 3);
 			Assert.Equal(0.3f, PlayerPrefs.GetFloat(SoundManagerBase.KEY_VOLUME_BGM), 3);
-			Pop(menu);
+			Close(menu);
+		}
+
+		// Each window the menu opens, then the menu itself, closes with its return button and with the back key.
+		[Theory]
+		[InlineData(HomeMenuTopList.eMenuButton.Config, typeof(HomeConfig), false)]
+		[InlineData(HomeMenuTopList.eMenuButton.Config, typeof(HomeConfig), true)]
+		[InlineData(HomeMenuTopList.eMenuButton.PurchaseInfo, typeof(HomeWindowLegal), false)]
+		[InlineData(HomeMenuTopList.eMenuButton.PurchaseInfo, typeof(HomeWindowLegal), true)]
+		[InlineData(HomeMenuTopList.eMenuButton.Help, typeof(WindowWebView), false)]
+		[InlineData(HomeMenuTopList.eMenuButton.Help, typeof(WindowWebView), true)]
+		[InlineData(HomeMenuTopList.eMenuButton.NameChange, typeof(UIPlayerNameInput), false)]
+		[InlineData(HomeMenuTopList.eMenuButton.NameChange, typeof(UIPlayerNameInput), true)]
+		[InlineData(HomeMenuTopList.eMenuButton.TakeOver, typeof(PartyMoveTop), false)]
+		[InlineData(HomeMenuTopList.eMenuButton.TakeOver, typeof(PartyMoveTop), true)]
+		public void MenuWindowsCloseWithTheReturnButtonAndTheBackKey(HomeMenuTopList.eMenuButton button, System.Type type, bool backKey)
+		{
+			Game.Answer("common/ActOnSpecifiedCommercialTransactions", "{\"res_code\":0,\"act_on_specified_commercial_transactions\":\"Seller: Telrorex\"}");
+			Game.Answer("game/SetPartyID", "{\"res_code\":0,\"is_account_transfer\":0}");
+			Game.Answer("common/AccountTransferProfile", "{\"res_code\":0,\"takeover_id\":123456789,\"password\":\"abcd\"}");
+			var menu = OpenMenu();
+			ClickMenu(menu, button);
+			UiWindow window = null;
+			Assert.True(Game.RunUntil(() => (window = Framework.UiManager.GetForefrontUI()?.Instance as UiWindow) != null && window != menu && window.Opened), button + " opened no window");
+			Assert.IsType(type, window);
+			if (window is HomeWindowLegal) Assert.Equal("Seller: Telrorex", HomeUi.Text(window, "message"));
+			Close(window, backKey);
+			Close(menu, backKey);
+			Assert.True(Game.RunUntil(Game.AtHome));
 		}
 
 		[Theory]
@@ -122,7 +151,7 @@ namespace Telrorex.Tests
 			Click(done, "OK");
 			Assert.True(Game.RunUntil(() => done == null));
 			Assert.Equal("Tester", HomeStatus.Instance.m_player.m_nameLabel.text);
-			Pop(menu);
+			Close(menu);
 		}
 
 		[Fact]
@@ -135,8 +164,8 @@ namespace Telrorex.Tests
 			var info = Opened<DialogUserInfo>("DialogUserInfo(Clone)");
 			Assert.EndsWith("Tester", info.transform.Find("Name").GetComponent<UILabel>().text);
 			Assert.EndsWith("Q123", info.transform.Find("InquiryID").GetComponent<UILabel>().text);
-			UiManager.CommandReq(UiManager.eCommand.Close, null, new UiManager.CommandOption { panel = UiManager.ePanel.MiddleHigh });
-			Assert.True(Game.RunUntil(() => info == null && Game.AtHome()));
+			HomeUi.Close(info);
+			Assert.True(Game.RunUntil(Game.AtHome));
 			Object.Destroy(button);
 		}
 

@@ -10,6 +10,7 @@ namespace Telrorex
 		[Header( "- HomeDebugSetting" )]
 		public UIToggle m_debugStageDefToggle;
 		public UIPopupList m_debugStageDefPopup;
+		public enum_popuplist_t<RuleManager.eSkillButtonPosition> m_skillButtonPositionPopup;
 
 		bool m_isInitialized;
 
@@ -124,6 +125,7 @@ namespace Telrorex
 		protected override void UiStart()
 		{
 			m_debugStageDefToggle.value = false;
+			m_skillButtonPositionPopup.Initialize( RuleManager.skillButtonPosition );
 
 
 			m_isInitialized = true;

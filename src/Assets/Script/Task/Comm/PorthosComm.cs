@@ -1099,6 +1099,7 @@ namespace Telrorex {
             m_isFirstCommAndDownloadFinished = true;
 
             // サウンド関係の定義
+            global::Framework.SoundManagerBase.FirstLoad();
             SoundLoaderActivator.Activate(global::Framework.sound.eKind.SE);
             // アトラスファイルの初期化
             CommonContainer.AtlasFileInitiallize();
