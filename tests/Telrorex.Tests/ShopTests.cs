@@ -129,11 +129,48 @@ namespace Telrorex.Tests
 			Assert.Equal(new[] { "Clock", "Bomb" }, cells.Select(c => c.m_itemNameLabel.text));
 			Assert.Equal(points.ToString("#,0"), shop.m_pointsLabel.text);
 			cells[1].gameObject.SendMessage("OnClick");
+			Assert.Single(Object.FindObjectsOfType<DialogShopPoints>());		// one tap, one question
 			Answer<DialogShopPoints>(true);
 			if (buys) Answer<Framework.UiDialog>(true, "DialogConfirmation");
 			Game.RunUntil(() => false, 30);
 			Assert.Equal(buys ? bought + 1 : bought, Count("game/PointShopItemBuy.do"));
 			Assert.Equal((buys ? points - 300 : points).ToString("#,0"), shop.m_pointsLabel.text);
+			Close(shop);
+		}
+
+		// Each money shop of the status bar shows one of its two return buttons, and closes with it or with the back key.
+		[Theory]
+		[InlineData("OnPush_ShopCoin", "return_btn02", false)]
+		[InlineData("OnPush_ShopCoin", "return_btn02", true)]
+		[InlineData("OnPush_ShopMoney", "return_btn02", false)]
+		[InlineData("OnPush_ShopMoney", "return_btn02", true)]
+		[InlineData("OnPush_ShopHeart", "return_btn01", false)]
+		[InlineData("OnPush_ShopHeart", "return_btn01", true)]
+		public void MoneyShopsCloseWithTheShownReturnButtonOrTheBackKey(string push, string shown, bool backKey)
+		{
+			Home();
+			Game.Answer("game/ShopList", ShopList);
+			Game.Answer("iap/CpProductList", CpList);
+			var shop = Open<HomeShopMoney>(push);
+			var back = shop.GetComponentsInChildren<UIButton>().Single(b => b.name == "return_btn");
+			Assert.Equal(shown, back.transform.parent.name);
+			if (backKey) HomeUi.Back();
+			else UICamera.Notify(back.gameObject, "OnClick", null);
+			Assert.True(Game.RunUntil(() => shop == null && Game.AtHome()), shop.name + " did not close back to the home");
+		}
+
+		// The coin shop's legal button shows the notice the server keeps, in a window of its own.
+		[Fact]
+		public void CoinShopsLegalButtonShowsTheServersNotice()
+		{
+			Home();
+			Game.Answer("game/ShopList", ShopList);
+			Game.Answer("common/ActOnSpecifiedCommercialTransactions", "{\"res_code\":0,\"act_on_specified_commercial_transactions\":\"Seller: Telrorex\"}");
+			var shop = Open<HomeShopMoney>("OnPush_ShopCoin");
+			Click("OnPushLegalButton", shop);
+			var legal = Opened<HomeWindowLegal>();
+			Assert.Equal("Seller: Telrorex", HomeUi.Text(legal, "message"));
+			HomeUi.Close(legal);
 			Close(shop);
 		}
 

@@ -49,5 +49,24 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(Program.TapTitle, 3000), "the title did not come back");
 			Assert.True(Game.RunUntil(Game.AtHome, 3600), "the home did not come back");
 		}
+
+		// Back at the title (the home's back key, answered yes), its take-over button opens the ID and password dialog.
+		[Fact]
+		public void TheTitlesTakeOverButtonOpensTheIdDialog()
+		{
+			Game.Start();
+			Assert.True(Game.RunUntil(Game.AtHome, 3600), "the home did not settle");
+			HomeUi.Back();
+			HomeUi.Answer("DialogYesNo", "right_btn");
+			UiGameTakeOver takeOver = null;
+			Assert.True(Game.RunUntil(() => (takeOver = Object.FindObjectOfType<UiGameTakeOver>()) != null, 3000), "the title did not come back");
+			HomeUi.Tap(takeOver.gameObject);
+			var dialog = Opened<PartyMoveIDInputDialog>("PartyMoveIDInputDialog");
+			Assert.Equal(Localization.Get("PARTY_TAKEOVER_DIALOG_TITLE"), dialog.title);
+			HomeUi.Tap(dialog, "left_btn");
+			Assert.True(Game.RunUntil(() => dialog == null));
+			Assert.True(Game.RunUntil(Program.TapTitle, 3000), "the title's start button did not come back");
+			Assert.True(Game.RunUntil(Game.AtHome, 3600), "the home did not come back");
+		}
 	}
 }

@@ -24,11 +24,10 @@ namespace Telrorex.Tests
 			Game.RunUntil(() => Program.ReachedHome() && SceneManager.IsDone && Fade.IsDone && !Framework.UiManager.IsExecutingCommand, 3600);
 		}
 
-		// A button carrying the framework's command trigger, as menu and return buttons do.
-		static GameObject Button(string name, Cmd onClick, GameObject prefab = null, Transform parent = null)
+		// A button carrying the framework's command trigger, as menu buttons do.
+		static GameObject Button(string name, Cmd onClick, GameObject prefab)
 		{
 			var go = new GameObject(name);
-			go.transform.parent = parent;
 			var trigger = go.AddComponent<UiCommandEventTrigger>();
 			trigger[UiCommandEventTrigger.eEventType.OnClick] = onClick;
 			typeof(UiCommandEventTrigger).GetField("_prefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(trigger, prefab);
@@ -58,8 +57,7 @@ namespace Telrorex.Tests
 			Assert.Equal(before + 1, Framework.UiManager.CountInstances(Panel.Middle));
 			if (below != null) Assert.Equal(Framework.UiManager.GetManagedDepth(below.gameObject) + 100, Framework.UiManager.GetManagedDepth(window.gameObject));
 
-			var back = Button("return_btn", Cmd.Close, null, window.transform);
-			back.SendMessage("OnClick");
+			window.transform.Find("return_btn").gameObject.SendMessage("OnClick");
 			Assert.True(Game.RunUntil(() => window == null));
 			Assert.Equal(before, Framework.UiManager.CountInstances(Panel.Middle));
 			Assert.Same(below, Front(Panel.Middle));
