@@ -79,6 +79,27 @@ namespace Telrorex.Tests
 			Assert.Equal(100001, item.disposedItem.itemId);
 			Assert.Equal((Vector3)item.grid.CalcPosition(1, 0), item.transform.position);
 			Assert.Equal(2, RoomData.WarehouseItem.Count);
+			Assert.True(SoundManagerBase.IsLoaded("se_room"));	// the room's own sound sheet, from the shipped asset list
+			ReturnHome();
+		}
+
+		// The warehouse and the load/save list close with their return button and with the back key, and the menu comes back.
+		[Theory]
+		[InlineData(RoomDef.eMenuButton.WarehouseHome, false)]
+		[InlineData(RoomDef.eMenuButton.WarehouseHome, true)]
+		[InlineData(RoomDef.eMenuButton.Load, false)]
+		[InlineData(RoomDef.eMenuButton.Load, true)]
+		public void RoomWindowsCloseWithTheReturnButtonAndTheBackKey(RoomDef.eMenuButton button, bool backKey)
+		{
+			OpenRoom();
+			Game.Answer("game/RoomSaveList", @"{ ""res_code"": 0, ""max_slot_num"": 3, ""save_slot_list"": [] }");
+			Press(button);
+			UiWindow window = null;
+			Assert.True(Game.RunUntil(() => (window = UiManager.GetForefrontUI()?.Instance as UiWindow) != null && window.Opened), button + " opened no window");
+			if (backKey) HomeUi.Back();
+			else HomeUi.Tap(window, "return_btn");
+			Assert.True(Game.RunUntil(() => window == null), window.name + " did not close");
+			Assert.True(Game.RunUntil(() => Button(button).GetComponent<UIButton>().isEnabled), "the room's menu did not come back");
 			ReturnHome();
 		}
 
@@ -136,8 +157,7 @@ namespace Telrorex.Tests
 			Assert.Equal(new[] { "200001", "1" }, new[] { Param("game/SellRoomItem", "item_id"), Param("game/SellRoomItem", "sell_num") });
 			Assert.True(Game.RunUntil(() => warehouse.GetComponentsInChildren<RoomWarehouseCell>().Length == 1));
 			Assert.Equal(100001, warehouse.GetComponentInChildren<RoomWarehouseCell>().warehouseItem.roomItemBase.id);
-			UiManager.CommandReq(UiManager.eCommand.Close, warehouse.gameObject);
-			Assert.True(Game.RunUntil(() => warehouse == null));
+			HomeUi.Close(warehouse);
 			ReturnHome();
 		}
 
@@ -155,11 +175,12 @@ namespace Telrorex.Tests
 			HomeUi.Tap(cells[1].gameObject);
 			HomeUi.Answer("DialogYesNo2Msg", "right_btn");
 			var name = HomeUi.Window<DialogRoomNameInput>();
-			name.GetComponentInChildren<UIInput>().value = "Den";
+			name.GetComponentInChildren<UIInput>().value = "Den\U0001F3E0";
+			Assert.Equal("Den?", HomeUi.Text(name, "input/Label"));	// what the font cannot show is cleaned as it is typed
 			HomeUi.Tap(name, "right_btn");
 			HomeUi.Answer("DialogConfirmation", "Ok");
 			Assert.True(Game.RunUntil(() => window == null));
-			Assert.Equal(new[] { "2", "Den", "100001", "1", "0" }, new[] { "save_slot", "room_name", "item_id_list", "loc_x_list", "loc_y_list" }.Select(p => Param("game/RoomSetSave", p)));
+			Assert.Equal(new[] { "2", "Den?", "100001", "1", "0" }, new[] { "save_slot", "room_name", "item_id_list", "loc_x_list", "loc_y_list" }.Select(p => Param("game/RoomSetSave", p)));
 
 			Press(RoomDef.eMenuButton.FinishEdit);
 			Game.Answer("game/RoomSaveList", @"{ ""res_code"": 0, ""max_slot_num"": 3, ""save_slot_list"": [ { ""save_slot"": 1, ""name"": ""First"" }, { ""save_slot"": 2, ""name"": ""Den"" } ] }");
@@ -221,8 +242,7 @@ namespace Telrorex.Tests
 			Press(mode);
 			var window = HomeUi.Window<UiRoomLoadSave>();
 			Assert.Equal(clickable, window.GetComponentsInChildren<RoomLoadSaveSaveCell>().Select(c => c.GetComponent<UIButton>().isEnabled));
-			UiManager.CommandReq(UiManager.eCommand.Close, window.gameObject);
-			Assert.True(Game.RunUntil(() => window == null));
+			HomeUi.Close(window);
 			if (mode == RoomDef.eMenuButton.Save) Press(RoomDef.eMenuButton.FinishEdit);
 			ReturnHome();
 		}
