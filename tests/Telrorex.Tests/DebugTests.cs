@@ -1,30 +1,27 @@
-using System;
 using UnityEngine;
 using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 23: dip switches, as the debug setting screen's dip toggles set and read them.
+	// Job 23: the debug setting window, opened from the home (the dip switch the round reads is in PuzzleTests).
 	public class DebugTests
 	{
+		// The home's debug button opens the window; its skill-button popup lists the positions, starts at the kept one and
+		// sets the one the round uses; the window closes with its return button.
 		[Fact]
-		public void DipSwitchSetInTheDebugScreenReadsBackOn()
+		public void DebugSettingFromTheHomeSetsTheSkillButtonPosition()
 		{
 			Game.Start();
-			var go = new GameObject("dip");
-			var dip = new HomeDebugSetting.dip_toggle_t { m_toggle = go.AddComponent<UIToggle>(), m_label = go.AddComponent<UILabel>(), m_dipPuzzle = DipSwitchPorthos.eDIP_PUZZLE.STOP_FLOW };
-			dip.Initialize();
-			Assert.False(dip.m_toggle.value);
-			Assert.Equal("STOP_FLOW", dip.m_label.text);
-			dip.dip_value = true;
-			Assert.True(DipSwitchPorthos.eDIP_PUZZLE.STOP_FLOW.On());
-			Assert.False(DipSwitchPorthos.eDIP_PUZZLE.STOP_GAME_TIMER.On());
-			Assert.False(DipSwitchPorthos.eDIP_MYPAGE.STAMINA_MAX.On());
-			var kept = Convert.FromBase64String(PlayerPrefs.GetString("dip" + typeof(DipSwitchPorthos.eDIP_PUZZLE)));
-			Assert.Equal(1, kept[(int)DipSwitchPorthos.eDIP_PUZZLE.STOP_FLOW]);
-			dip.dip_value = false;
-			Assert.False(DipSwitchPorthos.eDIP_PUZZLE.STOP_FLOW.On());
-			UnityEngine.Object.Destroy(go);
+			Assert.True(Game.RunUntil(Game.AtHome, 3600), "the home did not settle");
+			RuleManager.skillButtonPosition = RuleManager.eSkillButtonPosition.Right;
+			var window = HomeUi.Open<HomeDebugSetting>("Prefabs/Home/HomeDebugSetting");
+			var popup = window.transform.Find("SkillButtonPosition").GetComponent<UIPopupList>();
+			Assert.Equal(new[] { "Left", "Right" }, popup.items);
+			Assert.Equal("Right", popup.value);
+			popup.value = "Left";
+			Assert.Equal(RuleManager.eSkillButtonPosition.Left, RuleManager.skillButtonPosition);
+			HomeUi.Close(window);
+			Assert.True(Game.RunUntil(Game.AtHome));
 		}
 	}
 }

@@ -82,6 +82,24 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => Object.FindObjectsOfType<EfcTimePlus>().Any(e => e.m_label.text == "+" + sec), 5));
 		}
 
+		// The debug dip STOP_GAME_TIMER holds the round's timer; switched off, the timer runs again.
+		[Fact]
+		public void TheStopGameTimerDipHoldsTheRoundsTimer()
+		{
+			Round.Start();
+			float held;
+			DipSwitchPorthos.Instance[DipSwitchPorthos.eDIP_PUZZLE.STOP_GAME_TIMER] = true;
+			try
+			{
+				held = UiGameTimer.Timer;
+				Game.RunUntil(() => false, 60);
+				Assert.Equal(held, UiGameTimer.Timer);
+			}
+			finally { DipSwitchPorthos.Instance[DipSwitchPorthos.eDIP_PUZZLE.STOP_GAME_TIMER] = false; }
+			Game.RunUntil(() => false, 60);
+			Assert.True(UiGameTimer.Timer < held);
+		}
+
 		[Theory]
 		[InlineData(2, 0, 1.0f)]
 		[InlineData(3, 0, 1.5f)]
