@@ -185,5 +185,14 @@ namespace Telrorex.Tests
 			HomeManager.ChangeHome(Telrorex.Home.eStartup.Home);
 			Assert.True(Game.RunUntil(() => old == null && PorthosHome.Instance != null && Game.AtHome(), 3000), "the home did not restart");
 		}
+
+		// The back key pressed and let go.
+		public static void BackKey()
+		{
+			Input.SetKey(KeyCode.Escape, true);
+			Engine.Step();
+			Input.SetKey(KeyCode.Escape, false);
+			Engine.Step();
+		}
 	}
 }

@@ -11,14 +11,6 @@ namespace Telrorex.Tests
 	{
 		static GameObject Menu() { return UiPauseMenu.Instance.m_menuRoot; }
 
-		static void BackKey()
-		{
-			Input.SetKey(KeyCode.Escape, true);
-			Engine.Step();
-			Input.SetKey(KeyCode.Escape, false);
-			Engine.Step();
-		}
-
 		// Paused: the menu shows, the timer and the pieces stand still; false when the round runs.
 		static bool Paused()
 		{
@@ -50,9 +42,9 @@ namespace Telrorex.Tests
 		public void TheBackKeyPausesTheRoundAndResumesIt()
 		{
 			Round.Start();
-			BackKey();
+			HomeUi.BackKey();
 			Assert.True(Paused());
-			BackKey();
+			HomeUi.BackKey();
 			Assert.True(Game.RunUntil(() => !PauseManager.isPaused, 300));
 			Assert.False(Paused());
 		}
@@ -61,14 +53,14 @@ namespace Telrorex.Tests
 		public void ThePauseMenusSlidersSetTheVolumes()
 		{
 			Round.Start();
-			BackKey();
+			HomeUi.BackKey();
 			Menu().transform.Find("Normal/Bgm").GetComponent<UISlider>().value = 0.3f;
 			Menu().transform.Find("Normal/Se").GetComponent<UISlider>().value = 0.6f;
 			Assert.Equal(0.3f, SoundManagerBase.GetKindVolume(Framework.sound.eKind.BGM), 3);
 			Assert.Equal(0.6f, SoundManagerBase.GetKindVolume(Framework.sound.eKind.SE), 3);
 			Assert.Equal("3", HomeUi.Text(Menu().transform, "Normal/Bgm/Label"));
 			Assert.Equal(0.6f, PlayerPrefs.GetFloat(SoundManagerBase.KEY_VOLUME_SE), 3);
-			BackKey();
+			HomeUi.BackKey();
 			Assert.True(Game.RunUntil(() => !PauseManager.isPaused, 300));
 		}
 

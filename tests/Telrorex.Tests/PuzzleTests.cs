@@ -100,7 +100,7 @@ namespace Telrorex.Tests
 	static class Round
 	{
 		// What the server answers to GameStart: the home's full user data and the round's settings.
-		static string GameStart()
+		public static JsonObject GameStart()
 		{
 			var res = JsonNode.Parse(@"{ ""res_code"": 0, ""client_wait"": 0, ""error_msg"": """", ""stamina"": {},
 				""chara_score_data"": [ { ""character_id"": 1, ""score"": 100, ""max_score"": 100, ""sprite_id"": 1 }, { ""character_id"": 2, ""score"": 100, ""max_score"": 100, ""sprite_id"": 2 },
@@ -109,17 +109,17 @@ namespace Telrorex.Tests
 				""game_extension"": { ""weekly_high_score"": 0, ""extension_score"": 0, ""extension_cp"": 0 }, ""last_bonus_roulette_list"": [ 100, 200 ],
 				""stage_def"": ""StageDef_001"", ""sp_list"": [ 10001, 10002, 10003 ], ""use_item_id_array"": [], ""event_type"": 0, ""puzzle_play_id"": 1 }").AsObject();
 			res["user_data"] = HomeUi.ShippedHome()["user_data"].DeepClone();
-			return res.ToJsonString();
+			return res;
 		}
 
 		// The player's way into a round: the home's play button, the item selection's start (PreGameStart, GameStart,
 		// then the "puzzle" scene); returns at "GO", when the pieces start to flow and the cursor takes touches.
-		public static void Start()
+		public static void Start(JsonObject gameStart = null)
 		{
 			Game.Start();
 			if (SingletonBase<PuzzleSequence>.Instance != null && PuzzleCursor.isControllable) return;
 			Assert.True(Game.HomeReached, "the boot did not reach the home");
-			Game.Answer("game/GameStart", GameStart());
+			Game.Answer("game/GameStart", (gameStart ?? GameStart()).ToJsonString());
 			HomeUi.Tap(PorthosHome.Instance, "play/start");
 			HomeUi.Tap(HomeUi.Window<HomeSelectItem>(), "start", 1);
 			Assert.True(Game.RunUntil(() => SceneManager.IsCurrentScene("puzzle") && SingletonBase<PuzzleSequence>.Instance != null, 600));
