@@ -56,7 +56,7 @@ namespace Telrorex.Tests
 			HomeUi.Tap(HomeUi.ClickableButton<DialogCurtainCall>("right_btn"));
 			HomeUi.Answer("DialogYesNo", "right_btn");
 			Assert.True(Game.RunUntil(() => PuzzleCursor.isControllable, 1200), "the round did not go on");
-			Assert.Equal(1, Sent("CurtainCall").Length);
+			Assert.Single(Sent("CurtainCall"));
 			Assert.True(UiGameTimer.Timer > RuleDefinition.curtainCall.m_span - 1f);
 			Assert.True(Game.RunUntil(() => UiGameTimer.Timer < RuleDefinition.curtainCall.m_span - 1f, 120), "the timer did not run again");
 
@@ -80,7 +80,7 @@ namespace Telrorex.Tests
 			HomeUi.ClickableButton<DialogCurtainCall>("return_btn");
 			HomeUi.BackKey();
 			var clear = Cleared();
-			Assert.Equal(0, Sent("CurtainCall").Length);
+			Assert.Empty(Sent("CurtainCall"));
 			Assert.Equal("2", clear.Params["time_extension_type"]);   // CANCEL
 		}
 
