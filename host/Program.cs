@@ -92,7 +92,7 @@ public static class Program
 			if (c is Telrorex.CommonContainer cc)
 			{
 				cc.m_titlePrefabFileArray = Array.ConvertAll(Enum.GetNames(typeof(Telrorex.CommonContainer.eTitlePrefab)), n => "Assets/Resources/Prefabs/Title/" + n + ".prefab");
-				cc.m_prefabArray = new[] { Resources.Load<GameObject>("Prefabs/System/ProgressBar"), Resources.Load<GameObject>("Prefabs/System/LoginStatus"), null };
+				cc.m_prefabArray = new[] { Resources.Load<GameObject>("Prefabs/System/ProgressBar"), Resources.Load<GameObject>("Prefabs/System/LoginStatus"), Resources.Load<GameObject>("Prefabs/UI/Event/TravelEventStageCell") };
 				cc.m_atlasFileArray = Array.ConvertAll(Enum.GetNames(typeof(Telrorex.CommonContainer.eAtlasFile)), n => new Telrorex.CommonContainer.AtlasFile { m_prefab = Resources.Load<GameObject>("Prefabs/Atlas/" + n) });
 				cc.m_windowBasePrefabArray = Array.ConvertAll(Enum.GetNames(typeof(Telrorex.Home.eWindowBasePrefab)), n => n == "None" ? null : Resources.Load<GameObject>("Prefabs/System/WindowBase"));
 				cc.m_awardIconTextureRoot = "Assets/Resources/Textures/Award";

@@ -185,5 +185,16 @@ namespace Telrorex.Tests
 			HomeManager.ChangeHome(Telrorex.Home.eStartup.Home);
 			Assert.True(Game.RunUntil(() => old == null && PorthosHome.Instance != null && Game.AtHome(), 3000), "the home did not restart");
 		}
+
+		// A travel event (id 12, root "trip", one heart a round) in the home data: its files (button decoration, area maps,
+		// stage cast icon, clear cells) are the asset server's shipped ones.
+		public const int TravelEventId = 12;
+
+		public static JsonNode TravelEventBase()
+		{
+			return JsonNode.Parse("{\"is_complete\":0,\"is_enable\":1,\"view_flg\":1,\"event_id\":" + TravelEventId + ",\"new_character_id\":0,\"end_tm\":\"8/31 23:59\"," +
+				"\"root\":\"trip\",\"event_type\":3,\"url_help\":\"\",\"url_reward\":\"\",\"url_reward_ranking\":\"\",\"unit_str\":\"\",\"need_heart_num\":1," +
+				"\"boost_character_id\":0,\"boost_character_id_list\":[],\"banner\":{\"path\":\"\",\"type\":0,\"action\":0,\"param\":\"\"},\"dialog_flg\":0,\"icon_flg\":1}");
+		}
 	}
 }
