@@ -116,7 +116,7 @@ public static class Program
 				coll.m_boxPrizeFormat = "{0}/{1}/BoxPrize.prefab";
 				coll.m_boxObjFrameFormat = "{0}/{1}/BoxObjFrame.prefab";
 				coll.m_objFormat = "{0}/{1}/Obj{2:d2}.prefab";
-				coll.m_completeBannerFormat = "{0}/{1}/CompleteBanner.png";
+				coll.m_completeBannerFormat = "{0}/{1}/CompleteBanner.prefab";
 				cc.m_mission = new Telrorex.CommonContainer.mission_t();
 				cc.m_mission.m_poster.m_coverRoot = "Assets/AssetBundleRes/Poster/Cover";
 				cc.m_mission.m_poster.m_pictureRoot = "Assets/AssetBundleRes/Poster/Picture";

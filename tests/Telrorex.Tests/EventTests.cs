@@ -89,7 +89,6 @@ namespace Telrorex.Tests
 		public void CollectionEventShowsTheServersBoxFromTheHome(int seen)
 		{
 			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
-			HomeUi.ServeCollectionEventFiles();
 			home["event_base"] = HomeUi.CollectionEventBase(seen);
 			HomeUi.Restart(home);
 			Game.Answer("game/SetEventView", "{\"res_code\":0}");

@@ -131,50 +131,15 @@ namespace Telrorex.Tests
 			return button.gameObject;
 		}
 
-		// A collection event (id 9, root "xmas") in the home data, and its files (button decoration, boxes 1 and 2, prize,
-		// object frame, objects 1..3) on the asset server and in its download list, read again as the title tap reads it.
+		// A collection event (id 9, root "xmas") in the home data: its files (button decoration, boxes 1 and 2, prize, object
+		// frame, objects 1..3, completion banner) are the asset server's shipped ones.
 		public const int CollectionEventId = 9;
-		static bool s_collectionFiles;
 
 		public static JsonNode CollectionEventBase(int viewFlg)
 		{
 			return JsonNode.Parse("{\"is_complete\":0,\"is_enable\":1,\"view_flg\":" + viewFlg + ",\"event_id\":" + CollectionEventId + ",\"new_character_id\":0,\"end_tm\":\"12/25 23:59\"," +
 				"\"root\":\"xmas\",\"event_type\":1,\"url_help\":\"http://127.0.0.1/help.html\",\"url_reward\":\"\",\"url_reward_ranking\":\"\",\"unit_str\":\"個\",\"need_heart_num\":1," +
 				"\"boost_character_id\":0,\"boost_character_id_list\":[],\"banner\":{\"path\":\"\",\"type\":0,\"action\":0,\"param\":\"\"},\"dialog_flg\":0,\"icon_flg\":1}");
-		}
-
-		public static void ServeCollectionEventFiles()
-		{
-			if (s_collectionFiles) return;
-			const string dir = "Assets/AssetBundleRes/Event/Collection/xmas/";
-			string box(int n) => "{\"name\":\"Box0" + n + "\",\"components\":[{\"type\":\"Telrorex.HomeEventCollectionBox\",\"fields\":{\"m_attachNodeArray\":[{\"ref\":\"1\"},{\"ref\":\"2\"},{\"ref\":\"3\"}]}}]," +
-				"\"children\":[{\"name\":\"1\"},{\"name\":\"2\"},{\"name\":\"3\"}]}";
-			var files = new System.Collections.Generic.Dictionary<string, string>
-			{
-				["BtnDeco"] = "{\"name\":\"BtnDeco\"}", ["Box01"] = box(1), ["Box02"] = box(2),
-				["BoxPrize"] = "{\"name\":\"BoxPrize\",\"components\":[{\"type\":\"Telrorex.HomeEventCollectionListPrize\",\"fields\":{\"m_labelNumberOfBox\":{\"ref\":\"num\"}," +
-					"\"m_labelPresentCondition\":{\"ref\":\"condition\"},\"m_spritePresentIcon\":{\"ref\":\"icon\"},\"m_halfwayRootObj\":{\"ref\":\"halfway\"},\"m_completeRootObj\":{\"ref\":\"complete\"}}}]," +
-					"\"children\":[{\"name\":\"num\",\"components\":[{\"type\":\"UILabel\"}]},{\"name\":\"condition\",\"components\":[{\"type\":\"UILabel\"}]}," +
-					"{\"name\":\"icon\",\"components\":[{\"type\":\"UISprite\"}]},{\"name\":\"halfway\"},{\"name\":\"complete\"}]}",
-				["BoxObjFrame"] = "{\"name\":\"BoxObjFrame\",\"components\":[{\"type\":\"Telrorex.HomeEventCollectionBox_ObjFrame\",\"fields\":{\"m_objRoot\":{\"ref\":\"obj\"}}}],\"children\":[{\"name\":\"obj\"}]}",
-				["Obj01"] = "{\"name\":\"Obj01\"}", ["Obj02"] = "{\"name\":\"Obj02\"}", ["Obj03"] = "{\"name\":\"Obj03\"}",
-			};
-			string server = ABD.PATCH_SERVER_URL.Substring(Game.Server.BaseUrl.Length);
-			foreach (var f in files)
-			{
-				var ms = new MemoryStream();
-				using (var zip = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create, true))
-				using (var w = new StreamWriter(zip.CreateEntry(f.Key.ToLowerInvariant() + ".prefab.json").Open()))
-					w.Write(f.Value);
-				Game.Serve(server + (dir + f.Key + ".prefab").ToLowerInvariant(), ms.ToArray());
-			}
-			var list = File.ReadAllText(Path.Combine(Engine.ProjectRoot, "stubs/GameServer/data/jp/WebPlayer/1", ABD.DOWNLOAD_TEXT_FILE)).TrimEnd() + "\n" +
-				string.Join("\n", files.Keys.Select(k => "asset|" + k + "|prefab|" + dir + "|event_collection|md5" + k + "|0|event")) + "\n";
-			Game.Serve(server + ABD.DOWNLOAD_TEXT_FILE, System.Text.Encoding.UTF8.GetBytes(list));
-			bool done = false;
-			PorthosComm.Instance.StartCoroutine(Run(DownloadUtil.FirstDownload(AssetBundleData.eMODE.DOWNLOAD, false), () => done = true));
-			Assert.True(Game.RunUntil(() => done), "the download list was not read");
-			s_collectionFiles = true;
 		}
 
 		// The home started again (as after a round) with this home data.

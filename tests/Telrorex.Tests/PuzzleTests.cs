@@ -99,27 +99,27 @@ namespace Telrorex.Tests
 	// The round as a player reaches and plays it (shared with the skill and end-of-round tests).
 	static class Round
 	{
-		// What the server answers to GameStart: the home's full user data and the round's settings.
-		static string GameStart()
+		// What the server answers to GameStart: the home's full user data and the round's settings (of an event's round).
+		public static string GameStart(int eventType = 0)
 		{
 			var res = JsonNode.Parse(@"{ ""res_code"": 0, ""client_wait"": 0, ""error_msg"": """", ""stamina"": {},
 				""chara_score_data"": [ { ""character_id"": 1, ""score"": 100, ""max_score"": 100, ""sprite_id"": 1 }, { ""character_id"": 2, ""score"": 100, ""max_score"": 100, ""sprite_id"": 2 },
 					{ ""character_id"": 3, ""score"": 100, ""max_score"": 100, ""sprite_id"": 3 }, { ""character_id"": 4, ""score"": 100, ""max_score"": 100, ""sprite_id"": 4 },
 					{ ""character_id"": 5, ""score"": 100, ""max_score"": 100, ""sprite_id"": 5 } ],
 				""game_extension"": { ""weekly_high_score"": 0, ""extension_score"": 0, ""extension_cp"": 0 }, ""last_bonus_roulette_list"": [ 100, 200 ],
-				""stage_def"": ""StageDef_001"", ""sp_list"": [ 10001, 10002, 10003 ], ""use_item_id_array"": [], ""event_type"": 0, ""puzzle_play_id"": 1 }").AsObject();
+				""stage_def"": ""StageDef_001"", ""sp_list"": [ 10001, 10002, 10003 ], ""use_item_id_array"": [], ""event_type"": " + eventType + @", ""puzzle_play_id"": 1 }").AsObject();
 			res["user_data"] = HomeUi.ShippedHome()["user_data"].DeepClone();
 			return res.ToJsonString();
 		}
 
 		// The player's way into a round: the home's play button, the item selection's start (PreGameStart, GameStart,
 		// then the "puzzle" scene); returns at "GO", when the pieces start to flow and the cursor takes touches.
-		public static void Start()
+		public static void Start(int eventType = 0)
 		{
 			Game.Start();
 			if (SingletonBase<PuzzleSequence>.Instance != null && PuzzleCursor.isControllable) return;
 			Assert.True(Game.HomeReached, "the boot did not reach the home");
-			Game.Answer("game/GameStart", GameStart());
+			Game.Answer("game/GameStart", GameStart(eventType));
 			HomeUi.Tap(PorthosHome.Instance, "play/start");
 			HomeUi.Tap(HomeUi.Window<HomeSelectItem>(), "start", 1);
 			Assert.True(Game.RunUntil(() => SceneManager.IsCurrentScene("puzzle") && SingletonBase<PuzzleSequence>.Instance != null, 600));

@@ -115,7 +115,6 @@ namespace Telrorex.Tests
 		public void EventRankingFromTheCollectionEventSwitchesTabs()
 		{
 			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
-			HomeUi.ServeCollectionEventFiles();
 			home["event_base"] = HomeUi.CollectionEventBase(1);
 			HomeUi.Restart(home);
 			int me = PorthosComm.userData.user_id;
