@@ -43,11 +43,13 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => w == null, 600), w.name + " did not close");
 		}
 
-		// A round ended by its timer with this GameClear answer; the chain's first window (the exp) closed.
-		static void Play(bool highScore, bool levelUp, bool rankUp)
+		// A round (of an event) ended by its timer with this GameClear answer; the chain's first window (the exp) closed.
+		static void Play(bool highScore, bool levelUp, bool rankUp) { Play(GameClear(highScore, levelUp, rankUp)); }
+
+		static void Play(string gameClear, int eventType = 0)
 		{
-			Round.Start();
-			Game.Answer("game/GameClear", GameClear(highScore, levelUp, rankUp));
+			Round.Start(eventType);
+			Game.Answer("game/GameClear", gameClear);
 			UiGameTimer.Timer = 0.5f;
 			Close(Shown("HomeExpGet"));
 		}
@@ -92,6 +94,134 @@ namespace Telrorex.Tests
 			Assert.Null(GameObject.Find("HomeHighScoreLevelUp(Clone)"));
 			Assert.Null(GameObject.Find("WindowRankingUp(Clone)"));
 			Assert.True(Game.RunUntil(() => !HomeResultManager.Exists && Game.AtHome(), 1800), "the home did not come back");
+		}
+
+		static JsonObject Cleared(params (string field, string json)[] fields)
+		{
+			var res = JsonNode.Parse(GameClear(false, false, false)).AsObject();
+			foreach (var f in fields) res[f.field] = JsonNode.Parse(f.json);
+			return res;
+		}
+
+		static string Mission(int id, string title) => "{\"id\":" + id + ",\"event_type\":0,\"title\":\"" + title + "\",\"message\":\"\",\"count_type\":1,\"level\":1,\"is_lock\":0,"
+			+ "\"is_clear\":1,\"is_complete\":1,\"value\":3,\"clear_value\":3,\"character_id\":1,\"remain_time_milli\":7200000,\"prize_type\":600,\"prize_id\":0,\"prize_num\":10,\"sale_flg\":0,\"poster_id\":0}";
+
+		static void BackHome(GameObject result)
+		{
+			Close(result);
+			Assert.True(Game.RunUntil(() => !HomeResultManager.Exists && Game.AtHome(), 1800), "the home did not come back");
+		}
+
+		// A daily and a limited mission cleared: a window each after the result, the limited one listing its missions; back at
+		// the home, the gacha guide GameClear asked for leads to the gacha list.
+		[Fact]
+		public void ClearedDailyAndLimitedMissionsGetTheirWindowsThenTheGachaGuide()
+		{
+			var clear = Cleared(("clear_daily_mission_list", "[" + Mission(1, "Play") + "]"), ("clear_limited_mission_list", "[" + Mission(2, "Erase 100") + "," + Mission(3, "Combo 20") + "]"),
+				("gacha_push_flg", "1"));
+			Game.Answer("game/GachaBanner", "{\"res_code\":0,\"gacha_list\":[],\"banner_list\":[]}");
+			Play(clear.ToJsonString());
+			var result = Shown("HomeResult");
+			Close(Shown("HomeDailyMissionClear"));
+			var limited = Shown("HomeOrdersResult");
+			Assert.Equal(new[] { "Erase 100", "Combo 20" }, limited.GetComponentsInChildren<HomeOrderCell>().Select(c => c.RefData.title));
+			Assert.NotNull(limited.transform.Find("root/Cracker(Clone)"));
+			Close(limited);
+			Close(result);
+			HomeUi.Answer("GachaGuide", "right_btn");
+			HomeUi.Close(HomeUi.Window<HomeGachaSelector>());
+			Assert.True(Game.RunUntil(() => !HomeResultManager.Exists && Game.AtHome(), 1800), "the home did not come back");
+		}
+
+		// A collection event's round with boxes found: the boxes open with the objects in them, the event's box fills, and a
+		// completed round shows its banner and rewards.
+		[Fact]
+		public void CollectionRoundOpensItsBoxesThenTheCollectionThenTheCompletion()
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			home["event_base"] = HomeUi.CollectionEventBase(1);
+			HomeUi.Restart(home);
+			var status = "{\"now_round\":1,\"round_max\":3,\"round_clear\":1,\"all_complete\":0,\"text_reword\":\"Gift\",\"collection_max\":3,\"have_collection_list\":[2],"
+				+ "\"prize_list\":[{\"prize_type\":600,\"prize_id\":0,\"prize_num\":300},{\"prize_type\":700,\"prize_id\":0,\"prize_num\":5}],\"ranking_enable\":1,"
+				+ "\"my_ranking\":{\"rank\":3,\"user_id\":1,\"chara\":1,\"name\":\"Me\",\"point\":40}}";
+			var drop = "{\"text_drop\":\"Found!\",\"drop_list\":[1,3],\"bonus_list\":[2]}";
+			Play(Cleared(("collection_event_drop", "{\"is_enable\":1,\"drop_data\":" + drop + ",\"status\":" + status + ",\"event_base\":" + home["event_base"].ToJsonString()
+				+ ",\"drop_data_list\":[" + drop + "],\"status_list\":[" + status + "]}")).ToJsonString(), 1);
+			var result = Shown("HomeResult");
+			var get = Shown("HomeEventCollectionGet");
+			Assert.Equal("Found!", HomeUi.Text(get.transform, "talk"));
+			Assert.Equal(new[] { "Obj01(Clone)", "Obj03(Clone)", "Obj02(Clone)" }, get.GetComponentsInChildren<HomeEventCollectionGet_Item>().Select(i => i.m_attachNode.GetChild(0).name));
+			Assert.True(Game.RunUntil(() => get.transform.Find("return_btn").GetComponent<UIButton>().isEnabled, 1800), "the boxes did not open");
+			Assert.All(get.GetComponentsInChildren<HomeEventCollectionGet_Item>(), i => Assert.False(i.m_animator.GetCurrentAnimatorStateInfo(0).IsName("Hidden") || i.m_animator.GetCurrentAnimatorStateInfo(0).IsName("Appear")));
+			Close(get);
+			var list = Shown("HomeEventCollectionList");
+			Assert.Equal("Box01(Clone)", list.GetComponentInChildren<HomeEventCollectionBox>().name);
+			Close(list);
+			var complete = Shown("HomeEventCollectionComplete");
+			Assert.NotNull(complete.transform.Find("root/banner/CompleteBanner(Clone)"));
+			Assert.Equal(new[] { "300", "5" }, new[] { "left", "right" }.Select(p => HomeUi.Text(complete.transform, "root/" + p + "/HomeEventCollectionCompleteReward(Clone)/number")));
+			Close(complete);
+			BackHome(result);
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
+		}
+
+		// A travel event's round, from the stage select, that clears its stage, its area and the last area and wins medal boxes:
+		// the travel result fills the missions' gauges, then the area clear, the all clear and the medal boxes, and the result
+		// can be left once they are closed.
+		[Fact]
+		public void TravelRoundShowsItsResultThenTheClearsAndTheMedalBoxes()
+		{
+			var home = HomeUi.Home(1, 500, HomeUi.Chara(1, 1, 20, 0));
+			home["event_base"] = HomeUi.TravelEventBase();
+			HomeUi.Restart(home);
+			Game.Answer("game/PreEventStart", "{\"res_code\":0,\"travel_area_list\":[" + TravelEventTests.Area(1, 1) + "],\"travel_stage_list\":[" + TravelEventTests.Stage(1, 1, 1)
+				+ "],\"ranking_enable\":0}");
+			Game.Answer("game/PreGameStart", "{\"res_code\":0,\"puzzle_item_list\":[],\"daily_mission_list\":[],\"limited_mission_list\":[],\"boost_data\":{\"enable\":0,\"remain_time\":0}}");
+			Game.Answer("game/GameStart", Round.GameStart(3));
+			Game.Answer("game/ExitMedalBox", "{\"res_code\":0}");
+			var stage = JsonNode.Parse(TravelEventTests.Stage(1, 1, 1)).AsObject();
+			stage["old_value"] = 40; stage["value"] = 100; stage["is_clear"] = 1; stage["is_clear_now"] = 1;
+			stage["sub_mission_list"][1]["value"] = 10; stage["sub_mission_list"][1]["is_clear"] = 1; stage["sub_mission_list"][1]["is_clear_now"] = 1;
+			var area = JsonNode.Parse(TravelEventTests.Area(1, 1)).AsObject();
+			area["is_clear_now"] = 1; area["area_clear_message"] = "Area 1 done"; area["prize_data_list"] = JsonNode.Parse("[{\"prize_type\":600,\"prize_id\":0,\"prize_num\":1000}]");
+			Game.Answer("game/GameClear", Cleared(("travel_event_base", home["event_base"].ToJsonString()), ("travel_stage_data", stage.ToJsonString()), ("travel_area_data", area.ToJsonString()),
+				("is_all_area_clear_now", "1"), ("travel_medal_box_list", "[" + string.Join(",", new[] { 1, 2, 3 }.Select(b => "{\"play_id\":5,\"box_id\":" + b + ",\"base_medal_num\":5,"
+				+ "\"medal_num\":5,\"open_flg\":0,\"open_now_flg\":0}")) + "]")).ToJsonString());
+			HomeUi.Tap(PorthosHome.Instance, "play/event");
+			var select = HomeUi.Window<HomeTravelEventStageSelect>();
+			HomeUi.Tap(select.GetComponentInChildren<UiTravelEventStageCell>().gameObject);
+			HomeUi.Tap(HomeUi.Window<HomeTravelEventSelectItem>(), "start", 1);
+			Assert.True(Game.RunUntil(() => SceneManager.IsCurrentScene("puzzle") && SingletonBase<PuzzleSequence>.Instance != null && PuzzleCursor.isControllable, 2400), "the event's round did not start");
+			Assert.Equal(HomeUi.TravelEventId.ToString(), Game.Server.Requests.Last(c => c.Path.EndsWith("game/GameStart.do")).Params["event_id"]);
+			UiGameTimer.Timer = 0.5f;
+			Close(Shown("HomeExpGet"));
+			var result = Shown("HomeResult");
+			var travel = Shown("HomeTravelEventResult");
+			Assert.False(travel.GetComponent<HomeTravelEventResult>().isReturnButtonEnabled);
+			var area_clear = Shown("HomeTravelEventAreaClear");		// once the gauges are full
+			Assert.Equal(new[] { 1f, 1f }, new[] { "main", "sub/2" }.Select(p => travel.transform.Find(p + "/front").GetComponent<UIProgressBar>().value));
+			Assert.True(travel.transform.Find("cell/TravelEventStageCell(Clone)/stars/2").gameObject.activeSelf);		// the sub mission cleared now
+			Assert.Equal(LocalizationManager.Get("EVENT_TRAVEL_RESULT_HOO_STAGE_CLEAR"), HomeUi.Text(travel.transform, "hoo/message"));
+			Assert.Equal(new[] { "Area 1 done", "1,000" }, new[] { "root/message", "root/prizes/1/num" }.Select(p => HomeUi.Text(area_clear.transform, p)));
+			Assert.NotNull(area_clear.transform.Find("root/cell/AreaClearCell(Clone)"));
+			Assert.False(area_clear.transform.Find("root/prizes/2").gameObject.activeSelf);
+			Close(area_clear);
+			var all_clear = Shown("HomeTravelEventAllClear");
+			Assert.NotNull(all_clear.transform.Find("root/cell/AllClearCell(Clone)"));
+			Close(all_clear);
+			var medals = Shown("HomeTravelEventMedalGet");		// left once a box is opened
+			Game.Answer("game/OpenMedalBox", "{\"res_code\":0,\"user_data\":" + home["user_data"].ToJsonString() + ",\"need_cp_open_box\":0,\"get_medal_num\":5,\"travel_medal_box_list\":["
+				+ string.Join(",", new[] { 1, 2, 3 }.Select(b => "{\"play_id\":5,\"box_id\":" + b + ",\"base_medal_num\":5,\"medal_num\":5,\"open_flg\":" + (b == 1 ? 1 : 0) + ",\"open_now_flg\":" + (b == 1 ? 1 : 0) + "}")) + "]}");
+			var box = medals.GetComponentsInChildren<HomeTravelEventMedalGet_Item>().First(i => i.boxId == 1);
+			Assert.True(Game.RunUntil(() => box.m_button.isEnabled, 1800), "the boxes were not offered");
+			HomeUi.Tap(box.gameObject, 120);
+			Close(medals);
+			Assert.Equal("5", Game.Server.Requests.Last(c => c.Path.EndsWith("game/ExitMedalBox.do")).Params["play_id"]);
+			Close(travel);
+			BackHome(result);
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
 		}
 	}
 }

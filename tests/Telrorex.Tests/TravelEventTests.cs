@@ -10,13 +10,13 @@ namespace Telrorex.Tests
 	// server's asset files), then a stage's item selection.
 	public class TravelEventTests
 	{
-		static string Stage(int area, int stage, int active) => "{\"area_id\":" + area + ",\"stage_id\":" + stage + ",\"message\":\"Main" + stage + "\",\"count_type\":1,\"old_value\":0,\"bonus_value\":0,"
+		internal static string Stage(int area, int stage, int active) => "{\"area_id\":" + area + ",\"stage_id\":" + stage + ",\"message\":\"Main" + stage + "\",\"count_type\":1,\"old_value\":0,\"bonus_value\":0,"
 			+ "\"value\":0,\"clear_value\":100,\"is_active\":" + active + ",\"is_special\":0,\"is_clear\":0,\"is_sub_comp\":0,\"is_clear_now\":0,\"is_sub_comp_now\":0,"
 			+ "\"prize_data\":{\"prize_type\":600,\"prize_id\":0,\"prize_num\":100},\"sub_prize_data\":{\"prize_type\":700,\"prize_id\":0,\"prize_num\":5},\"sub_mission_list\":["
 			+ string.Join(",", new[] { 1, 2, 3 }.Select(s => "{\"area_id\":" + area + ",\"stage_id\":" + stage + ",\"sub_mission_id\":" + s + ",\"message\":\"Sub" + s + "\",\"count_type\":1,"
 				+ "\"old_value\":0,\"bonus_value\":0,\"value\":0,\"clear_value\":10,\"is_clear\":" + (s == 1 ? 1 : 0) + ",\"is_clear_now\":0}")) + "]}";
 
-		static string Area(int area, int active) => "{\"area_id\":" + area + ",\"is_clear\":0,\"is_sub_comp\":0,\"is_clear_now\":0,\"is_sub_comp_now\":0,\"is_active\":" + active
+		internal static string Area(int area, int active) => "{\"area_id\":" + area + ",\"is_clear\":0,\"is_sub_comp\":0,\"is_clear_now\":0,\"is_sub_comp_now\":0,\"is_active\":" + active
 			+ ",\"active_month\":9,\"active_date\":1,\"prize_data_list\":[],\"sub_prize_data_list\":[],\"area_clear_message\":\"\"}";
 
 		// An event that boosts the player's cast marks it on the item selection.
