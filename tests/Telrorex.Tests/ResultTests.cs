@@ -223,5 +223,30 @@ namespace Telrorex.Tests
 			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
 			HomeUi.Restart(home);
 		}
+
+		// A pre-release event's round that clears its round: the completion, then, with the event complete, the new cast's scout.
+		[Fact]
+		public void PrereleaseRoundShowsTheCompletionThenTheScout()
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			var ev = HomeUi.ShippedHome()["event_base"].AsObject();
+			ev["event_type"] = 2; ev["event_id"] = 21; ev["is_enable"] = 1; ev["new_character_id"] = 1; ev["is_complete"] = 1;
+			home["event_base"] = ev.DeepClone();
+			HomeUi.Restart(home);
+			Play(Cleared(("pre_release_event_result", "{\"event_base\":" + ev.ToJsonString() + ",\"round\":4,\"is_clear\":1}")).ToJsonString(), 2);
+			var result = Shown("HomeResult");
+			var completion = Shown("HomeEventPrereleaseCompletion");
+			Assert.Equal(string.Format(LocalizationManager.Get("EVENT_PRERELEASE_COMPLETION_MSG_CLEAR"), LocalizationManager.Get("EVENT_PRERELEASE_COMPLETION_PROGRESS_COSTUME")),
+				HomeUi.Text(completion.transform, "root/clear"));
+			Assert.False(completion.transform.Find("root/next").gameObject.activeSelf);		// nothing left after the last round
+			Close(completion);
+			var scout = Shown("HomeEventPrereleaseScout");
+			Assert.Equal(new[] { "Cast1", "Tale1" }, new[] { "name", "story" }.Select(p => HomeUi.Text(scout.transform, p)));
+			Assert.Equal(1, scout.transform.Find("cast").childCount);		// the new cast's model
+			Close(scout);
+			BackHome(result);
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
+		}
 	}
 }
