@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using Framework;
+using UnityEngine;
+using Xunit;
+
+namespace Telrorex.Tests
+{
+	// Job 18: the home's weekly friend ranking: before the party's terms are agreed, its call to join; after, the friends'
+	// cells with the player's own rank, and a heart sent from a friend's cell.
+	public class FriendRankingTests
+	{
+		[Fact]
+		public void WeeklyRankingListsTheFriendsOnceThePartyIsJoined()
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			home["weekly_ranking"] = JsonNode.Parse("{\"high_score\":900,\"before_score\":900,\"before_ranking\":2,\"now_ranking\":2,\"user_index\":1,\"before_index\":1,"
+				+ "\"ranking_tbl_user_id\":[7,1,8],\"ranking_tbl_score\":[5000,900,300],\"ranking_tbl_ranking\":[1,2,3],\"ranking_tbl_name\":[\"Ann\",\"Me\",\"Bob\"],"
+				+ "\"ranking_tbl_use_character_id\":[1,1,1],\"ranking_tbl_set_award_id\":[0,0,0],\"ranking_tbl_time_till_present\":[0,0,3600000]}");
+			HomeUi.Restart(home);
+			var ranking = PorthosHome.Instance.transform.Find("ranking");
+			Assert.NotNull(ranking.Find("friend/HomeRankingParty(Clone)"));
+			Assert.True(ranking.Find("friend_btn/no_friend").gameObject.activeSelf);
+			Assert.Empty(ranking.GetComponentsInChildren<HomeFriendCell>(true));
+
+			// The friend button's party login agrees to the terms; the home shows the ranking from then on.
+			Game.Answer("game/SetPartyID", "{\"res_code\":0,\"is_account_transfer\":0}");
+			Game.Answer("game/FriendMenuTop", "{\"res_code\":0,\"new_friend_num\":0,\"party_friend_request_num\":0,\"banner_list\":[]}");
+			HomeUi.Tap(PorthosHome.Instance, "menu/party");
+			HomeUi.Close(HomeUi.Window<PartyFriendMenuTop>());
+			HomeUi.Restart(home);
+			ranking = PorthosHome.Instance.transform.Find("ranking");
+			Assert.Null(ranking.Find("friend/HomeRankingParty(Clone)"));
+			Assert.Equal("2", HomeUi.Text(ranking, "friend_btn/rank"));
+			HomeUi.Tap(ranking, "friend_btn");		// the ranking opens
+			var grid = ranking.Find("friend/scroll/grid");
+			var cells = grid.GetComponentsInChildren<HomeFriendCell>();
+			Assert.Equal(new[] { "1 Ann 5,000", "2 Player 900", "3 Bob 300" }, cells.Select(c => HomeUi.Text(c, "rank_base/rank") + " " + HomeUi.Text(c, "name") + " " + HomeUi.Text(c, "score")));
+			Assert.Equal(new[] { true, false, true }, cells.Select(c => c.m_buttonLife.gameObject.activeSelf));	// no heart for oneself
+			Assert.Equal(new[] { true, false }, new[] { cells[0], cells[2] }.Select(c => c.m_buttonLife.isEnabled));	// Bob had one within the hour
+			Assert.True(cells[1].m_buttonProfile.gameObject.activeSelf);
+			Assert.Equal("HomeRankingFriendInv(Clone)", grid.GetChild(grid.childCount - 1).name);
+
+			Game.Answer("game/FriendPresents", "{\"res_code\":0}");
+			HomeUi.Tap(cells[0].m_buttonLife.gameObject);
+			HomeUi.Answer("DialogYesNo", "right_btn");
+			HomeUi.Answer("Dialog_1button", "Button");
+			Assert.Equal("7", Game.Server.Requests.Last(c => c.Path.EndsWith("game/FriendPresents.do")).Params["friend_user_id_list"]);
+			Assert.False(cells[0].m_buttonLife.isEnabled);
+			home["weekly_ranking"] = HomeUi.ShippedHome()["weekly_ranking"].DeepClone();
+			HomeUi.Restart(home);
+		}
+	}
+}
