@@ -106,10 +106,23 @@ namespace Telrorex.Tests
 		static string Mission(int id, string title) => "{\"id\":" + id + ",\"event_type\":0,\"title\":\"" + title + "\",\"message\":\"\",\"count_type\":1,\"level\":1,\"is_lock\":0,"
 			+ "\"is_clear\":1,\"is_complete\":1,\"value\":3,\"clear_value\":3,\"character_id\":1,\"remain_time_milli\":7200000,\"prize_type\":600,\"prize_id\":0,\"prize_num\":10,\"sale_flg\":0,\"poster_id\":0}";
 
-		static void BackHome(GameObject result)
+		// The home with this event (of the first round's result on), started again.
+		static JsonObject EventHome(JsonNode eventBase)
+		{
+			var home = HomeUi.Home(1, 500, HomeUi.Chara(1, 1, 20, 0));
+			home["event_base"] = eventBase;
+			HomeUi.Restart(home);
+			return home;
+		}
+
+		// The result closed back to the home; an event's home is then started again without its event.
+		static void BackHome(GameObject result, JsonObject home = null)
 		{
 			Close(result);
 			Assert.True(Game.RunUntil(() => !HomeResultManager.Exists && Game.AtHome(), 1800), "the home did not come back");
+			if (home == null) return;
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
 		}
 
 		// A daily and a limited mission cleared: a window each after the result, the limited one listing its missions; back at
@@ -138,9 +151,7 @@ namespace Telrorex.Tests
 		[Fact]
 		public void CollectionRoundOpensItsBoxesThenTheCollectionThenTheCompletion()
 		{
-			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
-			home["event_base"] = HomeUi.CollectionEventBase(1);
-			HomeUi.Restart(home);
+			var home = EventHome(HomeUi.CollectionEventBase(1));
 			var status = "{\"now_round\":1,\"round_max\":3,\"round_clear\":1,\"all_complete\":0,\"text_reword\":\"Gift\",\"collection_max\":3,\"have_collection_list\":[2],"
 				+ "\"prize_list\":[{\"prize_type\":600,\"prize_id\":0,\"prize_num\":300},{\"prize_type\":700,\"prize_id\":0,\"prize_num\":5}],\"ranking_enable\":1,"
 				+ "\"my_ranking\":{\"rank\":3,\"user_id\":1,\"chara\":1,\"name\":\"Me\",\"point\":40}}";
@@ -161,9 +172,7 @@ namespace Telrorex.Tests
 			Assert.NotNull(complete.transform.Find("root/banner/CompleteBanner(Clone)"));
 			Assert.Equal(new[] { "300", "5" }, new[] { "left", "right" }.Select(p => HomeUi.Text(complete.transform, "root/" + p + "/HomeEventCollectionCompleteReward(Clone)/number")));
 			Close(complete);
-			BackHome(result);
-			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
-			HomeUi.Restart(home);
+			BackHome(result, home);
 		}
 
 		// A travel event's round, from the stage select, that clears its stage, its area and the last area and wins medal boxes:
@@ -172,9 +181,7 @@ namespace Telrorex.Tests
 		[Fact]
 		public void TravelRoundShowsItsResultThenTheClearsAndTheMedalBoxes()
 		{
-			var home = HomeUi.Home(1, 500, HomeUi.Chara(1, 1, 20, 0));
-			home["event_base"] = HomeUi.TravelEventBase();
-			HomeUi.Restart(home);
+			var home = EventHome(HomeUi.TravelEventBase());
 			Game.Answer("game/PreEventStart", "{\"res_code\":0,\"travel_area_list\":[" + TravelEventTests.Area(1, 1) + "],\"travel_stage_list\":[" + TravelEventTests.Stage(1, 1, 1)
 				+ "],\"ranking_enable\":0}");
 			Game.Answer("game/PreGameStart", "{\"res_code\":0,\"puzzle_item_list\":[],\"daily_mission_list\":[],\"limited_mission_list\":[],\"boost_data\":{\"enable\":0,\"remain_time\":0}}");
@@ -219,20 +226,16 @@ namespace Telrorex.Tests
 			Close(medals);
 			Assert.Equal("5", Game.Server.Requests.Last(c => c.Path.EndsWith("game/ExitMedalBox.do")).Params["play_id"]);
 			Close(travel);
-			BackHome(result);
-			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
-			HomeUi.Restart(home);
+			BackHome(result, home);
 		}
 
 		// A pre-release event's round that clears its round: the completion, then, with the event complete, the new cast's scout.
 		[Fact]
 		public void PrereleaseRoundShowsTheCompletionThenTheScout()
 		{
-			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
 			var ev = HomeUi.ShippedHome()["event_base"].AsObject();
 			ev["event_type"] = 2; ev["event_id"] = 21; ev["is_enable"] = 1; ev["new_character_id"] = 1; ev["is_complete"] = 1;
-			home["event_base"] = ev.DeepClone();
-			HomeUi.Restart(home);
+			var home = EventHome(ev.DeepClone());
 			Play(Cleared(("pre_release_event_result", "{\"event_base\":" + ev.ToJsonString() + ",\"round\":4,\"is_clear\":1}")).ToJsonString(), 2);
 			var result = Shown("HomeResult");
 			var completion = Shown("HomeEventPrereleaseCompletion");
@@ -244,9 +247,29 @@ namespace Telrorex.Tests
 			Assert.Equal(new[] { "Cast1", "Tale1" }, new[] { "name", "story" }.Select(p => HomeUi.Text(scout.transform, p)));
 			Assert.Equal(1, scout.transform.Find("cast").childCount);		// the new cast's model
 			Close(scout);
-			BackHome(result);
-			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
-			HomeUi.Restart(home);
+			BackHome(result, home);
+		}
+
+		// The result's retry: the item selection again when the hearts the home data has after the round allow one, no-life otherwise.
+		[Theory]
+		[InlineData(3, typeof(HomeSelectItem))]
+		[InlineData(0, typeof(HomeNoLife))]
+		public void RetryOffersTheItemsOrNoLife(int hearts, System.Type window)
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			home["stamina"]["stamina"] = hearts;
+			home["stamina"]["recovery_rest_time"] = 300000;
+			Game.Answer("game/Home", home.ToJsonString());
+			Play(GameClear(false, false, false));
+			var result = Shown("HomeResult");
+			Assert.True(Game.RunUntil(() => result.transform.Find("retry").GetComponent<UIButton>().isEnabled, 1800));
+			HomeUi.Tap(result.transform, "retry");
+			UiWindow next = null;
+			Assert.True(Game.RunUntil(() => (next = (UiWindow)Object.FindObjectOfType(window)) != null && next.Opened), window.Name + " did not open");
+			Assert.True(Game.RunUntil(() => result == null && !HomeResultManager.Exists));
+			HomeUi.Close(next);
+			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
+			HomeUi.Restart(HomeUi.ShippedHome());
 		}
 	}
 }
