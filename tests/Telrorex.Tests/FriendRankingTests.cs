@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 18: the home's weekly friend ranking: before the party's terms are agreed, its call to join; after, the friends'
-	// cells with the player's own rank, and a heart sent from a friend's cell.
+	// Job 18: the home's weekly friend ranking: before the party's terms are agreed, its call to join (the friend invitation);
+	// after, the friends' cells with the player's own rank and the invitation's cell, and a heart sent from a friend's cell.
 	public class FriendRankingTests
 	{
 		[Fact]
@@ -23,11 +23,19 @@ namespace Telrorex.Tests
 			Assert.True(ranking.Find("friend_btn/no_friend").gameObject.activeSelf);
 			Assert.Empty(ranking.GetComponentsInChildren<HomeFriendCell>(true));
 
-			// The friend button's party login agrees to the terms; the home shows the ranking from then on.
+			// Its call to join logs in to the party (agreeing to the terms) and opens the friend invitation, with the QR code's page.
 			Game.Answer("game/SetPartyID", "{\"res_code\":0,\"is_account_transfer\":0}");
-			Game.Answer("game/FriendMenuTop", "{\"res_code\":0,\"new_friend_num\":0,\"party_friend_request_num\":0,\"banner_list\":[]}");
-			HomeUi.Tap(PorthosHome.Instance, "menu/party");
-			HomeUi.Close(HomeUi.Window<PartyFriendMenuTop>());
+			Game.Answer("game/InviteStatus", "{\"res_code\":0,\"campaign_flg\":0,\"invite_num\":2,\"invite_num_str\":\"2 invited\",\"disp_message\":\"Invite!\"}");
+			HomeUi.Tap(ranking, "friend_btn");		// the ranking opens
+			HomeUi.Tap(ranking.Find("friend/HomeRankingParty(Clone)").gameObject);
+			var invitation = HomeUi.Window<PartyFriendInvitation>();
+			Assert.True(NoahPartyManager.Instance.HasAgreedAgreement());
+			var channels = invitation.GetComponentsInChildren<PartyInvitationCell>();
+			Assert.Equal(System.Enum.GetValues(typeof(PartyDef.ePartyIcon)).Cast<PartyDef.ePartyIcon>(), channels.Select(c => c.InvitationButtonType));
+			Assert.Equal(new[] { "2 invited", "Invite!" }, new[] { "baloon/label", "description/label" }.Select(p => HomeUi.Text(invitation, p)));
+			Assert.False(invitation.transform.Find("baloon_campaign").gameObject.activeSelf);
+			HomeUi.Tap(channels[0].gameObject);
+			HomeUi.Close(HomeUi.Window<PartyFriendQRCode>(), invitation);
 			HomeUi.Restart(home);
 			ranking = PorthosHome.Instance.transform.Find("ranking");
 			Assert.Null(ranking.Find("friend/HomeRankingParty(Clone)"));
