@@ -92,7 +92,7 @@ public static class Program
 			if (c is Telrorex.CommonContainer cc)
 			{
 				cc.m_titlePrefabFileArray = Array.ConvertAll(Enum.GetNames(typeof(Telrorex.CommonContainer.eTitlePrefab)), n => "Assets/Resources/Prefabs/Title/" + n + ".prefab");
-				cc.m_prefabArray = new[] { Resources.Load<GameObject>("Prefabs/System/ProgressBar"), Resources.Load<GameObject>("Prefabs/System/LoginStatus"), null };
+				cc.m_prefabArray = new[] { Resources.Load<GameObject>("Prefabs/System/ProgressBar"), Resources.Load<GameObject>("Prefabs/System/LoginStatus"), Resources.Load<GameObject>("Prefabs/UI/Event/TravelEventStageCell") };
 				cc.m_atlasFileArray = Array.ConvertAll(Enum.GetNames(typeof(Telrorex.CommonContainer.eAtlasFile)), n => new Telrorex.CommonContainer.AtlasFile { m_prefab = Resources.Load<GameObject>("Prefabs/Atlas/" + n) });
 				cc.m_windowBasePrefabArray = Array.ConvertAll(Enum.GetNames(typeof(Telrorex.Home.eWindowBasePrefab)), n => n == "None" ? null : Resources.Load<GameObject>("Prefabs/System/WindowBase"));
 				cc.m_awardIconTextureRoot = "Assets/Resources/Textures/Award";
@@ -116,7 +116,7 @@ public static class Program
 				coll.m_boxPrizeFormat = "{0}/{1}/BoxPrize.prefab";
 				coll.m_boxObjFrameFormat = "{0}/{1}/BoxObjFrame.prefab";
 				coll.m_objFormat = "{0}/{1}/Obj{2:d2}.prefab";
-				coll.m_completeBannerFormat = "{0}/{1}/CompleteBanner.png";
+				coll.m_completeBannerFormat = "{0}/{1}/CompleteBanner.prefab";
 				cc.m_mission = new Telrorex.CommonContainer.mission_t();
 				cc.m_mission.m_poster.m_coverRoot = "Assets/AssetBundleRes/Poster/Cover";
 				cc.m_mission.m_poster.m_pictureRoot = "Assets/AssetBundleRes/Poster/Picture";
