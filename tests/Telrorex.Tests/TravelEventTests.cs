@@ -65,7 +65,8 @@ namespace Telrorex.Tests
 			Assert.Equal(new[] { "Main1", "Sub1", "Sub2", "Sub3" }, new[] { "main", "sub/1", "sub/2", "sub/3" }.Select(p => HomeUi.Text(items, p + "/text")));
 			Assert.Equal("300", HomeUi.Text(items, "items/7/number"));
 			Assert.True(items.transform.Find("chance").gameObject.activeSelf);
-			Assert.Equal(string.Format(LocalizationManager.Get("SELECT_ITEM_CHANCE_ITEM_REMAIN_TIME_FORMAT"), "01:30"), HomeUi.Text(items, "chance/label"));
+			// 90 s counted down in real time since the answer came (a busy machine may have taken a second or two).
+			Assert.Contains(HomeUi.Text(items, "chance/label"), new[] { "01:30", "01:29", "01:28" }.Select(t => string.Format(LocalizationManager.Get("SELECT_ITEM_CHANCE_ITEM_REMAIN_TIME_FORMAT"), t)));
 			Assert.False(items.transform.Find("items/7").GetComponent<Collider>().enabled);		// the boost item waits for the chance time's end
 			Assert.NotNull(items.transform.Find("cell/TravelEventStageCell(Clone)"));
 			Assert.Equal(boostByCast, items.transform.Find("leader/BoostCastIcon(Clone)") != null);
