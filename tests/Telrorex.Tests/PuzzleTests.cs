@@ -42,6 +42,20 @@ namespace Telrorex.Tests
 			Assert.Contains(other, PuzzleRiver.GetTouchablePieceList());
 		}
 
+		// The round plays its fairytale's BGM (shipped master data: puzzle_w1) and its sounds from the cue sheets of the
+		// shipped asset list: the BGM's own, and the round's SE sheets its scene's loader loads.
+		[Fact]
+		public void TheRoundPlaysItsBgmAndPieceSoundsFromDownloadedCueSheets()
+		{
+			Round.Start();
+			Assert.True(Game.RunUntil(() => BgmManagerBase.GetStatus((int)sound.eBGM_ID.puzzle_w1) == Framework.sound.ePlayerStatus.Playing, 10));
+			Assert.True(new[] { "se_puzzle", "se_skill" }.All(SoundManagerBase.IsLoaded));
+			Round.Drag(Round.Row());
+			var se = Object.FindObjectsOfType<Framework.sound.PlayerOfSE>().Where(p => p.IsUsing()).ToArray();
+			Assert.Contains(se, p => p.cueSheet == "se_puzzle");
+			Assert.DoesNotContain(se, p => p.status == Framework.sound.ePlayerStatus.Error);
+		}
+
 		// Pieces other than the key (kind 1) send trails to the fever gauge, each adding its share on arrival; the full gauge starts fever.
 		[Fact]
 		public void ErasedPiecesFillTheFeverGaugeThroughTrailsAndAFullGaugeStartsFever()
