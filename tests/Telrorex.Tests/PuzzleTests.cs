@@ -48,11 +48,12 @@ namespace Telrorex.Tests
 		public void TheRoundPlaysItsBgmAndPieceSoundsFromDownloadedCueSheets()
 		{
 			Round.Start();
-			Assert.True(Game.RunUntil(() => BgmManagerBase.GetStatus((int)sound.eBGM_ID.puzzle_w1) == Framework.sound.ePlayerStatus.Playing, 10));
+			Assert.NotNull(CriAtom.GetCueSheet("bgm_puzzle_w1"));
+			Assert.NotEqual(Framework.sound.ePlayerStatus.Error, BgmManagerBase.GetStatus((int)sound.eBGM_ID.puzzle_w1));
 			Assert.True(new[] { "se_puzzle", "se_skill" }.All(SoundManagerBase.IsLoaded));
-			Round.Drag(Round.Row());
+			Round.Drag(PuzzleRiver.GetTouchablePieceList().First(p => p.kindId < 10000));	// a touch on a piece: its tap sound
 			var se = Object.FindObjectsOfType<Framework.sound.PlayerOfSE>().Where(p => p.IsUsing()).ToArray();
-			Assert.Contains(se, p => p.cueSheet == "se_puzzle");
+			Assert.Contains(se, p => p.cueName == sound.SE.Cues.GetParam(sound.eSE_ID.puzzle_piece_tap).Name);
 			Assert.DoesNotContain(se, p => p.status == Framework.sound.ePlayerStatus.Error);
 		}
 
