@@ -174,6 +174,25 @@ namespace Telrorex.Tests
 			Close(shop);
 		}
 
+		// The notice opens on the shop's own panel (found by its layer), above the shop: the back key closes the notice
+		// first, then the shop.
+		[Fact]
+		public void TheBackKeyClosesTheShopsLegalNoticeBeforeTheShop()
+		{
+			Home();
+			Game.Answer("game/ShopList", ShopList);
+			Game.Answer("common/ActOnSpecifiedCommercialTransactions", "{\"res_code\":0,\"act_on_specified_commercial_transactions\":\"Seller: Telrorex\"}");
+			var shop = Open<HomeShopMoney>("OnPush_ShopCoin");
+			Click("OnPushLegalButton", shop);
+			var legal = Opened<HomeWindowLegal>();
+			Assert.Same(shop.transform.parent, legal.transform.parent);
+			HomeUi.Back();
+			Assert.True(Game.RunUntil(() => legal == null), "the back key did not close the notice");
+			Assert.NotNull(shop);
+			HomeUi.Back();
+			Assert.True(Game.RunUntil(() => shop == null && Game.AtHome()), "the back key did not close the shop");
+		}
+
 		static int Count(string call) { return Game.Server.Requests.Count(c => c.Path.EndsWith(call)); }
 
 		// game/ShopBuy's answer: the whole user record (the shipped one) with these dia and coins.
