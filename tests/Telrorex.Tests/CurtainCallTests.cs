@@ -84,6 +84,24 @@ namespace Telrorex.Tests
 			Assert.Equal("2", clear.Params["time_extension_type"]);   // CANCEL
 		}
 
+		// Too few diamonds, "go to shop": the dia shop opens over the round; its return button closes it and the offer
+		// comes back.
+		[Fact]
+		public void TheDiaShopOpenedFromTheOfferClosesBackToTheOffer()
+		{
+			StartWithinReach(4);
+			Game.Answer("iap/CpProductList", "{\"res_code\":0,\"disable_cp_buy\":0,\"banner_list\":[],\"product_list\":[]}");
+			TimeUp();
+			HomeUi.Tap(HomeUi.ClickableButton<DialogCurtainCall>("right_btn"));
+			HomeUi.Answer("DialogYesNo", "right_btn");
+			var shop = ShopTests.Opened<HomeShopMoney>();
+			HomeUi.Tap(shop.GetComponentsInChildren<UIButton>().Single(b => b.name == "return_btn").gameObject);
+			Assert.True(Game.RunUntil(() => shop == null, 300), "the shop did not close");
+			HomeUi.ClickableButton<DialogCurtainCall>("return_btn");	// the offer again
+			HomeUi.Back(1);
+			Cleared();
+		}
+
 		// A special piece left on the board scores its last bonus; a full skill gauge spins the roulette for one of
 		// GameStart's roulette scores; both go into the score and GameClear.
 		[Fact]
