@@ -213,7 +213,7 @@ namespace Telrorex.Tests
 		// Closes a shop with its (shown) return button; the home stays under it.
 		static void Close(UiWindow shop)
 		{
-			var back = shop.GetComponentsInChildren<UiCommandEventTrigger>().First(b => b.gameObject.activeInHierarchy);
+			var back = shop.GetComponentsInChildren<UIButton>().First(b => b.name == "return_btn");
 			HomeUi.Tap(back.gameObject);
 			Assert.True(Game.RunUntil(() => shop == null && Game.AtHome()), shop.name + " did not close back to the home");
 		}
