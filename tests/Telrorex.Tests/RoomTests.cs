@@ -161,6 +161,24 @@ namespace Telrorex.Tests
 			ReturnHome();
 		}
 
+		// The sell window's back key is its return (no) button: it closes back to the warehouse and sells nothing.
+		[Fact]
+		public void TheBackKeyClosesTheSellWindowWithoutSelling()
+		{
+			OpenRoom();
+			Press(RoomDef.eMenuButton.WarehouseHome);
+			var warehouse = HomeUi.Window<UiRoomWarehouse>();
+			Assert.True(Game.RunUntil(() => warehouse.GetComponentsInChildren<RoomWarehouseCell>().Length == 2));
+			int sold = HomeUi.Calls("game/SellRoomItem");
+			HomeUi.Tap(warehouse.GetComponentInChildren<RoomWarehouseCell>(), "exchange");
+			var exchange = HomeUi.Window<UiRoomWarehouseExchange>();
+			HomeUi.Back();
+			Assert.True(Game.RunUntil(() => exchange == null), "the back key did not close the sell window");
+			Assert.Equal(sold, HomeUi.Calls("game/SellRoomItem"));
+			HomeUi.Close(warehouse);
+			ReturnHome();
+		}
+
 		[Fact]
 		public void ALayoutSavedToASlotComesBackFromThatSlot()
 		{
