@@ -139,13 +139,20 @@ namespace Telrorex.Tests
 			ReturnHome();
 		}
 
-		[Fact]
-		public void AnItemSoldFromTheWarehouseLeavesIt()
+		// The room's warehouse, open with its two items.
+		static UiRoomWarehouse OpenWarehouse()
 		{
 			OpenRoom();
 			Press(RoomDef.eMenuButton.WarehouseHome);
 			var warehouse = HomeUi.Window<UiRoomWarehouse>();
 			Assert.True(Game.RunUntil(() => warehouse.GetComponentsInChildren<RoomWarehouseCell>().Length == 2));
+			return warehouse;
+		}
+
+		[Fact]
+		public void AnItemSoldFromTheWarehouseLeavesIt()
+		{
+			var warehouse = OpenWarehouse();
 			var clock = warehouse.GetComponentsInChildren<RoomWarehouseCell>().Single(c => c.warehouseItem.roomItemBase.id == 200001);
 			HomeUi.Tap(clock, "exchange");
 			var exchange = HomeUi.Window<UiRoomWarehouseExchange>();
@@ -165,10 +172,7 @@ namespace Telrorex.Tests
 		[Fact]
 		public void TheBackKeyClosesTheSellWindowWithoutSelling()
 		{
-			OpenRoom();
-			Press(RoomDef.eMenuButton.WarehouseHome);
-			var warehouse = HomeUi.Window<UiRoomWarehouse>();
-			Assert.True(Game.RunUntil(() => warehouse.GetComponentsInChildren<RoomWarehouseCell>().Length == 2));
+			var warehouse = OpenWarehouse();
 			int sold = HomeUi.Calls("game/SellRoomItem");
 			HomeUi.Tap(warehouse.GetComponentInChildren<RoomWarehouseCell>(), "exchange");
 			var exchange = HomeUi.Window<UiRoomWarehouseExchange>();

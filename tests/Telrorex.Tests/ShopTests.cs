@@ -159,9 +159,12 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => shop == null && Game.AtHome()), shop.name + " did not close back to the home");
 		}
 
-		// The coin shop's legal button shows the notice the server keeps, in a window of its own.
-		[Fact]
-		public void CoinShopsLegalButtonShowsTheServersNotice()
+		// The coin shop's legal button shows the notice the server keeps, in a window of its own on the shop's panel (found
+		// by the shop's layer), above the shop: its return button or the back key closes it first, then the shop.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void CoinShopsLegalButtonShowsTheServersNotice(bool backKey)
 		{
 			Home();
 			Game.Answer("game/ShopList", ShopList);
@@ -170,22 +173,13 @@ namespace Telrorex.Tests
 			Click("OnPushLegalButton", shop);
 			var legal = Opened<HomeWindowLegal>();
 			Assert.Equal("Seller: Telrorex", HomeUi.Text(legal, "message"));
-			HomeUi.Close(legal);
-			Close(shop);
-		}
-
-		// The notice opens on the shop's own panel (found by its layer), above the shop: the back key closes the notice
-		// first, then the shop.
-		[Fact]
-		public void TheBackKeyClosesTheShopsLegalNoticeBeforeTheShop()
-		{
-			Home();
-			Game.Answer("game/ShopList", ShopList);
-			Game.Answer("common/ActOnSpecifiedCommercialTransactions", "{\"res_code\":0,\"act_on_specified_commercial_transactions\":\"Seller: Telrorex\"}");
-			var shop = Open<HomeShopMoney>("OnPush_ShopCoin");
-			Click("OnPushLegalButton", shop);
-			var legal = Opened<HomeWindowLegal>();
 			Assert.Same(shop.transform.parent, legal.transform.parent);
+			if (!backKey)
+			{
+				HomeUi.Close(legal);
+				Close(shop);
+				return;
+			}
 			HomeUi.Back();
 			Assert.True(Game.RunUntil(() => legal == null), "the back key did not close the notice");
 			Assert.NotNull(shop);
