@@ -139,13 +139,20 @@ namespace Telrorex.Tests
 			ReturnHome();
 		}
 
-		[Fact]
-		public void AnItemSoldFromTheWarehouseLeavesIt()
+		// The room's warehouse, open with its two items.
+		static UiRoomWarehouse OpenWarehouse()
 		{
 			OpenRoom();
 			Press(RoomDef.eMenuButton.WarehouseHome);
 			var warehouse = HomeUi.Window<UiRoomWarehouse>();
 			Assert.True(Game.RunUntil(() => warehouse.GetComponentsInChildren<RoomWarehouseCell>().Length == 2));
+			return warehouse;
+		}
+
+		[Fact]
+		public void AnItemSoldFromTheWarehouseLeavesIt()
+		{
+			var warehouse = OpenWarehouse();
 			var clock = warehouse.GetComponentsInChildren<RoomWarehouseCell>().Single(c => c.warehouseItem.roomItemBase.id == 200001);
 			HomeUi.Tap(clock, "exchange");
 			var exchange = HomeUi.Window<UiRoomWarehouseExchange>();
@@ -157,6 +164,21 @@ namespace Telrorex.Tests
 			Assert.Equal(new[] { "200001", "1" }, new[] { Param("game/SellRoomItem", "item_id"), Param("game/SellRoomItem", "sell_num") });
 			Assert.True(Game.RunUntil(() => warehouse.GetComponentsInChildren<RoomWarehouseCell>().Length == 1));
 			Assert.Equal(100001, warehouse.GetComponentInChildren<RoomWarehouseCell>().warehouseItem.roomItemBase.id);
+			HomeUi.Close(warehouse);
+			ReturnHome();
+		}
+
+		// The sell window's back key is its return (no) button: it closes back to the warehouse and sells nothing.
+		[Fact]
+		public void TheBackKeyClosesTheSellWindowWithoutSelling()
+		{
+			var warehouse = OpenWarehouse();
+			int sold = HomeUi.Calls("game/SellRoomItem");
+			HomeUi.Tap(warehouse.GetComponentInChildren<RoomWarehouseCell>(), "exchange");
+			var exchange = HomeUi.Window<UiRoomWarehouseExchange>();
+			HomeUi.Back();
+			Assert.True(Game.RunUntil(() => exchange == null), "the back key did not close the sell window");
+			Assert.Equal(sold, HomeUi.Calls("game/SellRoomItem"));
 			HomeUi.Close(warehouse);
 			ReturnHome();
 		}

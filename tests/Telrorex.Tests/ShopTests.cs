@@ -159,9 +159,12 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => shop == null && Game.AtHome()), shop.name + " did not close back to the home");
 		}
 
-		// The coin shop's legal button shows the notice the server keeps, in a window of its own.
-		[Fact]
-		public void CoinShopsLegalButtonShowsTheServersNotice()
+		// The coin shop's legal button shows the notice the server keeps, in a window of its own on the shop's panel (found
+		// by the shop's layer), above the shop: its return button or the back key closes it first, then the shop.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void CoinShopsLegalButtonShowsTheServersNotice(bool backKey)
 		{
 			Home();
 			Game.Answer("game/ShopList", ShopList);
@@ -170,8 +173,18 @@ namespace Telrorex.Tests
 			Click("OnPushLegalButton", shop);
 			var legal = Opened<HomeWindowLegal>();
 			Assert.Equal("Seller: Telrorex", HomeUi.Text(legal, "message"));
-			HomeUi.Close(legal);
-			Close(shop);
+			Assert.Same(shop.transform.parent, legal.transform.parent);
+			if (!backKey)
+			{
+				HomeUi.Close(legal);
+				Close(shop);
+				return;
+			}
+			HomeUi.Back();
+			Assert.True(Game.RunUntil(() => legal == null), "the back key did not close the notice");
+			Assert.NotNull(shop);
+			HomeUi.Back();
+			Assert.True(Game.RunUntil(() => shop == null && Game.AtHome()), "the back key did not close the shop");
 		}
 
 		static int Count(string call) { return Game.Server.Requests.Count(c => c.Path.EndsWith(call)); }
@@ -194,7 +207,7 @@ namespace Telrorex.Tests
 		// Closes a shop with its (shown) return button; the home stays under it.
 		static void Close(UiWindow shop)
 		{
-			var back = shop.GetComponentsInChildren<UiHomeClickTrigger>().First(b => b.gameObject.activeInHierarchy);
+			var back = shop.GetComponentsInChildren<UIButton>().First(b => b.name == "return_btn");
 			HomeUi.Tap(back.gameObject);
 			Assert.True(Game.RunUntil(() => shop == null && Game.AtHome()), shop.name + " did not close back to the home");
 		}
