@@ -29,7 +29,7 @@ namespace Telrorex.Tests
 			var shop = HomeUi.Window<HomeShopMoney>();
 			Assert.True(Game.RunUntil(() => w == null));
 			Assert.Equal(new[] { "5" }, shop.GetComponentsInChildren<HomeShopMoneyItem>().Select(i => i.m_labelProduct.text));
-			HomeUi.Tap(shop.GetComponentsInChildren<UiHomeClickTrigger>().First(b => b.gameObject.activeInHierarchy).gameObject);	// the shop's way back
+			HomeUi.Tap(shop, "return_btn01/return_btn");	// the heart shop's way back
 			Assert.True(Game.RunUntil(() => shop == null));
 			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
 		}
