@@ -271,5 +271,30 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
 			HomeUi.Restart(HomeUi.ShippedHome());
 		}
+
+		// A round that clears a limited mission and brings a new cast, completes the critic's missions, clears a beginner
+		// mission, first reaches a story's review stage and clears a first mission: a window each, in the chain's order.
+		[Fact]
+		public void MissionsNewCastReviewStageAndFirstMissionGetTheirWindowsInOrder()
+		{
+			var clear = Cleared(("clear_limited_mission_list", "[" + Mission(2, "Erase 100") + "]"), ("new_character_id_list", "[1]"),
+				("critic_event_complete", "{\"is_complete\":1,\"award_id\":0,\"text_award\":\"\",\"text_mission\":\"\",\"prize_list\":[]}"),
+				("clear_beginner_mission_list", "[" + Mission(4, "Play once") + "]"), ("is_first_start_review_stage", "1"),
+				("review_stage_info", "{\"character_id\":1,\"character_name\":\"Cast1\",\"fairytale_name\":\"Tale1\"}"), ("first_mission_clear_now_flg_list", "[0,1,0]"));
+			Play(clear.ToJsonString());
+			var result = Shown("HomeResult");
+			Close(Shown("HomeOrdersResult"));
+			var cast = Shown("HomeNewCastGet");
+			Assert.Equal(new[] { "Cast1", "Tale1" }, new[] { "name", "story" }.Select(p => HomeUi.Text(cast.transform, p)));
+			Assert.Equal(1, cast.transform.Find("cast").childCount);		// the new cast's model
+			Close(cast);
+			Close(Shown("HomeAllCriticMissionClear"));
+			Close(Shown("HomeBeginnerMissionClear"));
+			var story = Shown("HomeStoryClear");
+			Assert.Equal(new[] { "Tale1", "Cast1" }, new[] { "fairytale", "character" }.Select(p => HomeUi.Text(story.transform, p)));
+			Close(story);
+			Close(Shown("HomeFirstInformation"));
+			BackHome(result);
+		}
 	}
 }
