@@ -296,5 +296,35 @@ namespace Telrorex.Tests
 			Close(Shown("HomeFirstInformation"));
 			BackHome(result);
 		}
+
+		// A round from the party's square (its play callback after the invitation button): an invitation round ends the result
+		// with the found gift, or its miss; another square round's result is followed by the message of what was sent.
+		[Theory]
+		[InlineData(1, 1, "HomeResultInvitationSuccess")]
+		[InlineData(1, 0, "HomeResultInvitationFailure")]
+		[InlineData(2, 0, "HomeHirobaResult")]
+		public void SquareRoundEndsWithTheInvitationsGiftOrTheSentMessage(int rule, int success, string window)
+		{
+			Game.Start();
+			HomeUi.Tap(PorthosHome.Instance, "play/invitation");
+			NoahUnity.NoahParty.Instance.playCallback(new System.Collections.Hashtable { ["hiroba_id"] = "5", ["rule_id"] = "3" });
+			Game.Answer("game/GameStart", Round.GameStart().ToJsonString());
+			HomeUi.Tap(HomeUi.Window<HomeSelectItem>(), "start", 1);
+			Assert.True(Game.RunUntil(() => SceneManager.IsCurrentScene("puzzle") && SingletonBase<PuzzleSequence>.Instance != null && PuzzleCursor.isControllable, 2400), "the round did not start");
+			Assert.Equal("5", Game.Server.Requests.Last(c => c.Path.EndsWith("game/GameStart.do")).Params["hiroba_id"]);
+			Game.Answer("game/GameClear", Cleared(("hiroba_play_result", "{\"rule_category\":" + rule + ",\"text\":\"Sent to Ann\",\"target_score\":9000,\"target_user_name\":\"Ann\","
+				+ "\"is_success\":" + success + ",\"prize_data\":{\"prize_type\":600,\"prize_id\":0,\"prize_num\":1500}}")).ToJsonString());
+			UiGameTimer.Timer = 0.5f;
+			var result = Shown("HomeResult");
+			Assert.False(result.transform.Find("retry").gameObject.activeSelf);
+			if (rule == 2) Close(result);
+			var w = Shown(window);
+			if (rule == 2) Assert.Equal("Sent to Ann", HomeUi.Text(w.transform, "message"));
+			else Assert.Equal(new[] { "Ann", "9,000", "12,345" }, new[] { "friend/name", "friend/score", "me/score" }.Select(p => HomeUi.Text(w.transform, p)));
+			if (success == 1) Assert.Equal("1,500", HomeUi.Text(w.transform, "prize/num"));
+			Close(w);
+			if (rule == 1) Close(result);
+			Assert.True(Game.RunUntil(() => !HomeResultManager.Exists && Game.AtHome(), 1800), "the home did not come back");
+		}
 	}
 }
