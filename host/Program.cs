@@ -126,6 +126,7 @@ public static class Program
 			}
 			if (c is Telrorex.RoomStatics) Set(c, "m_roomDefinitionFile", "Assets/Resources/ScriptableObjects/Room/RoomDefinition.asset");
 			if (c is Telrorex.ShopManager) Set(c, "m_ShopMoneyPrefab", Resources.Load<GameObject>("Prefabs/UI/Shop/HomeShopMoney"));
+			if (c is Telrorex.NoahPartyManager party) party.m_introductionPrefab = Resources.Load<GameObject>("Prefabs/UI/Dialog/DialogPartyIntroduction");
 			if (c is Telrorex.RuleManager rule)
 			{
 				rule.m_ruleDefinitionFile = "Assets/Resources/ScriptableObjects/Puzzle/RuleDefinition.asset";

@@ -306,7 +306,9 @@ namespace Telrorex.Tests
 		public void SquareRoundEndsWithTheInvitationsGiftOrTheSentMessage(int rule, int success, string window)
 		{
 			Game.Start();
+			bool agreed = NoahPartyManager.Instance.HasAgreedAgreement();
 			HomeUi.Tap(PorthosHome.Instance, "play/invitation");
+			if (!agreed) HomeUi.Answer("DialogPartyIntroduction", "right_btn");		// the party's introduction, the first time
 			NoahUnity.NoahParty.Instance.playCallback(new System.Collections.Hashtable { ["hiroba_id"] = "5", ["rule_id"] = "3" });
 			Game.Answer("game/GameStart", Round.GameStart().ToJsonString());
 			HomeUi.Tap(HomeUi.Window<HomeSelectItem>(), "start", 1);
