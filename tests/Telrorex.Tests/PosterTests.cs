@@ -10,7 +10,7 @@ namespace Telrorex.Tests
 	// Job 19 (posters): the poster select from the home's mission top, with the server's posters and their covers from the asset server.
 	public class PosterTests
 	{
-		static string Poster(int id, int open, int active)
+		internal static string Poster(int id, int open, int active)
 		{
 			return "{\"id\":" + id + ",\"difficulty\":1,\"message\":\"Story" + id + "\",\"cast_name\":\"Cast\",\"is_open\":" + open + ",\"is_active\":" + active +
 				",\"is_active_once\":0,\"is_clear\":0,\"comp_prize_type\":1,\"comp_prize_id\":0,\"comp_prize_num\":100,\"clear_mission_id_list\":[],\"poster_mission_list\":[" +
@@ -21,7 +21,7 @@ namespace Telrorex.Tests
 		static string Posters(string list) { return "{\"res_code\":0,\"poster_mission_new_num\":0,\"mission_num\":2,\"clear_mission_num\":1,\"poster_list\":[" + list + "]}"; }
 
 		// The covers of posters 999 (the first) and 1 on the asset server and in the download list, read again as the title tap reads it.
-		static void ServeCovers()
+		internal static void ServeCovers()
 		{
 			const string dir = "Assets/AssetBundleRes/Poster/Cover/";
 			string piece(int n) => "{\"name\":\"piece" + n + "\",\"components\":[{\"type\":\"Telrorex.PosterCoverPiece\",\"fields\":{\"m_numLabel\":{\"ref\":\"piece" + n + "/num\"}}}]," +

@@ -328,5 +328,32 @@ namespace Telrorex.Tests
 			if (rule == 1) Close(result);
 			Assert.True(Game.RunUntil(() => !HomeResultManager.Exists && Game.AtHome(), 1800), "the home did not come back");
 		}
+
+		// A round that clears a poster's mission: the poster select (no way out yet) takes its panel off the cover, at once
+		// on a tap, shows the mission cleared, then lets the player leave.
+		[Fact]
+		public void PosterMissionClearedTakesItsPanelOffThePoster()
+		{
+			Game.Start();
+			PosterTests.ServeCovers();
+			var poster = JsonNode.Parse(PosterTests.Poster(1, 1, 1)).AsObject();
+			poster["clear_mission_id_list"] = new JsonArray(2);
+			Play(Cleared(("active_poster_list", "[" + poster.ToJsonString() + "]")).ToJsonString());
+			var result = Shown("HomeResult");
+			var select = Shown("HomeMakePosterSelect");
+			var piece = select.transform.Find("poster/Cover01(Clone)/piece2").gameObject;
+			Assert.True(Game.RunUntil(() => select.transform.Find("mission").gameObject.activeSelf, 600), "the cleared mission was not shown");
+			Assert.Equal("（2）Score", HomeUi.Text(select.transform, "mission/message"));
+			Assert.True(piece.activeSelf);
+			Assert.False(select.GetComponent<HomeMakePosterSelect>().isReturnButtonEnabled);
+			Assert.False(select.transform.Find("howto").gameObject.activeSelf);
+			Input.SetMouse(Vector3.zero, true);
+			Engine.Step();
+			Input.SetMouse(Vector3.zero, false);
+			Assert.False(piece.activeSelf);
+			Assert.True(select.transform.Find("mission/clear").gameObject.activeSelf);
+			Close(select);
+			BackHome(result);
+		}
 	}
 }
