@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Framework;
@@ -14,9 +15,16 @@ namespace Telrorex.Tests
 		public void WeeklyRankingListsTheFriendsOnceThePartyIsJoined()
 		{
 			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			var md = JsonNode.Parse(File.ReadAllText(Path.Combine(Engine.ProjectRoot, "stubs/GameServer/data/game/GetMasterData.json"))).AsObject();
+			var award = md["md_base"].AsArray().First(t => (string)t["name"] == "award")["data"].AsObject();
+			award["award_base_list"] = JsonNode.Parse("[{\"id\":3,\"name\":\"Star\",\"file_name\":\"award003\"},{\"id\":4,\"name\":\"Moon\",\"file_name\":\"award004\"}]");
+			award["mVerSV"] = "award";
+			Game.Answer("game/GetMasterData", md.ToJsonString());
+			HomeUi.Reload(home);
+			PorthosComm.networkData.InitializeAwardBaseList();		// as the game's master data load ends
 			home["weekly_ranking"] = JsonNode.Parse("{\"high_score\":900,\"before_score\":900,\"before_ranking\":2,\"now_ranking\":2,\"user_index\":1,\"before_index\":1,"
 				+ "\"ranking_tbl_user_id\":[7,1,8],\"ranking_tbl_score\":[5000,900,300],\"ranking_tbl_ranking\":[1,2,3],\"ranking_tbl_name\":[\"Ann\",\"Me\",\"Bob\"],"
-				+ "\"ranking_tbl_use_character_id\":[1,1,1],\"ranking_tbl_set_award_id\":[0,0,0],\"ranking_tbl_time_till_present\":[0,0,3600000]}");
+				+ "\"ranking_tbl_use_character_id\":[1,1,1],\"ranking_tbl_set_award_id\":[3,0,0],\"ranking_tbl_time_till_present\":[0,0,3600000]}");
 			HomeUi.Restart(home);
 			var ranking = PorthosHome.Instance.transform.Find("ranking");
 			Assert.NotNull(ranking.Find("friend/HomeRankingParty(Clone)"));
@@ -55,6 +63,15 @@ namespace Telrorex.Tests
 			HomeUi.Answer("Dialog_1button", "Button");
 			Assert.Equal("7", Game.Server.Requests.Last(c => c.Path.EndsWith("game/FriendPresents.do")).Params["friend_user_id_list"]);
 			Assert.False(cells[0].m_buttonLife.isEnabled);
+
+			// A friend's award button shows the awards the friend holds.
+			Assert.Equal(new[] { true, false, false }, cells.Select(c => c.m_buttonAward.gameObject.activeSelf));
+			Game.Answer("game/UserAwardData", "{\"res_code\":0,\"award_list\":[{\"id\":3,\"tap_effect\":0,\"tap_param\":\"\"},{\"id\":4,\"tap_effect\":1,\"tap_param\":\"bgm_main\"}]}");
+			HomeUi.Tap(cells[0].m_buttonAward.gameObject);
+			var awards = HomeUi.Window<HomeAwards>();
+			Assert.Equal("7", Game.Server.Requests.Last(c => c.Path.EndsWith("game/UserAwardData.do")).Params["user_id"]);
+			Assert.Equal(2, awards.GetComponentsInChildren<UiAwardIcon>().Length);
+			HomeUi.Close(awards);
 			home["weekly_ranking"] = HomeUi.ShippedHome()["weekly_ranking"].DeepClone();
 			HomeUi.Restart(home);
 		}
