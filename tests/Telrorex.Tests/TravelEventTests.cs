@@ -75,5 +75,36 @@ namespace Telrorex.Tests
 			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
 			HomeUi.Restart(home);
 		}
+
+		// A travel round's pause menu is the event's page: the stage's area and number, its cell, its main and sub missions
+		// (the one cleared marked); quit leaves the round for the home.
+		[Fact]
+		public void TravelRoundsPauseMenuShowsItsStageAndMissions()
+		{
+			var home = HomeUi.Home(1, 500, HomeUi.Chara(1, 1, 20, 0));
+			home["event_base"] = HomeUi.TravelEventBase();
+			HomeUi.Restart(home);
+			Game.Answer("game/PreEventStart", "{\"res_code\":0,\"travel_area_list\":[" + Area(1, 1) + "],\"travel_stage_list\":[" + Stage(1, 1, 1) + "],\"ranking_enable\":0}");
+			Game.Answer("game/PreGameStart", "{\"res_code\":0,\"puzzle_item_list\":[],\"daily_mission_list\":[],\"limited_mission_list\":[],\"boost_data\":{\"enable\":0,\"remain_time\":0}}");
+			var start = Round.GameStart(3);
+			start["travel_stage_data"] = JsonNode.Parse(Stage(1, 1, 1));
+			Game.Answer("game/GameStart", start.ToJsonString());
+			HomeUi.Tap(PorthosHome.Instance, "play/event");
+			HomeUi.Tap(HomeUi.Window<HomeTravelEventStageSelect>().GetComponentInChildren<UiTravelEventStageCell>().gameObject);
+			HomeUi.Tap(HomeUi.Window<HomeTravelEventSelectItem>(), "start", 1);
+			Assert.True(Game.RunUntil(() => SceneManager.IsCurrentScene("puzzle") && SingletonBase<PuzzleSequence>.Instance != null && PuzzleCursor.isControllable, 2400), "the event's round did not start");
+			HomeUi.Tap(Object.FindObjectOfType<UiPauseMenuButton>().gameObject);
+			var menu = UiPauseMenu.Instance.m_menuRoot.transform;
+			Assert.Equal(new[] { false, true }, new[] { "Normal", "Event" }.Select(p => menu.Find(p).gameObject.activeSelf));
+			var page = menu.Find("Event");
+			Assert.Equal(string.Format(LocalizationManager.Get("PAUSE_MENU_EVENT_AREA_STAGE_FORMAT"), 1, 1), HomeUi.Text(page, "Stage"));
+			Assert.Equal(new[] { "Main1", "Sub1", "Sub2", "Sub3" }, new[] { "Main", "Sub/1", "Sub/2", "Sub/3" }.Select(p => HomeUi.Text(page, p + "/Text")));
+			Assert.Equal(new[] { false, true, false, false }, new[] { "Main", "Sub/1", "Sub/2", "Sub/3" }.Select(p => page.Find(p + "/Clear").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Stay")));
+			Assert.NotNull(page.Find("Icon/TravelEventStageCell(Clone)/cast/StageCastIcon(Clone)"));
+			HomeUi.Tap(page, "Quit");
+			Assert.True(Game.RunUntil(() => SceneManager.IsCurrentScene("home") && Game.AtHome(), 3000), "the home did not come back");
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
+		}
 	}
 }
