@@ -130,5 +130,31 @@ namespace Telrorex.Tests
 			Assert.True(selector.isReturnButtonEnabled);
 			Close(selector);
 		}
+
+		// A step-up gacha is listed as its steps: each step's price, only the step it is at takes a tap, which asks to draw
+		// with that step's count and cost.
+		[Fact]
+		public void StepUpGachaOffersItsCurrentStep()
+		{
+			Game.Start();
+			Assert.True(Game.RunUntil(Game.AtHome, 6000), "the boot did not reach the home");
+			string step(int n, int coin) => "{\"gacha_id\":" + (70 + n) + ",\"count\":" + n + ",\"price_coin\":" + coin + ",\"price_cp\":0,\"have_free_ticket_num\":0,\"enable\":1,\"step\":" + n + "}";
+			Game.Answer("game/GachaBanner", "{\"res_code\":0,\"gacha_list\":[{\"gacha_group_id\":7,\"name\":\"Steps\",\"gacha_type\":3,\"info\":\"\",\"disp_image_id\":0,"
+				+ "\"banner_file\":\"\",\"popup_msg\":\"Last step!\",\"url\":\"\",\"now_step\":2,\"price\":[" + step(1, 100) + "," + step(2, 300) + "," + step(3, 500) + "]}],\"banner_list\":[],"
+				+ "\"gacha_badge_normal\":0,\"gacha_badge_event\":0,\"tab_name_coin_gacha\":\"COIN\",\"tab_name_cp_gacha\":\"DIA\",\"tab_name_gakuya_gacha\":\"ROOM\"}");
+			HomeUi.Tap(PorthosHome.Instance, "menu/gacha");
+			var selector = HomeUi.Window<HomeGachaSelector>();
+			var cell = selector.transform.Find("event/scroll/cells").GetComponentInChildren<HomeStepUpGachaListItem>();
+			Assert.Equal(new[] { "1 100", "2 300", "3 500" }, new[] { 1, 2, 3 }.Select(n => HomeUi.Text(cell, "steps/" + n + "/step") + " " + HomeUi.Text(cell, "steps/" + n + "/price")));
+			Assert.Equal(new[] { false, true, false, false, false }, cell.m_stepDataArray.Select(d => d.m_button.isEnabled));
+			Assert.Equal("Last step!", HomeUi.Text(cell, "popup/label"));
+			Assert.False(cell.m_cannotGachaObj.activeSelf);
+			HomeUi.Tap(cell, "steps/2");
+			GameObject d = null;
+			Assert.True(Game.RunUntil(() => (d = GameObject.Find("DialogGacha(Clone)")) != null), "DialogGacha did not open");
+			Assert.Equal("300", HomeUi.Text(d.transform, "cost/label"));
+			Assert.Equal(string.Format(LocalizationManager.Get("GACHA_SELECT_STEP_UP_CONFIRMATION"), 2), HomeUi.Answer("DialogGacha", "left_btn"));
+			Close(selector);
+		}
 	}
 }
