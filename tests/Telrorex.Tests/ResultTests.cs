@@ -355,5 +355,34 @@ namespace Telrorex.Tests
 			Close(select);
 			BackHome(result);
 		}
+
+		// The high score's notify button invites a friend to beat it: the friends by score, one chosen, sent, and the
+		// button goes once the invitation is sent.
+		[Fact]
+		public void HighScoreNotifyInvitesAFriend()
+		{
+			Play(true, false, false);
+			var result = Shown("HomeResult");
+			var high = Shown("HomeHighScoreLevelUp");
+			string friend(int id, string name) => "{\"user_id\":" + id + ",\"name\":\"" + name + "\",\"use_character_id\":1,\"last_access\":" + (id * 3600000)
+				+ ",\"time_till_present\":0,\"time_till_onedari\":0,\"new_flg\":0,\"invite_id\":\"\",\"score\":" + (id * 1000) + "}";
+			Game.Answer("game/FriendList", "{\"res_code\":0,\"friend_list\":[" + friend(7, "Ann") + "," + friend(8, "Bob") + "]}");
+			Game.Answer("game/SendInvitation", "{\"res_code\":0}");
+			HomeUi.Tap(high.transform, "root/notify");
+			var invitation = Shown("HomeInvitation");
+			Assert.Equal("1", Game.Server.Requests.Last(c => c.Path.EndsWith("game/FriendList.do")).Params["need_score"]);
+			var cells = invitation.GetComponentsInChildren<HomeInvitationCell>();
+			Assert.Equal(new[] { "Ann 7,000", "Bob 8,000" }, cells.Select(c => HomeUi.Text(c, "name") + " " + HomeUi.Text(c, "score")));
+			Assert.False(invitation.transform.Find("send_btn").GetComponent<UIButton>().isEnabled);
+			HomeUi.Tap(cells[1], "check");
+			Assert.False(cells[0].transform.Find("check").GetComponent<Collider>().enabled);		// one friend at a time
+			HomeUi.Tap(invitation.transform, "send_btn");
+			HomeUi.Answer("DialogConfirmation", "Ok");
+			Assert.Equal("8", Game.Server.Requests.Last(c => c.Path.EndsWith("game/SendInvitation.do")).Params["target_user_id"]);
+			Assert.True(Game.RunUntil(() => invitation == null, 600), "the invitation did not close");
+			Assert.False(high.transform.Find("root/notify").gameObject.activeSelf);
+			Close(high);
+			BackHome(result);
+		}
 	}
 }
