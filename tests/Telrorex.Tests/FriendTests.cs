@@ -45,7 +45,11 @@ namespace Telrorex.Tests
 			var detail = HomeUi.Window<PartyFriendDetail>();
 			Assert.Equal("12", Game.Server.Requests.Last(r => r.Path.EndsWith("game/UserPersonalData.do")).Params["target_user_id"]);
 			Assert.Equal(new[] { "Bob", "Lv.7", "INV12", "123,456" }, new[] { "name", "level", "invite_id", "stats/high_score" }.Select(p => HomeUi.Text(detail, p)));
-			HomeUi.Close(detail, list, top);
+			Game.Answer("game/UserAwardData", "{\"res_code\":0,\"award_list\":[]}");
+			HomeUi.Tap(detail, "award_btn");		// Bob's awards (none yet)
+			var awards = HomeUi.Window<HomeAwards>();
+			Assert.Equal("12", Game.Server.Requests.Last(r => r.Path.EndsWith("game/UserAwardData.do")).Params["user_id"]);
+			HomeUi.Close(awards, detail, list, top);
 		}
 
 		// The search: an empty field is refused (the input dialog stays, the search button stays off, nothing is sent);
