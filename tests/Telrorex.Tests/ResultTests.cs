@@ -384,5 +384,24 @@ namespace Telrorex.Tests
 			Close(high);
 			BackHome(result);
 		}
+
+		// A rise of ten places or more: the rank-up lists the top, dots, then the player's old place, which rises to the top.
+		[Fact]
+		public void BigRankUpSkipsTheMiddleWithDots()
+		{
+			var clear = Cleared(("weekly_ranking", "{\"high_score\":12345,\"before_score\":100,\"before_ranking\":12,\"now_ranking\":1,\"user_index\":0,\"before_index\":11,"
+				+ "\"ranking_tbl_user_id\":[" + string.Join(",", Enumerable.Range(1, 12)) + "],\"ranking_tbl_score\":[" + string.Join(",", Enumerable.Range(0, 12).Select(i => 12345 - i * 100)) + "],"
+				+ "\"ranking_tbl_ranking\":[" + string.Join(",", Enumerable.Range(1, 12)) + "],\"ranking_tbl_name\":[" + string.Join(",", Enumerable.Range(1, 12).Select(i => "\"" + (i == 1 ? "Player" : "U" + i) + "\"")) + "],"
+				+ "\"ranking_tbl_use_character_id\":[" + string.Join(",", Enumerable.Repeat(1, 12)) + "],\"ranking_tbl_set_award_id\":[" + string.Join(",", Enumerable.Repeat(0, 12)) + "],"
+				+ "\"ranking_tbl_time_till_present\":[" + string.Join(",", Enumerable.Repeat(0, 12)) + "]}"));
+			Play(clear.ToJsonString());
+			var result = Shown("HomeResult");
+			var rank = Shown("WindowRankingUp");
+			var grid = rank.transform.Find("root/grid");
+			Assert.Equal("HomeRankingUpDots(Clone)", grid.GetChild(7).name);
+			Assert.True(Game.RunUntil(() => rank.GetComponentsInChildren<HomeRankingUpCell>().Any(c => HomeUi.Text(c, "name") == "Player" && HomeUi.Text(c, "rank") == "1"), 600));
+			Close(rank);
+			BackHome(result);
+		}
 	}
 }
