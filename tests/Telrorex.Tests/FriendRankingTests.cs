@@ -72,6 +72,11 @@ namespace Telrorex.Tests
 			Assert.Equal("7", Game.Server.Requests.Last(c => c.Path.EndsWith("game/UserAwardData.do")).Params["user_id"]);
 			Assert.Equal(2, awards.GetComponentsInChildren<UiAwardIcon>().Length);
 			HomeUi.Close(awards);
+
+			// The player's own cell opens the player's data.
+			Game.Answer("game/UserPersonalData", "{\"res_code\":0,\"personal_data\":{\"play_count\":40,\"max_combo\":25,\"clear_mission_num\":9,\"weekly_ranking_history\":[]}}");
+			HomeUi.Tap(cells[1].m_buttonProfile.gameObject);
+			HomeUi.Close(HomeUi.Window<HomePersonalData>());
 			home["weekly_ranking"] = HomeUi.ShippedHome()["weekly_ranking"].DeepClone();
 			HomeUi.Restart(home);
 		}

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Nodes;
 using Framework;
 using UnityEngine;
@@ -80,6 +81,30 @@ namespace Telrorex.Tests
 				Game.RunUntil(() => (bonus |= HomeLoginBonusManager.Exists), 300);
 				Assert.False(bonus);
 			});
+		}
+
+		// The status bar's player opens the player's own data: name, level and cast from the home, the play figures and the last
+		// weeks' ranks from the server; its award button shows the player's own awards.
+		[Fact]
+		public void StatusBarsPlayerOpensTheirPersonalData()
+		{
+			Game.Start();
+			Assert.True(Game.RunUntil(Game.AtHome, 6000), "the boot did not reach the home");
+			Game.Answer("game/UserPersonalData", "{\"res_code\":0,\"personal_data\":{\"play_count\":40,\"max_combo\":25,\"clear_mission_num\":9,\"weekly_ranking_history\":["
+				+ "{\"name_month\":\"May\",\"name_week\":\"1st\",\"rank\":3,\"score\":5000},{\"name_month\":\"April\",\"name_week\":\"4th\",\"rank\":1,\"score\":7000}]}}");
+			HomeUi.Tap(HomeStatus.Instance, "player");
+			var data = HomeUi.Window<HomePersonalData>();
+			Assert.Equal("0", Game.Server.Requests.Last(c => c.Path.EndsWith("game/UserPersonalData.do")).Params["target_user_id"]);
+			Assert.Equal(new[] { PorthosComm.userData.name, "40", "25", "9" }, new[] { "name", "stats/total_play", "stats/max_combo", "stats/cleared_missions" }.Select(p => HomeUi.Text(data, p)));
+			string rank(int n) => string.Format(LocalizationManager.Get("PERSONAL_DATA_RANKING_RANK"), n);
+			Assert.Equal(new[] { "May 1st " + rank(3), "April 4th " + rank(1) }, new[] { 1, 2 }.Select(i => data.transform.Find("ranking/" + i).GetComponentInChildren<HomePersonalDataRankItem>())
+				.Select(r => HomeUi.Text(r, "month") + " " + HomeUi.Text(r, "week") + " " + HomeUi.Text(r, "rank")));
+			Game.Answer("game/UserAwardData", "{\"res_code\":0,\"award_list\":[]}");
+			HomeUi.Tap(data, "award_btn");
+			var awards = HomeUi.Window<HomeAwards>();
+			Assert.Equal(PorthosComm.userData.user_id.ToString(), Game.Server.Requests.Last(c => c.Path.EndsWith("game/UserAwardData.do")).Params["user_id"]);
+			HomeUi.Close(awards, data);
+			Assert.True(Game.RunUntil(Game.AtHome), "the home did not come back");
 		}
 	}
 }
