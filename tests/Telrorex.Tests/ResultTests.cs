@@ -271,5 +271,137 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
 			HomeUi.Restart(HomeUi.ShippedHome());
 		}
+
+		// A round that clears a limited mission and brings a new cast, completes the critic's missions, clears a beginner
+		// mission, first reaches a story's review stage and clears a first mission: a window each, in the chain's order.
+		[Fact]
+		public void MissionsNewCastReviewStageAndFirstMissionGetTheirWindowsInOrder()
+		{
+			var clear = Cleared(("clear_limited_mission_list", "[" + Mission(2, "Erase 100") + "]"), ("new_character_id_list", "[1]"),
+				("critic_event_complete", "{\"is_complete\":1,\"award_id\":0,\"text_award\":\"\",\"text_mission\":\"\",\"prize_list\":[]}"),
+				("clear_beginner_mission_list", "[" + Mission(4, "Play once") + "]"), ("is_first_start_review_stage", "1"),
+				("review_stage_info", "{\"character_id\":1,\"character_name\":\"Cast1\",\"fairytale_name\":\"Tale1\"}"), ("first_mission_clear_now_flg_list", "[0,1,0]"));
+			Play(clear.ToJsonString());
+			var result = Shown("HomeResult");
+			Close(Shown("HomeOrdersResult"));
+			var cast = Shown("HomeNewCastGet");
+			Assert.Equal(new[] { "Cast1", "Tale1" }, new[] { "name", "story" }.Select(p => HomeUi.Text(cast.transform, p)));
+			Assert.Equal(1, cast.transform.Find("cast").childCount);		// the new cast's model
+			Close(cast);
+			Close(Shown("HomeAllCriticMissionClear"));
+			Close(Shown("HomeBeginnerMissionClear"));
+			var story = Shown("HomeStoryClear");
+			Assert.Equal(new[] { "Tale1", "Cast1" }, new[] { "fairytale", "character" }.Select(p => HomeUi.Text(story.transform, p)));
+			Close(story);
+			Close(Shown("HomeFirstInformation"));
+			BackHome(result);
+		}
+
+		// A round from the party's square (its play callback after the invitation button): an invitation round ends the result
+		// with the found gift, or its miss; another square round's result is followed by the message of what was sent.
+		[Theory]
+		[InlineData(1, 1, "HomeResultInvitationSuccess")]
+		[InlineData(1, 0, "HomeResultInvitationFailure")]
+		[InlineData(2, 0, "HomeHirobaResult")]
+		public void SquareRoundEndsWithTheInvitationsGiftOrTheSentMessage(int rule, int success, string window)
+		{
+			Game.Start();
+			bool agreed = NoahPartyManager.Instance.HasAgreedAgreement();
+			HomeUi.Tap(PorthosHome.Instance, "play/invitation");
+			if (!agreed) HomeUi.Answer("DialogPartyIntroduction", "right_btn");		// the party's introduction, the first time
+			NoahUnity.NoahParty.Instance.playCallback(new System.Collections.Hashtable { ["hiroba_id"] = "5", ["rule_id"] = "3" });
+			Game.Answer("game/GameStart", Round.GameStart().ToJsonString());
+			HomeUi.Tap(HomeUi.Window<HomeSelectItem>(), "start", 1);
+			Assert.True(Game.RunUntil(() => SceneManager.IsCurrentScene("puzzle") && SingletonBase<PuzzleSequence>.Instance != null && PuzzleCursor.isControllable, 2400), "the round did not start");
+			Assert.Equal("5", Game.Server.Requests.Last(c => c.Path.EndsWith("game/GameStart.do")).Params["hiroba_id"]);
+			Game.Answer("game/GameClear", Cleared(("hiroba_play_result", "{\"rule_category\":" + rule + ",\"text\":\"Sent to Ann\",\"target_score\":9000,\"target_user_name\":\"Ann\","
+				+ "\"is_success\":" + success + ",\"prize_data\":{\"prize_type\":600,\"prize_id\":0,\"prize_num\":1500}}")).ToJsonString());
+			UiGameTimer.Timer = 0.5f;
+			var result = Shown("HomeResult");
+			Assert.False(result.transform.Find("retry").gameObject.activeSelf);
+			if (rule == 2) Close(result);
+			var w = Shown(window);
+			if (rule == 2) Assert.Equal("Sent to Ann", HomeUi.Text(w.transform, "message"));
+			else Assert.Equal(new[] { "Ann", "9,000", "12,345" }, new[] { "friend/name", "friend/score", "me/score" }.Select(p => HomeUi.Text(w.transform, p)));
+			if (success == 1) Assert.Equal("1,500", HomeUi.Text(w.transform, "prize/num"));
+			Close(w);
+			if (rule == 1) Close(result);
+			Assert.True(Game.RunUntil(() => !HomeResultManager.Exists && Game.AtHome(), 1800), "the home did not come back");
+		}
+
+		// A round that clears a poster's mission: the poster select (no way out yet) takes its panel off the cover, at once
+		// on a tap, shows the mission cleared, then lets the player leave.
+		[Fact]
+		public void PosterMissionClearedTakesItsPanelOffThePoster()
+		{
+			Game.Start();
+			PosterTests.ServeCovers();
+			var poster = JsonNode.Parse(PosterTests.Poster(1, 1, 1)).AsObject();
+			poster["clear_mission_id_list"] = new JsonArray(2);
+			Play(Cleared(("active_poster_list", "[" + poster.ToJsonString() + "]")).ToJsonString());
+			var result = Shown("HomeResult");
+			var select = Shown("HomeMakePosterSelect");
+			var piece = select.transform.Find("poster/Cover01(Clone)/piece2").gameObject;
+			Assert.True(Game.RunUntil(() => select.transform.Find("mission").gameObject.activeSelf, 600), "the cleared mission was not shown");
+			Assert.Equal("（2）Score", HomeUi.Text(select.transform, "mission/message"));
+			Assert.True(piece.activeSelf);
+			Assert.False(select.GetComponent<HomeMakePosterSelect>().isReturnButtonEnabled);
+			Assert.False(select.transform.Find("howto").gameObject.activeSelf);
+			Input.SetMouse(Vector3.zero, true);
+			Engine.Step();
+			Input.SetMouse(Vector3.zero, false);
+			Assert.False(piece.activeSelf);
+			Assert.True(select.transform.Find("mission/clear").gameObject.activeSelf);
+			Close(select);
+			BackHome(result);
+		}
+
+		// The high score's notify button invites a friend to beat it: the friends by score, one chosen, sent, and the
+		// button goes once the invitation is sent.
+		[Fact]
+		public void HighScoreNotifyInvitesAFriend()
+		{
+			Play(true, false, false);
+			var result = Shown("HomeResult");
+			var high = Shown("HomeHighScoreLevelUp");
+			string friend(int id, string name) => "{\"user_id\":" + id + ",\"name\":\"" + name + "\",\"use_character_id\":1,\"last_access\":" + (id * 3600000)
+				+ ",\"time_till_present\":0,\"time_till_onedari\":0,\"new_flg\":0,\"invite_id\":\"\",\"score\":" + (id * 1000) + "}";
+			Game.Answer("game/FriendList", "{\"res_code\":0,\"friend_list\":[" + friend(7, "Ann") + "," + friend(8, "Bob") + "]}");
+			Game.Answer("game/SendInvitation", "{\"res_code\":0}");
+			HomeUi.Tap(high.transform, "root/notify");
+			var invitation = Shown("HomeInvitation");
+			Assert.Equal("1", Game.Server.Requests.Last(c => c.Path.EndsWith("game/FriendList.do")).Params["need_score"]);
+			var cells = invitation.GetComponentsInChildren<HomeInvitationCell>();
+			Assert.Equal(new[] { "Ann 7,000", "Bob 8,000" }, cells.Select(c => HomeUi.Text(c, "name") + " " + HomeUi.Text(c, "score")));
+			Assert.False(invitation.transform.Find("send_btn").GetComponent<UIButton>().isEnabled);
+			HomeUi.Tap(cells[1], "check");
+			Assert.False(cells[0].transform.Find("check").GetComponent<Collider>().enabled);		// one friend at a time
+			HomeUi.Tap(invitation.transform, "send_btn");
+			HomeUi.Answer("DialogConfirmation", "Ok");
+			Assert.Equal("8", Game.Server.Requests.Last(c => c.Path.EndsWith("game/SendInvitation.do")).Params["target_user_id"]);
+			Assert.True(Game.RunUntil(() => invitation == null, 600), "the invitation did not close");
+			Assert.False(high.transform.Find("root/notify").gameObject.activeSelf);
+			Close(high);
+			BackHome(result);
+		}
+
+		// A rise of ten places or more: the rank-up lists the top, dots, then the player's old place, which rises to the top.
+		[Fact]
+		public void BigRankUpSkipsTheMiddleWithDots()
+		{
+			var clear = Cleared(("weekly_ranking", "{\"high_score\":12345,\"before_score\":100,\"before_ranking\":12,\"now_ranking\":1,\"user_index\":0,\"before_index\":11,"
+				+ "\"ranking_tbl_user_id\":[" + string.Join(",", Enumerable.Range(1, 12)) + "],\"ranking_tbl_score\":[" + string.Join(",", Enumerable.Range(0, 12).Select(i => 12345 - i * 100)) + "],"
+				+ "\"ranking_tbl_ranking\":[" + string.Join(",", Enumerable.Range(1, 12)) + "],\"ranking_tbl_name\":[" + string.Join(",", Enumerable.Range(1, 12).Select(i => "\"" + (i == 1 ? "Player" : "U" + i) + "\"")) + "],"
+				+ "\"ranking_tbl_use_character_id\":[" + string.Join(",", Enumerable.Repeat(1, 12)) + "],\"ranking_tbl_set_award_id\":[" + string.Join(",", Enumerable.Repeat(0, 12)) + "],"
+				+ "\"ranking_tbl_time_till_present\":[" + string.Join(",", Enumerable.Repeat(0, 12)) + "]}"));
+			Play(clear.ToJsonString());
+			var result = Shown("HomeResult");
+			var rank = Shown("WindowRankingUp");
+			var grid = rank.transform.Find("root/grid");
+			Assert.Equal("HomeRankingUpDots(Clone)", grid.GetChild(7).name);
+			Assert.True(Game.RunUntil(() => rank.GetComponentsInChildren<HomeRankingUpCell>().Any(c => HomeUi.Text(c, "name") == "Player" && HomeUi.Text(c, "rank") == "1"), 600));
+			Close(rank);
+			BackHome(result);
+		}
 	}
 }
