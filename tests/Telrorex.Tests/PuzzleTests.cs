@@ -109,6 +109,7 @@ namespace Telrorex.Tests
 				""game_extension"": { ""weekly_high_score"": 0, ""extension_score"": 0, ""extension_cp"": 0 }, ""last_bonus_roulette_list"": [ 100, 200 ],
 				""stage_def"": ""StageDef_001"", ""sp_list"": [ 10001, 10002, 10003 ], ""use_item_id_array"": [], ""event_type"": 0, ""puzzle_play_id"": 1 }").AsObject();
 			res["user_data"] = HomeUi.ShippedHome()["user_data"].DeepClone();
+			res["user_data"]["use_character_id"] = PorthosComm.userData.use_character_id;   // the player's active cast stays so
 			return res.ToJsonString();
 		}
 
