@@ -23,7 +23,7 @@ namespace Telrorex.Tests
 		{
 			var root = JsonNode.Parse(Shipped);
 			foreach (var e in root["md_base"].AsArray()) e["data"]["mVerSV"] = v;
-			root["md_base"][0]["data"]["character_base_list"].AsArray().Add(JsonNode.Parse("{\"id\":7,\"name\":\"Alice\",\"fairytale_id\":3}"));
+			root["md_base"][0]["data"]["character_base_list"].AsArray().Add(JsonNode.Parse("{\"id\":99,\"name\":\"Alice\",\"fairytale_id\":3}"));
 			root["md_base"][7]["data"]["room_item_base_list"].AsArray().Add(JsonNode.Parse("{\"id\":30,\"name\":\"Sofa\",\"price\":120,\"param_list\":[]}"));
 			return root.ToJsonString();
 		}
@@ -57,13 +57,13 @@ namespace Telrorex.Tests
 			Game.Start();
 			Game.Answer("game/GetMasterData", Tables("2"));
 			Restart();
-			Assert.Equal("Alice", PorthosComm.GetCharacterBase(7).name);
+			Assert.Equal("Alice", PorthosComm.GetCharacterBase(99).name);
 
 			Game.Answer("game/GetMasterData", Unchanged("2"));
 			string mVer = Restart();
 			Assert.Contains("\"character\":\"2\"", mVer);
 			Assert.Contains("\"room_item\":\"2\"", mVer);
-			Assert.Equal(3, PorthosComm.GetCharacterBase(7).fairytale_id);
+			Assert.Equal(3, PorthosComm.GetCharacterBase(99).fairytale_id);
 			Assert.Equal(120, MasterDataManagerLilith.FindRoomItemBase(30).price);
 		}
 
@@ -79,7 +79,7 @@ namespace Telrorex.Tests
 			string mVer = Restart();
 			Assert.Contains("\"character\":\"\"", mVer);
 			Assert.Contains("\"room_item\":\"2\"", mVer);
-			Assert.Equal("Alice", PorthosComm.GetCharacterBase(7).name);
+			Assert.Equal("Alice", PorthosComm.GetCharacterBase(99).name);
 		}
 	}
 }

@@ -14,19 +14,21 @@ namespace Telrorex.Tests
 	public class SkillTests
 	{
 		// The round as a player gets it with this cast active: the home's data names the cast, owned, as the active one,
-		// then the play button. A round still on from an earlier test is left first, the way its pause menu's quit does.
+		// then the play button. A round still on from an earlier test is left first, the way its pause menu's quit does;
+		// the home then asks for its data again.
 		static void PlayAs(int cast)
 		{
 			Game.Start();
-			if (SingletonBase<PuzzleSequence>.Instance != null)
-			{
-				PuzzleSequence.OnClickMenuQuitButton();
-				Assert.True(Game.RunUntil(() => SingletonBase<PuzzleSequence>.Instance == null && Game.AtHome(), 3000), "the round did not go back home");
-			}
 			var home = HomeUi.ShippedHome();
 			home["user_data"]["use_character_id"] = cast;
 			if (cast != 1) home["characters"].AsArray().Add(HomeUi.Chara(cast, 1, 20, 0));
-			HomeUi.Reload(home);
+			if (SingletonBase<PuzzleSequence>.Instance == null) HomeUi.Reload(home);
+			else
+			{
+				Game.Answer("game/Home", home.ToJsonString());
+				PuzzleSequence.OnClickMenuQuitButton();
+				Assert.True(Game.RunUntil(() => SingletonBase<PuzzleSequence>.Instance == null && Game.AtHome(), 3000), "the round did not go back home");
+			}
 			Round.Start();
 			Assert.Equal(cast, PuzzleSkill.currentCharaId);
 		}
@@ -213,7 +215,7 @@ namespace Telrorex.Tests
 			int erased = Erased;
 			Touch(TouchPhase.Began, piece.transform.position);
 			Touch(TouchPhase.Ended, piece.transform.position);
-			Assert.True(Gone(piece));
+			Assert.True(Gone(piece), "the touched piece stayed");
 			Assert.All(near, p => Assert.True(Gone(p)));
 			Assert.Equal(erased + 1 + near.Count(p => p.kindId < 10000), Erased);
 
@@ -229,7 +231,7 @@ namespace Telrorex.Tests
 			PlayAs(32);
 			Fire();
 			PuzzlePiece[] micro = null;
-			Assert.True(Game.RunUntil(() => (micro = Normal().Where(p => p.size == PieceParam.eSize.Micro).ToArray()).Length == 5 && micro.All(p => !p.isNotFlow), 120));
+			Assert.True(Game.RunUntil(() => (micro = Normal().Where(p => p.size == PieceParam.eSize.Micro).ToArray()).Length == 5 && micro.All(p => !p.isNotFlow), 120), "no five micro pieces");
 			var pair = micro.OrderBy(p => p.transform.position.y).ThenBy(p => p.transform.position.x).Take(2).ToArray();   // the lower row's left two
 			erased = Erased;
 			Round.Drag(pair);
@@ -241,7 +243,7 @@ namespace Telrorex.Tests
 			row = Round.Row();
 			int sp = Specials();
 			Round.Drag(row[0], row[1]);
-			Assert.True(Game.RunUntil(() => Specials() > sp, 60));
+			Assert.True(Game.RunUntil(() => Specials() > sp, 60), "two of a kind made no special piece");
 		}
 
 		// Skill objects that take the player's touches themselves: dragged, traced over, or tapped.
