@@ -135,6 +135,7 @@ namespace Telrorex.Tests
 		// What the server answers to GameStart: the home's full user data and the round's settings (of an event's round).
 		public static JsonObject GameStart(int eventType = 0)
 		{
+			Game.Start();
 			var res = JsonNode.Parse(@"{ ""res_code"": 0, ""client_wait"": 0, ""error_msg"": """", ""stamina"": {},
 				""chara_score_data"": [ { ""character_id"": 1, ""score"": 100, ""max_score"": 100, ""sprite_id"": 1 }, { ""character_id"": 2, ""score"": 100, ""max_score"": 100, ""sprite_id"": 2 },
 					{ ""character_id"": 3, ""score"": 100, ""max_score"": 100, ""sprite_id"": 3 }, { ""character_id"": 4, ""score"": 100, ""max_score"": 100, ""sprite_id"": 4 },
