@@ -131,6 +131,7 @@ public static class Program
 			{
 				rule.m_ruleDefinitionFile = "Assets/Resources/ScriptableObjects/Puzzle/RuleDefinition.asset";
 				rule.m_gameTime = 60f;
+				rule.m_useItemArray = new Telrorex.Network.GameDef.ePUZZLE_ITEM[0];
 			}
 		}
 		// NoahInitializer sits on its own object: it adds the Noah components to "Noah" and destroys itself.
