@@ -22,6 +22,7 @@ namespace Telrorex.Tests
 		{
 			Game.Start();
 			Assert.True(Game.HomeReached && LoginManager.accountID == "");
+			int starts = HomeUi.Calls("game/TutorialStart"), challenges = HomeUi.Calls("game/TutorialGameStart"), flags = HomeUi.Calls("game/Tutorial");
 			var home = HomeUi.ShippedHome();
 			home["user_data"]["tutorial_flag"] = 0;
 			home["user_data"]["tutorial_chara_id"] = 0;
@@ -78,7 +79,7 @@ namespace Telrorex.Tests
 			var select = HomeUi.Window<DialogTutorialSelect>();
 			Assert.Equal("1/8", HomeUi.Text(select, "PageLabel"));
 			Assert.True(select.transform.Find("Prize/Coin").gameObject.activeSelf);	// the server's prize for the first challenge
-			Assert.Equal(1, HomeUi.Calls("game/TutorialStart"));
+			Assert.Equal(starts + 1, HomeUi.Calls("game/TutorialStart"));
 
 			// the first challenge: Hoo explains, the pieces come, then READY-GO hands the cursor to the player
 			HomeUi.Tap(select, "Challenge");
@@ -92,11 +93,11 @@ namespace Telrorex.Tests
 			// the guided 2-match: the player joins two pieces of a kind; the challenge is cleared and its flag goes to the server
 			home["user_data"]["tutorial_flag"] = 1L << (int)Network.GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_2MATCH;
 			Game.Answer("game/Tutorial", "{\"res_code\":0,\"present_num\":0,\"user_data\":" + home["user_data"].ToJsonString() + "}");
-			Assert.Equal(1, HomeUi.Calls("game/TutorialGameStart"));
+			Assert.Equal(challenges + 1, HomeUi.Calls("game/TutorialGameStart"));
 			var pair = PuzzleRiver.GetTouchablePieceList().Where(p => p.kindId == 5).OrderBy(p => p.transform.position.x).Take(2).ToArray();
 			Round.Drag(pair);
 			Assert.Equal(1, UiCombo.Count);
-			Assert.True(Game.RunUntil(() => HomeUi.Calls("game/Tutorial") == 1, 600));
+			Assert.True(Game.RunUntil(() => HomeUi.Calls("game/Tutorial") == flags + 1, 600));
 			Assert.Equal("1", Game.Server.Requests.Last(r => r.Path.EndsWith("game/Tutorial.do")).Params["tutorial_flag"]);
 			select = HomeUi.Window<DialogTutorialSelect>();
 			Assert.True(Game.RunUntil(() => select.transform.Find("ClearMark").gameObject.activeSelf, 300));
@@ -111,14 +112,14 @@ namespace Telrorex.Tests
 			select = Challenge(select, home, GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_CAST_SKILL, "TUTORIAL_PUZZLE_MOVIE_003_", Play);
 			Assert.Equal(1, PuzzleSkill.currentCharaId);	// the chosen first cast's skill
 			select = Challenge(select, home, GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_SWIPE, "TUTORIAL_PUZZLE_009_", Swipe);
-			Assert.Equal(7, HomeUi.Calls("game/Tutorial"));
+			Assert.Equal(flags + 7, HomeUi.Calls("game/Tutorial"));
 
 			// the last page: the high-score round, a real one the server knows as the tutorial's
 			Assert.True(Game.RunUntil(() => HomeUi.Text(select, "PageLabel") == "8/8", 600));
 			Assert.True(select.transform.Find("BeSureToPlay").gameObject.activeSelf);
-			var start = Round.GameStart();
-			start["user_data"] = home["user_data"].DeepClone();
-			Game.Answer("game/GameStart", start.ToJsonString());
+			var gameStart = Round.GameStart();
+			gameStart["user_data"] = home["user_data"].DeepClone();
+			Game.Answer("game/GameStart", gameStart.ToJsonString());
 			HomeUi.Tap(select, "Challenge");
 			Talk("TUTORIAL_PUZZLE_MOVIE_004_", () => SceneManager.IsCurrentScene("puzzle") && SingletonBase<PuzzleSequence>.Instance != null && PuzzleCursor.isControllable);
 			Assert.Equal("1", Game.Server.Requests.Last(r => r.Path.EndsWith("game/GameStart.do")).Params["is_tutorial"]);
@@ -143,16 +144,57 @@ namespace Telrorex.Tests
 			Game.RunUntil(() => false, 2);
 			HomeUi.Tap(input, "TutorialButton");
 			HomeUi.Tap(HomeUi.Window<UIPlayerNameOK>(), "OK");
-			Talk("TUTORIAL_HOME_GAME_2_", () => HomeUi.Calls("game/Tutorial") == 8);
+			Talk("TUTORIAL_HOME_GAME_2_", () => HomeUi.Calls("game/Tutorial") == flags + 8);
 			Assert.Equal("8", Game.Server.Requests.Last(r => r.Path.EndsWith("game/Tutorial.do")).Params["tutorial_flag"]);
 			Assert.Equal("Tester", PorthosComm.userData.name);
 
 			// the tutorial's home window, the gacha, with Hoo's word on it; closed, the player is at the home
 			Game.Answer("game/GachaBanner", "{\"res_code\":0,\"gacha_list\":[],\"banner_list\":[],\"gacha_badge_normal\":0,\"gacha_badge_event\":0}");
-			Talk("TUTORIAL_HOME_GACHA_1_", () => HomeUi.Calls("game/Tutorial") == 9);
+			Talk("TUTORIAL_HOME_GACHA_1_", () => HomeUi.Calls("game/Tutorial") == flags + 9);	// its own flag, the home's gacha
 			HomeUi.Close(HomeUi.Window<HomeGachaSelector>());
 			Assert.True(Game.RunUntil(Game.AtHome, 1200));
 			Assert.True(PorthosComm.networkData.CheckTutorialFlagChallengeAll() && PorthosComm.networkData.CheckTutorialFlag(GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_HIGH_SCORE));
+		}
+
+		// A player past the tutorial replays it from the menu's How to play: the dialog (with its back button) opens on the
+		// first page; a challenge left by the pause menu's quit, or lost when its time runs out, comes back to its page with
+		// nothing sent; the back key leaves the tutorial for the home, where the menu opens again.
+		[Fact]
+		public void HowToPlayFromTheMenuGivesAChallengeLeftOrLostBackToItsPageThenTheMenu()
+		{
+			Game.Start();
+			Assert.True(Game.RunUntil(Game.AtHome, 3600), "the home did not settle");
+			int flags = HomeUi.Calls("game/Tutorial");
+			Game.Answer("game/TutorialStart", "{\"res_code\":0,\"user_data\":" + HomeUi.ShippedHome()["user_data"].ToJsonString() + ",\"piece_chara_list\":[1,2,3,4,5],\"prize_data_list\":[],\"prize_tutorial_id_list\":[]}");
+			Game.Answer("game/TutorialGameStart", "{\"res_code\":0}");
+			var menu = HomeUi.Open<HomeMenuTopList>("Prefabs/Home/MenuTop");
+			menu.GetComponentsInChildren<HomeMenuTopCell>().First(c => c.MenuButtonType == HomeMenuTopList.eMenuButton.HowToPlay).SendMessage("OnClick");
+			var select = HomeUi.Window<DialogTutorialSelect>();
+			Assert.Equal("1/8", HomeUi.Text(select, "PageLabel"));
+			Assert.True(select.transform.Find("Back").gameObject.activeSelf && select.transform.Find("ClearMark").gameObject.activeSelf);
+			HomeUi.Tap(select, "Next");
+			Assert.Equal("2/8", HomeUi.Text(select, "PageLabel"));
+
+			HomeUi.Tap(select, "Challenge");
+			Talk("TUTORIAL_PUZZLE_MOVIE_002_", () => PuzzleCursor.isControllable && !PuzzleCursor.isFakeControl);
+			HomeUi.Tap(Object.FindObjectOfType<UiPauseMenuButton>().gameObject);
+			Assert.True(PauseManager.isPaused);
+			HomeUi.Tap(UiPauseMenu.Instance.m_menuRoot.transform, "Normal/Quit");
+			select = HomeUi.Window<DialogTutorialSelect>();
+			Assert.Equal("2/8", HomeUi.Text(select, "PageLabel"));
+			Assert.False(PauseManager.isPaused);
+
+			HomeUi.Tap(select, "Challenge");
+			Talk("TUTORIAL_PUZZLE_MOVIE_002_", () => PuzzleCursor.isControllable && !PuzzleCursor.isFakeControl);
+			Assert.True(Game.RunUntil(() => UiGameTimer.Timer <= 0f && !PuzzleCursor.isControllable, 2000));
+			select = HomeUi.Window<DialogTutorialSelect>();
+			Assert.Equal("2/8", HomeUi.Text(select, "PageLabel"));
+			Assert.Equal(flags, HomeUi.Calls("game/Tutorial"));
+
+			HomeUi.Back();
+			Assert.True(Game.RunUntil(() => select == null && SingletonBase<PuzzleTutorialManager>.Instance == null, 600));
+			HomeUi.Close(HomeUi.Window<HomeMenuTopList>());
+			Assert.True(Game.RunUntil(Game.AtHome, 600));
 		}
 
 		// One challenge from the select dialog's page: the server's next answer to Tutorial sets its flag; Challenge, Hoo's
