@@ -54,6 +54,7 @@ namespace Telrorex.Tests
 			var menu = OpenMenu();
 			ClickMenu(menu, HomeMenuTopList.eMenuButton.Config);
 			var config = Opened<HomeConfig>("Config(Clone)");
+			Assert.All(config.GetComponentsInChildren<UISlider>(), s => Assert.NotNull(s.GetComponent<Collider>()));	// each slider takes a drag
 			config.transform.Find("BGM").GetComponent<UISlider>().value = 0.3f;
 			Assert.Equal("3", config.transform.Find("BGM/Label").GetComponent<UILabel>().text);
 			int before = Game.Server.Requests.Count;

@@ -356,14 +356,15 @@ namespace Telrorex.Tests
 			BackHome(result);
 		}
 
-		// The high score's notify button invites a friend to beat it: the friends by score, one chosen, sent, and the
-		// button goes once the invitation is sent.
+		// The level-up's notify button (shown without a new high score) invites a friend: the friends by score, one chosen,
+		// sent, and the button goes once the invitation is sent.
 		[Fact]
 		public void HighScoreNotifyInvitesAFriend()
 		{
-			Play(true, false, false);
+			Play(false, true, false);
 			var result = Shown("HomeResult");
 			var high = Shown("HomeHighScoreLevelUp");
+			Assert.True(high.transform.Find("root/notify").gameObject.activeInHierarchy);
 			string friend(int id, string name) => "{\"user_id\":" + id + ",\"name\":\"" + name + "\",\"use_character_id\":1,\"last_access\":" + (id * 3600000)
 				+ ",\"time_till_present\":0,\"time_till_onedari\":0,\"new_flg\":0,\"invite_id\":\"\",\"score\":" + (id * 1000) + "}";
 			Game.Answer("game/FriendList", "{\"res_code\":0,\"friend_list\":[" + friend(7, "Ann") + "," + friend(8, "Bob") + "]}");

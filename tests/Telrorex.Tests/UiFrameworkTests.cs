@@ -50,10 +50,12 @@ namespace Telrorex.Tests
 			int before = Framework.UiManager.CountInstances(Panel.Middle);
 			var below = Front(Panel.Middle);
 			var menu = Button("menu_config", Cmd.Open, ConfigPrefab);
+			Assert.False(Framework.UiManager.UntouchableWall.active);		// the home's status bar lays no wall over the home
 
 			menu.SendMessage("OnClick");
 			Assert.True(Game.RunUntil(() => Front(Panel.Middle) is HomeConfig && Front(Panel.Middle).Opened));
 			var window = Front(Panel.Middle);
+			Wall(Panel.Middle, window.gameObject);
 			Assert.Equal(before + 1, Framework.UiManager.CountInstances(Panel.Middle));
 			if (below != null) Assert.Equal(Framework.UiManager.GetManagedDepth(below.gameObject) + 100, Framework.UiManager.GetManagedDepth(window.gameObject));
 
@@ -61,6 +63,7 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => window == null));
 			Assert.Equal(before, Framework.UiManager.CountInstances(Panel.Middle));
 			Assert.Same(below, Front(Panel.Middle));
+			Assert.False(Framework.UiManager.UntouchableWall.active);
 			Object.Destroy(menu);
 		}
 
