@@ -70,6 +70,27 @@ namespace Telrorex.Tests
 			Touch(TouchPhase.Ended, to);
 		}
 
+		// Jobs 22, 23: the skill button sits on the side the options set (the gauge's prefab under that anchor of the round's
+		// UI), the menu button on the other, and the skill fires from the button there.
+		[Fact]
+		public void TheSkillButtonSitsOnTheChosenSideAndTheMenuButtonOnTheOther()
+		{
+			foreach (var side in new[] { RuleManager.eSkillButtonPosition.Left, RuleManager.eSkillButtonPosition.Right })
+			{
+				RuleManager.skillButtonPosition = side;
+				PlayAs(1);
+				var button = Assert.Single(Object.FindObjectsOfType<UiSkillGaugeEventTrigger>()).transform;
+				var menu = Assert.Single(Object.FindObjectsOfType<UiPauseMenuButton>()).transform;
+				bool left = side == RuleManager.eSkillButtonPosition.Left;
+				Assert.True(button.IsChildOf(left ? UiPuzzle.Instance.m_left : UiPuzzle.Instance.m_right), side + ": the skill button is not under its anchor");
+				Assert.True(menu.IsChildOf(left ? UiPuzzle.Instance.m_right : UiPuzzle.Instance.m_left), side + ": the menu button is not under the other anchor");
+				Assert.Equal(left, button.position.x < 0f);
+				Assert.Equal(left, menu.position.x > 0f);
+				Assert.Same(UiSkillGauge.Instance, button.GetComponent<UiSkillGaugeEventTrigger>().m_skillGauge);
+				Fire();
+			}
+		}
+
 		// Character 1's skill (SkillDef_001): an apple bomb that, after its delay, erases the pieces within its radius.
 		[Fact]
 		public void AFullGaugeTappedFiresTheSkillAndItsAppleBombErasesThePiecesAroundIt()
