@@ -1,13 +1,11 @@
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using Framework;
-using UnityEngine;
 using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 19 (posters): the poster select from the home's mission top, with the server's posters and their covers from the asset server.
+	// Job 19 (posters): the poster select from the home's mission top, with the server's posters and their covers from the
+	// asset server (the shipped covers and pictures of posters 999, the first, and 1).
 	public class PosterTests
 	{
 		internal static string Poster(int id, int open, int active)
@@ -20,37 +18,6 @@ namespace Telrorex.Tests
 
 		static string Posters(string list) { return "{\"res_code\":0,\"poster_mission_new_num\":0,\"mission_num\":2,\"clear_mission_num\":1,\"poster_list\":[" + list + "]}"; }
 
-		// The covers of posters 999 (the first) and 1 on the asset server and in the download list, read again as the title tap reads it.
-		internal static void ServeCovers()
-		{
-			const string dir = "Assets/AssetBundleRes/Poster/Cover/";
-			string piece(int n) => "{\"name\":\"piece" + n + "\",\"components\":[{\"type\":\"Telrorex.PosterCoverPiece\",\"fields\":{\"m_numLabel\":{\"ref\":\"piece" + n + "/num\"}}}]," +
-				"\"children\":[{\"name\":\"num\",\"components\":[{\"type\":\"UILabel\",\"fields\":{\"text\":\"" + n + "\"}}]},{\"name\":\"panel\",\"components\":[{\"type\":\"UIWidget\"}," +
-				"{\"type\":\"UnityEngine.Animator\",\"fields\":{\"defaultState\":\"stay\",\"states\":{\"stay\":{\"loop\":true},\"clear\":{\"length\":0.5}},\"transitions\":{\"clear\":\"clear\"}}}]}]}";
-			string server = ABD.PATCH_SERVER_URL.Substring(Game.Server.BaseUrl.Length);
-			var names = new[] { "Cover999", "Cover01" };
-			foreach (var name in names)
-			{
-				var ms = new MemoryStream();
-				using (var zip = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create, true))
-				using (var w = new StreamWriter(zip.CreateEntry(name.ToLowerInvariant() + ".prefab.json").Open()))
-					w.Write("{\"name\":\"" + name + "\",\"components\":[{\"type\":\"Telrorex.PosterCover\"}],\"children\":[" + piece(1) + "," + piece(2) + "]}");
-				Game.Serve(server + (dir + name + ".prefab").ToLowerInvariant(), ms.ToArray());
-			}
-			var list = File.ReadAllText(Path.Combine(Engine.ProjectRoot, "stubs/GameServer/data/jp/WebPlayer/1", ABD.DOWNLOAD_TEXT_FILE)).TrimEnd() + "\n" +
-				string.Join("\n", names.Select(k => "asset|" + k + "|prefab|" + dir + "|poster|md5" + k + "|0|poster")) + "\n";
-			Game.Serve(server + ABD.DOWNLOAD_TEXT_FILE, System.Text.Encoding.UTF8.GetBytes(list));
-			bool done = false;
-			PorthosComm.Instance.StartCoroutine(Run(DownloadUtil.FirstDownload(AssetBundleData.eMODE.DOWNLOAD, false), () => done = true));
-			Assert.True(Game.RunUntil(() => done), "the download list was not read");
-		}
-
-		static System.Collections.IEnumerator Run(System.Collections.IEnumerator routine, System.Action then)
-		{
-			yield return routine;
-			then();
-		}
-
 		// The first poster is worn; the next one is opened when first shown (PosterOpen) and worn on the challenge (PosterSwitch).
 		[Fact]
 		public void PosterSelectOpensSwitchesAndClosesFromTheHome()
@@ -58,7 +25,6 @@ namespace Telrorex.Tests
 			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
 			home["first_mission_clear_flg_list"] = new JsonArray(0, 0, 1);	// the first poster done: others may be taken
 			HomeUi.Reload(home);
-			ServeCovers();
 			Game.Answer("game/MissionList", "{\"res_code\":0,\"regular_mission_list\":[],\"daily_mission_list\":[],\"limited_mission_list\":[],\"poster_list\":[" + Poster(999, 1, 1) + "," + Poster(1, 0, 0) +
 				"],\"regular_mission_clear_num\":0,\"limited_mission_clear_num\":0,\"daily_mission_sale_flg\":0,\"critic_event\":{\"enable\":0,\"event_type\":0,\"name\":\"\",\"end_tm\":\"\"},\"limited_mission_end_tm\":\"\",\"is_new_limited_mission\":0}");
 			var top = HomeUi.Open<HomeMissionTop>("Prefabs/UI/Home/HomeMissionTop");
@@ -67,6 +33,7 @@ namespace Telrorex.Tests
 			var select = HomeUi.Window<HomeMakePosterSelect>();
 			Assert.Equal("[No.0] Story999", HomeUi.Text(select, "story/text"));
 			Assert.NotNull(select.transform.Find("poster/Cover999(Clone)"));
+			Assert.Equal("Picture999", select.transform.Find("poster/Cover999(Clone)/picture").GetComponent<UITexture>().mainTexture.name, ignoreCase: true);	// under its cover
 			Assert.False(select.transform.Find("prev").gameObject.activeSelf);
 			Assert.False(select.transform.Find("challenge").gameObject.activeSelf);	// worn already
 
@@ -79,6 +46,9 @@ namespace Telrorex.Tests
 			Assert.NotNull(select.transform.Find("poster/Cover01(Clone)"));
 			Assert.True(select.transform.Find("challenge/button").GetComponent<UIButton>().isEnabled);
 			Assert.False(select.transform.Find("poster/Cover01(Clone)/piece2").gameObject.activeSelf);	// its cleared mission's piece is off
+			Assert.Equal("Picture01", select.transform.Find("poster/Cover01(Clone)/picture").GetComponent<UITexture>().mainTexture.name, ignoreCase: true);
+			HomeUi.Tap(select, "poster/Cover01(Clone)/piece1");		// a piece still on shows its mission
+			Assert.Equal("（1）Play", HomeUi.Text(select, "mission/message"));
 
 			Game.Answer("game/PosterSwitch", Posters(Poster(999, 1, 0) + "," + Poster(1, 1, 1)));
 			HomeUi.Tap(select, "challenge/button");

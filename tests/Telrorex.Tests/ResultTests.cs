@@ -335,7 +335,6 @@ namespace Telrorex.Tests
 		public void PosterMissionClearedTakesItsPanelOffThePoster()
 		{
 			Game.Start();
-			PosterTests.ServeCovers();
 			var poster = JsonNode.Parse(PosterTests.Poster(1, 1, 1)).AsObject();
 			poster["clear_mission_id_list"] = new JsonArray(2);
 			Play(Cleared(("active_poster_list", "[" + poster.ToJsonString() + "]")).ToJsonString());

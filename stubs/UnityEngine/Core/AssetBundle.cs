@@ -1,6 +1,7 @@
 // Stand-in for Unity (UnityEngine): not the real engine; just enough for the game's code to run outside Unity.
 // A bundle is a folder or a zip of asset files read like Resources (see Resources.cs / Prefab.cs); the manifest is
-// AssetBundleManifest.json: { "bundleName": ["dependency", ...] }.
+// AssetBundleManifest.json: { "bundleName": ["dependency", ...] }. A prefab's { "asset": path } field is found in the
+// bundles loaded at the time it is read, as Unity finds a reference into a dependency bundle.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,8 +13,21 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		static readonly string[] s_unityExts = { ".prefab", ".asset", ".txt", ".bytes", ".json", ".csv", ".png", ".jpg", ".mat", ".anim", ".controller", ".ttf", ".xml" };
+		static readonly List<AssetBundle> s_loaded = new List<AssetBundle>();
 		readonly BundleSource m_source;
-		AssetBundle(BundleSource source, string name) { m_source = source; this.name = name; }
+		AssetBundle(BundleSource source, string name) { m_source = source; this.name = name; lock (s_loaded) s_loaded.Add(this); }
+		internal static void Reset() { lock (s_loaded) s_loaded.Clear(); }
+
+		// An asset by its path in the bundles loaded now (the last loaded first), or null (a missing reference).
+		internal static Object FindLoaded(string path, Type type)
+		{
+			string stem = Strip(path);
+			AssetBundle[] loaded;
+			lock (s_loaded) loaded = s_loaded.ToArray();
+			for (int i = loaded.Length - 1; i >= 0; i--)
+				if (loaded[i].m_source.Has(stem)) return loaded[i].m_source.Load(stem, type, false);
+			return null;
+		}
 
 		public static AssetBundle LoadFromFile(string path)
 		{
@@ -84,7 +98,7 @@ namespace UnityEngine
 			r.FinishNextFrame(() => { r.m_all = LoadAllAssets(type); r.m_asset = r.m_all.FirstOrDefault(); });
 			return r;
 		}
-		public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
+		public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; lock (s_loaded) s_loaded.Remove(this); }
 	}
 
 	public class AssetBundleCreateRequest : AsyncOperation

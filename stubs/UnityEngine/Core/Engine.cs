@@ -86,6 +86,7 @@ namespace UnityEngine
 			s_quit = false;
 			PlayerPrefs.s_data = null;
 			Resources.Reset();
+			AssetBundle.Reset();
 			SceneManagement.SceneManager.s_active = "";
 		}
 

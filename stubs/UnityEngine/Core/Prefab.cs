@@ -7,7 +7,8 @@
 //                   Rect: ctor arguments), "m_list": [1,2] (array or List<T>), "m_data": { "x": 1 } (nested
 //                   [Serializable] class/struct), "m_label": { "ref": "Child/Label" } (object of this tree by path
 //                   from the root, "." = root: GameObject, Transform or the field type's component on it),
-//                   "m_prefab": { "resource": "Prefabs/Foo" } (Resources.Load with the field type) } } ],
+//                   "m_prefab": { "resource": "Prefabs/Foo" } (Resources.Load with the field type),
+//                   "m_tex": { "asset": "Assets/Foo/Bar.png" } (from a loaded AssetBundle, see AssetBundle.cs) } } ],
 //       (a field name may also be a public writable property)
 //   "children": [ { ...same shape... } ] }
 // An Animator's "fields": { "defaultState": "In", "speed": 1, "states": { "In": { "length": 0.5, "tag": "In",
@@ -141,6 +142,12 @@ namespace UnityEngine
 			{
 				if (v.ValueKind != JsonValueKind.Object) return null;
 				if (v.TryGetProperty("resource", out var res)) return Resources.Load(res.GetString(), t);
+				if (v.TryGetProperty("asset", out var ap))
+				{
+					var asset = AssetBundle.FindLoaded(ap.GetString(), t);
+					if (asset == null) Debug.LogWarning("Prefab: no loaded AssetBundle holds '" + ap.GetString() + "'");
+					return asset;
+				}
 				if (v.TryGetProperty("ref", out var rf) && root != null)
 				{
 					var tr = rf.GetString() == "." ? root.transform : root.transform.Find(rf.GetString());

@@ -93,9 +93,10 @@ namespace UnityEngine
 				string id = Find(path, ".prefab.json");
 				if (id == null && (id = Find(path, ".json")) != null && type == typeof(Object) && !LooksLikePrefab(id)) id = null;
 				if (id != null) asset = Cached(id, "prefab", () => Prefab.Read(Encoding.UTF8.GetString(Bytes(id)), leaf));
-				else if (type == typeof(Object)) asset = Text(path, leaf);
+				else if (type == typeof(Object)) asset = Text(path, leaf) ?? Image(path, leaf);
 				if (asset is GameObject go && typeof(Component).IsAssignableFrom(type)) asset = go.GetComponent(type);
 			}
+			else if (type.IsAssignableFrom(typeof(Texture2D)) && (asset = Image(path, leaf)) != null) { }
 			else if (type == typeof(AssetBundleManifest))
 			{
 				string id = Find(path, ".json");
@@ -118,6 +119,19 @@ namespace UnityEngine
 				if (id != null) return Cached(id, "text", () => new TextAsset(Bytes(id)) { name = leaf });
 			}
 			return null;
+		}
+		// An image file as a Texture2D of its size (a PNG's header; else 1x1); no pixels are read.
+		Object Image(string path, string leaf)
+		{
+			string id = Find(path, ".png") ?? Find(path, ".jpg");
+			if (id == null) return null;
+			return Cached(id, "texture", () =>
+			{
+				var b = Bytes(id);
+				bool png = b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
+				int w = png ? (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19] : 1, h = png ? (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23] : 1;
+				return new Texture2D(w, h) { name = leaf };
+			});
 		}
 		Object Cached(string id, string kind, Func<Object> make)
 		{
@@ -221,5 +235,17 @@ namespace UnityEngine
 			return null;
 		}
 		internal override IEnumerable<string> AllPaths() { return m_files.Keys; }
+		// A file of the bundle by its path or file name, without extension(s).
+		internal bool Has(string pathNoExt)
+		{
+			string p = pathNoExt.ToLowerInvariant(), leaf = p.Substring(p.LastIndexOf('/') + 1);
+			foreach (var key in m_files.Keys)
+			{
+				int slash = key.LastIndexOf('/'), dot = key.IndexOf('.', slash + 1);
+				string k = dot < 0 ? key : key.Substring(0, dot);
+				if (k == p || k.EndsWith("/" + p) || k.Substring(slash + 1) == leaf) return true;
+			}
+			return false;
+		}
 	}
 }
