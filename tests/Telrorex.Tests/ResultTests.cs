@@ -330,9 +330,11 @@ namespace Telrorex.Tests
 		}
 
 		// A round that clears a poster's mission: the poster select (no way out yet) takes its panel off the cover, at once
-		// on a tap, shows the mission cleared, then lets the player leave.
-		[Fact]
-		public void PosterMissionClearedTakesItsPanelOffThePoster()
+		// on a tap or when its fade ends, shows the mission cleared, then lets the player leave.
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void PosterMissionClearedTakesItsPanelOffThePoster(bool tap)
 		{
 			Game.Start();
 			var poster = JsonNode.Parse(PosterTests.Poster(1, 1, 1)).AsObject();
@@ -346,11 +348,14 @@ namespace Telrorex.Tests
 			Assert.True(piece.activeSelf);
 			Assert.False(select.GetComponent<HomeMakePosterSelect>().isReturnButtonEnabled);
 			Assert.False(select.transform.Find("howto").gameObject.activeSelf);
-			Input.SetMouse(Vector3.zero, true);
-			Engine.Step();
-			Input.SetMouse(Vector3.zero, false);
-			Assert.False(piece.activeSelf);
-			Assert.True(select.transform.Find("mission/clear").gameObject.activeSelf);
+			if (tap)
+			{
+				Input.SetMouse(Vector3.zero, true);
+				Engine.Step();
+				Input.SetMouse(Vector3.zero, false);
+			}
+			Assert.True(Game.RunUntil(() => !piece.activeSelf, tap ? 0 : 600), "the panel stayed");
+			Assert.True(Game.RunUntil(() => select.transform.Find("mission/clear").gameObject.activeSelf, tap ? 0 : 2), "no clear mark");
 			Close(select);
 			BackHome(result);
 		}
