@@ -7,7 +7,8 @@ using Xunit;
 namespace Telrorex.Tests
 {
 	// Job 17: the travel event's medal boxes left unopened, offered again at the home's start; opening one, and a refused open;
-	// the collection event's box from the home's event button; the theater week's season clear at the home's start.
+	// the collection event's box from the home's event button; the event play dialog of the home's play button; the theater
+	// week's season clear at the home's start.
 	public class EventTests
 	{
 		const int Play = 77;
@@ -114,6 +115,48 @@ namespace Telrorex.Tests
 			HomeUi.Close(w);
 			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
 			HomeUi.Restart(home);
+		}
+
+		// An open event with its dialog flag set: the home's play button opens the event play dialog instead of the item
+		// selection; its normal play opens the item selection for a normal round, its event play for the event's round (the
+		// event's id sent with PreGameStart); its return button and the back key close it back to the home.
+		[Fact]
+		public void EventPlayDialogChoosesNormalOrEventPlay()
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			home["event_base"] = HomeUi.CollectionEventBase(1);
+			home["event_base"]["dialog_flg"] = 1;
+			HomeUi.Restart(home);
+			foreach (var (button, mode, eventId) in new[] { ("normal_btn", Telrorex.Home.ePlayMode.Normal, 0), ("event_btn", Telrorex.Home.ePlayMode.Event, HomeUi.CollectionEventId) })
+			{
+				var dialog = PlayDialog();
+				int calls = HomeUi.Calls("game/PreGameStart");
+				HomeUi.Tap(dialog, button);
+				var select = HomeUi.Window<HomeSelectItem>();
+				Assert.True(Game.RunUntil(() => dialog == null), "the dialog stayed open");
+				Assert.Equal(mode, HomeManager.playMode);
+				Assert.True(Game.RunUntil(() => HomeUi.Calls("game/PreGameStart") > calls));
+				Assert.Equal(eventId.ToString(), Game.Server.Requests.Last(c => c.Path.EndsWith("game/PreGameStart.do")).Params["event_id"]);
+				HomeUi.Close(select);
+				Assert.True(Game.RunUntil(Game.AtHome, 3000));
+			}
+			HomeUi.Close(PlayDialog());
+			var back = PlayDialog();
+			HomeUi.Back();
+			Assert.True(Game.RunUntil(() => back == null), "the back key did not close the dialog");
+			Assert.Null(Object.FindObjectOfType<HomeSelectItem>());
+			Assert.True(Game.RunUntil(Game.AtHome, 3000));
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
+		}
+
+		static Framework.UiWindow PlayDialog()
+		{
+			HomeUi.Tap(PorthosHome.Instance, "play/start");
+			GameObject d = null;
+			Assert.True(Game.RunUntil(() => (d = GameObject.Find("EventPlayDialog(Clone)")) != null && d.GetComponent<Framework.UiWindow>().Opened), "the event play dialog did not open");
+			Assert.Null(Object.FindObjectOfType<HomeSelectItem>());
+			return d.GetComponent<Framework.UiWindow>();
 		}
 
 		// A season of the theater week cleared: the home's start shows the window with the server's points and the last season's
