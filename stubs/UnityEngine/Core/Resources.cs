@@ -229,11 +229,12 @@ namespace UnityEngine
 			foreach (var kv in m_files)
 			{
 				if (!kv.Key.EndsWith(ext)) continue;
-				string k = kv.Key.Substring(0, kv.Key.Length - ext.Length);
-				if (k == p || k.EndsWith("/" + p) || k.Substring(k.LastIndexOf('/') + 1) == leaf) return kv.Key;
+				if (Matches(kv.Key.Substring(0, kv.Key.Length - ext.Length), p, leaf)) return kv.Key;
 			}
 			return null;
 		}
+		// A file's path without extension(s) names the asset asked for by its path or file name.
+		static bool Matches(string k, string p, string leaf) { return k == p || k.EndsWith("/" + p) || k.Substring(k.LastIndexOf('/') + 1) == leaf; }
 		internal override IEnumerable<string> AllPaths() { return m_files.Keys; }
 		// A file of the bundle by its path or file name, without extension(s).
 		internal bool Has(string pathNoExt)
@@ -241,9 +242,8 @@ namespace UnityEngine
 			string p = pathNoExt.ToLowerInvariant(), leaf = p.Substring(p.LastIndexOf('/') + 1);
 			foreach (var key in m_files.Keys)
 			{
-				int slash = key.LastIndexOf('/'), dot = key.IndexOf('.', slash + 1);
-				string k = dot < 0 ? key : key.Substring(0, dot);
-				if (k == p || k.EndsWith("/" + p) || k.Substring(slash + 1) == leaf) return true;
+				int dot = key.IndexOf('.', key.LastIndexOf('/') + 1);
+				if (Matches(dot < 0 ? key : key.Substring(0, dot), p, leaf)) return true;
 			}
 			return false;
 		}
