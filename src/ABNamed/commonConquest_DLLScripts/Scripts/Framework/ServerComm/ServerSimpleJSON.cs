@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 namespace Framework
 {
@@ -212,7 +213,7 @@ namespace Framework
 			float f = 0f;
 			
 			if( val.IndexOf( '.' ) >= 0 ){
-				if( !float.TryParse( val, out f ) ){
+				if( !float.TryParse( val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out f ) ){
 					throw new JSONFormatException( 33, iIndex, iIndex.ToString()+": 値（浮動小数点）の取得に失敗しました、構文解析を中止します" );
 				}else
 					return f;
