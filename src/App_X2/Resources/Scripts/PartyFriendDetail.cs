@@ -133,6 +133,7 @@ namespace Telrorex
 
 			if (m_personalData == null)
 			{
+				selfPrepared = true;
 				yield break;
 			}
 
