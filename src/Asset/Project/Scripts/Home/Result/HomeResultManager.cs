@@ -372,6 +372,7 @@ namespace Telrorex
 				{
 					HomeManager.PopUiReq();
 				}
+				m_updateMode.Req( (Framework.TinyMode.ModeFuncDelegate)null );
 			}
 		}
 	}
