@@ -333,6 +333,7 @@ namespace Framework
         private void DownloadManifest()
         {
             AssetBundleManifestObject = null;
+            m_Timer = 0;
             string path = ABD.PATCH_SERVER_URL + ABD.DOWNLOAD_MANIFEST_FILE;
             _request = new WWW(path);
             CheckNextSequece(DownloadManifestWait);
@@ -340,8 +341,16 @@ namespace Framework
 
         private void DownloadManifestWait()
         {
+            m_Timer += Time.deltaTime;
+            if (!_request.isDone && m_Timer >= CONNECT_TIME_OUT_TIME)
+            {
+                m_Exception = new System.TimeoutException("Connection time out");
+                CheckNextSequece(Complete);
+                return;
+            }
             if (_request.isDone)
             {
+                m_Exception = new System.Exception("AssetBundleManifest load failed: " + _request.error);
                 var assetbundle = _request.assetBundle;
                 if (assetbundle)
                 {
@@ -350,6 +359,7 @@ namespace Framework
                     if (manifest)
                     {
                         AssetBundleManifestObject = manifest;
+                        m_Exception = null;
                         CheckNextSequece(Complete);
                     }
                     else
