@@ -458,7 +458,7 @@ namespace Framework
 				if (_current_playing != null) {
 					_current_playing.Stop();	// 既に鳴ってるBGMがあったら停止
 				}
-				_current_playing = this.play(bgm.BGM_ID, bgm.playParam.volume, bgm.playParam.pitch);
+				_current_playing = this.play(peek.BGM_ID, peek.playParam.volume, peek.playParam.pitch);
 			}
 		}
 
