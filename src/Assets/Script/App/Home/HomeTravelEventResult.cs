@@ -168,7 +168,7 @@ namespace Telrorex
 				}
 			}
 			
-			for ( int i = 0; i < m_subMissionArray.Length; ++i )
+			for ( int i = 0; i < m_subMissionArray.Length && i < m_subMissionStatusList.Count; ++i )
 			{
 				m_subMissionArray[i].Initialize( m_subMissionStatusList[i] );
 			}
