@@ -622,7 +622,7 @@ namespace Telrorex
 
 			public void UpdateParameter()
 			{
-				Util.ForeachEnum<RoomDef.eImpactGauge>( ( RoomDef.eImpactGauge impact_geuge ) => { GetImpactGauge( impact_geuge ).UpdateParameter(); } );
+				System.Array.ForEach( m_impactGaugeArray, ( RoomImpactGauge impact_geuge ) => { impact_geuge.UpdateParameter(); } );
 			}
 
 			// ================================================================================================================
