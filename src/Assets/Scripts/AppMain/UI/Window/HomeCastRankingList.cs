@@ -132,6 +132,11 @@ namespace Telrorex
 
 			// データロード
 			yield return StartCoroutine(routine_load_ranking_data(in_tab));
+			if (m_rankingDataArray == null)
+			{
+				Array.ForEach(m_tabParamArray, (tab_param_t t) => { t.m_button.isEnabled = true; });
+				yield break;
+			}
 
 			// データ表示前にタブを非アクティブにしておく
 			Array.ForEach(m_tabParamArray, (tab_param_t t) => { t.m_rootObj.SetActive(false); });
@@ -196,6 +201,7 @@ namespace Telrorex
 		private IEnumerator routine_load_ranking_data(eTab in_tab)
 		{
 			var character_id = PorthosHome.Instance.castRankingCharacterId;
+			m_rankingDataArray = null;
 
 			if(character_id > 0)
 			{
