@@ -16,6 +16,7 @@ namespace UnityEngine
 		public static string identifier { get; set; } = "";
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static int targetFrameRate { get; set; } = 30;
 		public static string dataPath { get { return Path.Combine(Engine.ProjectRoot, "Assets"); } }
 		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
@@ -27,11 +28,13 @@ namespace UnityEngine
 		public static string temporaryCachePath { get { return Dir(Path.Combine(Path.GetTempPath(), "telrorex-cache")); } }
 		static string Dir(string d) { Directory.CreateDirectory(d); return d; }
 
-		// Nothing is drawn, so the screenshot is a blank PNG of the screen's size, written after the frame.
+		// Nothing is drawn, so the screenshot is a blank PNG of the screen's size, written after the frame;
+		// as in Unity, a mobile platform takes the name relative to persistentDataPath.
 		public static void CaptureScreenshot(string filename)
 		{
 			int w = Math.Max(1, Screen.width), h = Math.Max(1, Screen.height);
-			Engine.NextFrame(() => File.WriteAllBytes(filename, BlankPng(w, h)));
+			string path = isMobilePlatform ? Path.Combine(persistentDataPath, filename) : filename;
+			Engine.NextFrame(() => File.WriteAllBytes(path, BlankPng(w, h)));
 		}
 		static byte[] BlankPng(int w, int h)
 		{

@@ -18,8 +18,8 @@ public static class CaptureScreenUtil
 
 	public static IEnumerator TakeScreenshot() {
 		Clear();
-		_filePath = Path.Combine(Application.temporaryCachePath, FILE_NAME);
-		Application.CaptureScreenshot(_filePath);
+		_filePath = Path.Combine(Application.persistentDataPath, FILE_NAME);
+		Application.CaptureScreenshot(Application.isMobilePlatform ? FILE_NAME : _filePath);
 
 		// 書き出しはフレーム終了後.
 		for (int i = 0; i < WAIT_FRAME_MAX && !File.Exists(_filePath); i++) {
