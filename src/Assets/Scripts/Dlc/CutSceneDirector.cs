@@ -204,6 +204,8 @@ namespace Framework
             if (_orignalSettings == null)
             {
                 _orignalSettings = new CutRenderSettings();
+                _orignalSettings._floatSettings = Array.ConvertAll((FloatSetting.eTarget[])Enum.GetValues(typeof(FloatSetting.eTarget)), t => new FloatSetting { _target = t });
+                _orignalSettings._colorSettings = Array.ConvertAll((ColorSetting.eTarget[])Enum.GetValues(typeof(ColorSetting.eTarget)), t => new ColorSetting { _target = t });
                 _orignalSettings.Collect();
             }
 
