@@ -150,9 +150,9 @@ namespace Framework
 			float  lastTime = Time.realtimeSinceStartup;
 			float  lastTime2 = lastTime;
 			IEnumerator wait = oJSON.parseAsync();
-			yield return wait;
+			yield return null;
 
-			while( wait.MoveNext() )
+			while( wait.MoveNext() || oJSON.Exception!=null )
 			{
 				if( oJSON.Exception!=null )
 				{
@@ -165,7 +165,7 @@ namespace Framework
 				float nextTime = Time.realtimeSinceStartup;
 				if( ((nextTime - lastTime) >= maxWaitTime) && ((nextTime - lastTime2) >= minProcTime) )
 				{
-					yield return wait;
+					yield return null;
 					lastTime  = nextTime;
 					lastTime2 = Time.realtimeSinceStartup;
 				}
