@@ -1044,7 +1044,7 @@ namespace Telrorex
 
             // 自動爆破の抑止を解除
             PuzzleRiver.isTimePlusAutoExplodeOff = false;
-			m_isSpecialPieceImpactFinish = false;
+			m_isSpecialPieceExplode = m_isSpecialPieceImpactFinish = false;
 
 			// コマを初回生成
 			yield return create_piece_first_set(0, "TUTORIAL_PUZZLE_003_INSTRUCTION_TIMEPLUS", null, 30.0f);
