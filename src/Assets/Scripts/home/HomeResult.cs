@@ -786,6 +786,9 @@ namespace Telrorex
 		
 		private void check_retry_button()
 		{
+			if(!HomeResultManager.Exists) {
+				return;
+			}
 			if(HomeResultManager.Instance.isHirobaPlay) {
 				m_retryButtonObj.SetActive(false);
 				UiHomeInfoManager.Overwrite("INFO_WINDOW_CLOSE_1");
@@ -863,6 +866,9 @@ namespace Telrorex
 		
 		private void set_thistime_data()
 		{
+			if(!HomeResultManager.Exists) {
+				return;
+			}
 			Network.GamePlayData data = HomeResultManager.Instance.playDataNow;
 			
 			set_play_data(m_playdata.m_thistimeScores, data);
@@ -876,6 +882,9 @@ namespace Telrorex
 		{
 			m_playdata.m_switchButtonText.text = Localization.Get(m_isPlayDataMax ? "RESULT_PLAYDATA_MAX" : "RESULT_PLAYDATA_AVERAGE");
 			
+			if(!HomeResultManager.Exists) {
+				return;
+			}
 			Network.GamePlayData data = m_isPlayDataMax ?
 				HomeResultManager.Instance.playDataMax :
 				HomeResultManager.Instance.playDataAverage;
