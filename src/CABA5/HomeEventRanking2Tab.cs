@@ -158,6 +158,9 @@ namespace Telrorex
 				}
 				if (comm.isSuccess == false)
 				{
+					m_rankingDataArray = new Network.EventRankingData[0];
+					m_myRankingData = null;
+					m_rankingLabel.text = string.Empty;
 					yield break;
 				}
 			}
