@@ -66,6 +66,9 @@ public class WebTextureLoader : SingletonBase< WebTextureLoader > {
 			StringReader reader = new StringReader(text);   
 			string line = null;
 			while( (line = reader.ReadLine()) != null ){
+				if ( _texDictionary.ContainsKey(line) ) {
+					continue;
+				}
 				TextureData data = new TextureData();
 				_texDictionary.Add(line, data);
 			}
