@@ -16,7 +16,7 @@ namespace Framework.Extension
 		/// <param name="layer">アニメーションレイヤー番号</param>
 		public static void SetTime(this Animator anim, float transitionDuration, float time, int layer = 0) {
 			var info = anim.GetCurrentAnimatorStateInfo(layer);
-			anim.CrossFade(info.fullPathHash, transitionDuration, layer, time * info.length);
+			anim.CrossFade(info.fullPathHash, transitionDuration, layer, time);
 		}
 	}
 }
