@@ -61,6 +61,7 @@ namespace Framework
 		{
 			EndProcess();
 
+			m_LoadDelegate = null;
 			m_Error = AssetBundleDownloadException.ERRORCODE.SUCCESS;
 		}
 
