@@ -491,8 +491,8 @@ namespace Framework
 				yield break;
 			}
 			//１仲介コルーチン
-			yield return itor;
-			while (itor.MoveNext())
+			yield return null;
+			while (itor.MoveNext() || web_responce.exception != null)
 			{
 				//	正常化判断のためのエラークラスがセットされていたら
 				if (web_responce.exception != null)
@@ -505,7 +505,7 @@ namespace Framework
 				float nextTime = Time.realtimeSinceStartup;
 				if (nextTime - lastTime >= maxWaitTime && nextTime - lastTime2 >= minProcTime )
 				{
-					yield return itor;
+					yield return null;
 					lastTime = nextTime;
 					lastTime2 = Time.realtimeSinceStartup;
 				}
