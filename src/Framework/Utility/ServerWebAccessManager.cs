@@ -276,7 +276,7 @@ public class ServerWebAccessManager : MonoBehaviour
 						ServerResponseDelegate	respErrDlgt = m_CurrentWebRequest.m_respErrDlgt;
 
 						// エラーダイアログを起動させる
-						System.Action actFinish = new System.Action(() => { respErrDlgt(ServerType); m_WebResponseQueue.Clear(); }) + FatalErrorCloseDelegate;
+						System.Action actFinish = new System.Action(() => { if (respErrDlgt != null) respErrDlgt(ServerType); m_WebResponseQueue.Clear(); }) + FatalErrorCloseDelegate;
 
 						m_ErrorDelegateHandledbyDialog = true;
 						NetworkExceptionDialog.CALLER_ID	callId = NetworkExceptionDialog.CALLER_ID.WEBACCESS_FATAL;
@@ -351,7 +351,7 @@ public class ServerWebAccessManager : MonoBehaviour
 						ServerResponseDelegate	respErrDlgt = m_CurrentWebRequest.m_respErrDlgt;
 
 						// エラーダイアログを起動させる
-						NetworkExceptionDialog.Request(NetworkExceptionDialog.CALLER_ID.WEBACCESS_NORMAL, m_Exception, () => respErrDlgt(ServerType), null);
+						NetworkExceptionDialog.Request(NetworkExceptionDialog.CALLER_ID.WEBACCESS_NORMAL, m_Exception, () => { if (respErrDlgt != null) respErrDlgt(ServerType); }, null);
 						m_ErrorDelegateHandledbyDialog = true;
 					}
 					m_Phase = Phase.Error;
