@@ -10,6 +10,7 @@ namespace UnityEngine
         public static int height { get; private set; } = 1136;
         public static float dpi { get; set; } = 326f;
         public static bool fullScreen { get; set; } = true;
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width; Screen.height = height; fullScreen = fullscreen;

@@ -166,19 +166,17 @@ namespace Framework
 		public static bool is_portrait()
 		{
 			//	値が入った場合判定して現状保持.
-			switch ( Input.deviceOrientation )
+			switch ( Screen.orientation )
 			{
-				case DeviceOrientation.Unknown:
-				case DeviceOrientation.FaceUp:
-				case DeviceOrientation.FaceDown:
-					break;
-				case DeviceOrientation.Portrait:
-				case DeviceOrientation.PortraitUpsideDown:
+				case ScreenOrientation.Portrait:
+				case ScreenOrientation.PortraitUpsideDown:
 					is_last_portrait_ = true;
 					break;
-				case DeviceOrientation.LandscapeLeft:
-				case DeviceOrientation.LandscapeRight:
+				case ScreenOrientation.LandscapeLeft:
+				case ScreenOrientation.LandscapeRight:
 					is_last_portrait_ = false;
+					break;
+				default:
 					break;
 			}
 
