@@ -85,7 +85,10 @@ namespace Telrorex
 			Pair<UIAtlas,string> atlasAndSpriteName = is_unlocked ? CommonContainer.FindMiddleIconSpriteData( chara_id ) : CommonContainer.FindMiddleIconSpriteDataGray( chara_id );
 			m_sprite.atlas = atlasAndSpriteName.first;
 			m_sprite.spriteName = atlasAndSpriteName.second;
-			m_button.normalSprite = atlasAndSpriteName.second;
+			if( m_button != null )
+			{
+				m_button.normalSprite = atlasAndSpriteName.second;
+			}
 		}
 	}
 }
