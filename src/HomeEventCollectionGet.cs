@@ -62,7 +62,7 @@ namespace Telrorex
 		{
 			get
 			{
-				return this.dropBoxArray.Length;
+				return m_collectionEventDropData != null ? this.dropBoxArray.Length : 0;
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace Telrorex
 		{
 			get
 			{
-				return this.specialBoxArray.Length;
+				return m_collectionEventDropData != null ? this.specialBoxArray.Length : 0;
 			}
 		}
 
