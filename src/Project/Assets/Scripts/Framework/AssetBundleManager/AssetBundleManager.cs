@@ -266,6 +266,9 @@ namespace Framework
 			if (!ResourceLoader.NeedDownloadData)
 				return;
 			
+			if (!ABD.DirectoryDictionary.ContainsKey(path))
+				return;
+			
 			foreach( DownloadData data in ABD.DirectoryDictionary[path] )
 				LoadStorageOrDownload( data );
 		}
@@ -333,6 +336,8 @@ namespace Framework
 		public static void LoadStorageOrDownloadCategoryTag( string category, string tag )
 		{
 			if (!ResourceLoader.NeedDownloadData)
+				return;
+			if (!ABD.TagDictionary.ContainsKey(tag))
 				return;
 			
 			foreach( DownloadData data in ABD.TagDictionary[tag] )
