@@ -163,6 +163,13 @@ namespace Framework
 				AssetBundleCreateRequest resultAssetbundle = AssetBundle.LoadFromFileAsync( FilePath );
 				yield return new WaitWhile(()=> !resultAssetbundle.isDone);
 				
+				if (m_Proc.Func == null)
+				{
+					if (resultAssetbundle.assetBundle != null)
+						resultAssetbundle.assetBundle.Unload(false);
+					yield break;
+				}
+				
 				if (data.SetAssetFromFile(resultAssetbundle))
 				{
 					m_Proc.FuncExec = this.Success;
