@@ -558,10 +558,10 @@ namespace Framework
 				return lhs.Key.CompareTo(rhs.Key);
 			});
 
-			var list = new List<panel_param_t>();
+			var list = new List<panel_param_t>(new panel_param_t[panels.Length]);
 			foreach (var item in tmp)
 			{
-				list.Add(item.Value);
+				list[item.Key] = item.Value;
 			}
 			m_panelParams = list.ToArray();
 
