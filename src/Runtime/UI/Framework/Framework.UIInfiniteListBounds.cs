@@ -40,7 +40,7 @@ namespace Framework
                 float width = cellWidth * ( float ) dataCount;
                 float height = cellHeight;
                 
-                Vector3 coords = new Vector3( width - ( cellHeight * 0.5f ), -( height * 0.5f ) );
+                Vector3 coords = new Vector3( width - ( cellWidth * 0.5f ), -( height * 0.5f ) );
                 
                 
                 _widget.SetRect( coords.x, coords.y, width, height );
