@@ -165,10 +165,10 @@ namespace Framework
                 break;
                 
             case UIWidget.Pivot.Top:
-                var y = this._scrollView.transform.localPosition.x;
+                var y = this._scrollView.transform.localPosition.y;
                 var dy = Mathf.Abs( y );
                 
-                var is_top = ( y >= 0 );
+                var is_top = ( y <= 0 );
                 
                 if ( is_top == false )
                 {
