@@ -43,7 +43,7 @@ namespace Framework
 				// 拡張子から読む関数を変える
 				string extension = Path.GetExtension( resource.path );
 				//空の場合サンドボックスからこないといけないのでフルパス
-				if (string.IsNullOrEmpty(extension))
+				if (!string.IsNullOrEmpty(extension))
 				{
 					resource.original = ResourceLoader.Load<GameObject>(resource.path);
 					switch (extension)
