@@ -57,8 +57,9 @@ namespace Framework {
  
         public static void Unpause() {
             if (!isPaused) return;
-            Time.timeScale = savedTimeScale;
             isPaused = false;
+            if (pause_reference_count_ > 0) return;
+            Time.timeScale = savedTimeScale;
         }
  
         public static void TogglePause() {
