@@ -34,6 +34,7 @@ namespace Telrorex
 				(ex) =>
 				{
 					UnityEngine.Debug.LogError(ex.Message);
+					assetBundleReady = true;
 				}, AssetBundleData.eMODE.DOWNLOAD);
 
 			while (!assetBundleReady)
