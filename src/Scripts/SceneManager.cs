@@ -139,6 +139,7 @@ namespace Framework
 		static bool			m_NotifyFadein;
 		static bool			m_NotifyConnect;
 		static AssetBundleManager.WaitForLoadingCombined m_NotifyAssetBundle;
+		static bool			m_NotifiedAssetBundle;
 		static bool			m_ConnectWaitIndicator;
 		
 		public static bool IsTutorial{
@@ -567,7 +568,7 @@ namespace Framework
 				
 				isBacking			= true;
 				m_NextScene			= (!m_CurrentScene.type.IsAdditive())
-					? SceneManager.GetNotAdditive		// 直前のスタック内容が動的加算シーンであれば通常の直前のシーンに遡る
+					? (SceneManager.GetNotAdditive ?? SceneManager.PopScene)		// 直前のスタック内容が動的加算シーンであれば通常の直前のシーンに遡る
 					: SceneManager.PopScene;
 				
 				if (!isAdditiveChanging)
@@ -948,7 +949,7 @@ namespace Framework
 				
 				if( m_backedNotAdditive )
 				{
-					m_CurrentScene = SceneManager.PopScene;					
+					m_SceneStack.RemoveRange(0, m_SceneStack.IndexOf(m_NextScene) + 1);
 					m_backedNotAdditive = false;
 				}			
 			}
@@ -988,6 +989,7 @@ namespace Framework
 
 				m_NextScene				= null;
 				if (m_Fadein) Fade.StartIn(m_FadeTime);
+				m_NotifiedAssetBundle	= false;
 				m_Proc.Func			= new System.Action(Wait);
 				
 				if (ConnectManager.IsDone == false && m_NotifyConnect && m_ConnectWaitIndicator == false)
@@ -1039,8 +1041,9 @@ namespace Framework
 				}
 			}
 			
-			if (!m_NotifyAssetBundle)
+			if (!m_NotifyAssetBundle && !m_NotifiedAssetBundle)
 			{
+				m_NotifiedAssetBundle = true;
 				m_NotifyAssetBundle = null;
 				if(m_SceneObject != null)
 				{
