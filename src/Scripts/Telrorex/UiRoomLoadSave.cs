@@ -102,7 +102,7 @@ namespace Telrorex
 
 			m_explanationLabel.text		= LocalizationManager.Get(explanation_key);
 
-			for (int i = 0; i < room_save_list_response.max_slot_num; i++)
+			for (int i = 0; room_save_list_response != null && i < room_save_list_response.max_slot_num; i++)
 			{
 				int slot_id				= i + 1;
 				
