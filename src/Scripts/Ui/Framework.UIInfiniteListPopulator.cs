@@ -167,7 +167,15 @@ namespace Framework
         {
             if ( DataCount != dataCount )
             {
-                Resize( dataCount, _itemsPool[ 0 ].ItemDataIndex );
+                int startIndex = int.MaxValue;
+                foreach ( UIInfiniteListItemBehavior item in _itemsPool )
+                {
+                    if ( item.gameObject.activeSelf && item.Visible && item.ItemDataIndex != UIInfiniteListItemBehavior.INVALID_ITEM_DATA_INDEX )
+                    {
+                        startIndex = Mathf.Min( startIndex, item.ItemDataIndex );
+                    }
+                }
+                Resize( dataCount, startIndex == int.MaxValue ? 0 : startIndex );
             }
         }
 
