@@ -18,7 +18,7 @@ public class MeshCombine : MonoBehaviour {
 		var combines = new CombineInstance[filters.Length];
 		for(int i=0; i<filters.Length; i++){
 			combines[i].mesh = filters[i].sharedMesh;
-			combines[i].transform = filters[i].transform.localToWorldMatrix;
+			combines[i].transform = gameObject.transform.worldToLocalMatrix * filters[i].transform.localToWorldMatrix;
 			filters[i].gameObject.SetActive(false);
 		}
 		print (combines.Length);
