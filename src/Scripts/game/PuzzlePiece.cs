@@ -961,7 +961,7 @@ namespace Telrorex
 				StopCoroutine(m_coroutineShakeByMiss);
 				m_coroutineShakeByMiss = null;
 			}
-			m_shakeRoot.position = UnityEngine.Vector3.zero;
+			m_shakeRoot.localPosition = UnityEngine.Vector3.zero;
 		}
 
 		private static UnityEngine.GameObject get_efc_prefab(PuzzleContainer.ePrefab in_eEfcErasePrefab)
