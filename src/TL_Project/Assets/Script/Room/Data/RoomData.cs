@@ -187,6 +187,11 @@ namespace Telrorex
                 yield return null;
             }
 
+            if (room_set_load_response == null)
+            {
+                yield break;
+            }
+
             List<RoomItemSetData> item_set_data_list = new List<RoomItemSetData>();
             item_set_data_list.AddRange(room_set_load_response.room_set_list);
             item_set_data_list.AddRange(room_set_load_response.award_set_list);
@@ -271,6 +276,11 @@ namespace Telrorex
             while (m_comm.isCommunicating)
             {
                 yield return null;
+            }
+
+            if (room_set_save_response == null)
+            {
+                yield break;
             }
 
             List<RoomItemSetData> item_set_data_list = new List<RoomItemSetData>();
@@ -573,8 +583,8 @@ namespace Telrorex
                     RoomDef.ItemBonus item_bonus = null;
                     if (m_currentItemBonusDict.TryGetValue(item_param_type, out item_bonus))
                     {
-                        item_bonus.impactValue = item_bonus.impactValue > 0 ? 1 : 0;
-                        item_bonus.impactAddValue = item_bonus.impactAddValue > 0 ? 1 : 0;
+                        item_bonus.impactValue = item_bonus.gaugeValue > 0 ? 1 : 0;
+                        item_bonus.impactAddValue = item_bonus.gaugeAddValue > 0 ? 1 : 0;
                     }
                 }
             });
