@@ -226,7 +226,14 @@ namespace Telrorex
 		{
 			m_autoPageEjection = false;
 			yield return new WaitForSeconds(1.5f);
-			change_next_page();
+			if( PuzzleTutorialManager.Exists && PuzzleTutorialManager.currentPageIndex < m_pageObjArray.Length - 1 )
+			{
+				change_next_page();
+			}
+			else
+			{
+				StartCoroutine(routine_button_enable());
+			}
 		}
 
 
