@@ -68,6 +68,12 @@ namespace Telrorex {
 
 		private IEnumerator routine_prepare() {
 			yield return StartCoroutine(routine_load_stage_data());
+			if(m_areaDataList.Count == 0) {
+				m_buttonPrevObj.SetActive(false);
+				m_buttonNextObj.SetActive(false);
+				selfPrepared = true;
+				yield break;
+			}
 			yield return StartCoroutine(routine_create_ui());
 
 			set_page_on_open();
@@ -106,6 +112,11 @@ namespace Telrorex {
 
 			while(comm.isCommunicating == true) {
 				yield return null;
+			}
+
+			if(event_start_response == null) {
+				m_areaDataList = new List<area_data_t>();
+				yield break;
 			}
 
 			m_areaDataList = create_area_data(event_start_response.travel_area_list, event_start_response.travel_stage_list);
