@@ -238,7 +238,7 @@ namespace Framework
         /// <param name="duration">Duration.</param>
         public void Begin(int to, float duration)
         {
-            Begin(_from, to, duration);
+            Begin(AnimatedValue, to, duration);
         }
         /// <summary>
         /// 持続時間をインスペクタから
@@ -246,7 +246,7 @@ namespace Framework
         /// <param name="to">To.</param>
         public void Begin(int to)
         {
-            Begin(_from, to, _duration);
+            Begin(AnimatedValue, to, _duration);
         }
         // 段階で開始
         /// <summary>
@@ -275,7 +275,7 @@ namespace Framework
         /// <param name="duration">Duration.</param>
         public void BeginByPhase(int to, float duration)
         {
-            BeginByPhase(getCurrentPhase(_from), to, duration);
+            BeginByPhase(getCurrentPhase(AnimatedValue) - 1, to, duration);
         }
         /// <summary>
         /// ゲージの値から開始
@@ -284,7 +284,7 @@ namespace Framework
         /// <param name="to">To.</param>
         public void BeginByPhase(int to)
         {
-            BeginByPhase(getCurrentPhase(_from), to, _duration);
+            BeginByPhase(getCurrentPhase(AnimatedValue) - 1, to, _duration);
         }
         /// <summary>
         /// 終了する
