@@ -338,7 +338,7 @@ namespace Framework
                         float currentPositionOffset = transform.localPosition.y - _initialLocalPos.y;
                         float currentAbsOffset = Mathf.Abs(currentPositionOffset);
                         float overrunMaximum = cellSumH - (displayableCount2 * cellH);
-                        bool isTopMost = (currentPositionOffset >= 0) ? true : false;
+                        bool isTopMost = (currentPositionOffset <= 0) ? true : false;
                         bool isOverflow = (currentAbsOffset >= overrunMaximum) ? true : false;
 
                         // どんづまりならbackwardを押させない
@@ -406,14 +406,14 @@ namespace Framework
 
             switch (_scrollView.contentPivot) {
                 case UIWidget.Pivot.Left:
-                    float currentX = Mathf.Abs(bUpdatePos ? _target.x : transform.localPosition.x - _initialLocalPos.x);
+                    float currentX = Mathf.Abs((bUpdatePos ? _target.x : transform.localPosition.x) - _initialLocalPos.x);
                     int currentIndex_horizontal = (int)(currentX / cellW);
                     int forward_horizontal = (e_move == eMove.Forward) ? step : -step;
                     nextIndex = currentIndex_horizontal + forward_horizontal;
                     break;
 
                 case UIWidget.Pivot.Top:
-                    float currentY = Mathf.Abs(bUpdatePos ? _target.y : transform.localPosition.y - _initialLocalPos.y);
+                    float currentY = Mathf.Abs((bUpdatePos ? _target.y : transform.localPosition.y) - _initialLocalPos.y);
                     int currentIndex_vertical = (int)(currentY / cellH);
                     int forward_vertical = (e_move == eMove.Forward) ? step : -step;
                     nextIndex = currentIndex_vertical + forward_vertical;
@@ -454,7 +454,7 @@ namespace Framework
 
                 switch (_scrollView.contentPivot) {
                     case UIWidget.Pivot.Left:
-                        float p1_x = transform.localPosition.x;
+                        float p1_x = transform.localPosition.x - _initialLocalPos.x;
                         float offset_p1_x = Mathf.Abs(p1_x);	// 計算しやすい絶対座標に変更
 
                         bool isLeftMost = (p1_x >= 0) ? true : false;
@@ -467,10 +467,10 @@ namespace Framework
                         break;
 
                     case UIWidget.Pivot.Top:
-                        float p2_x = transform.localPosition.x;
+                        float p2_x = transform.localPosition.y - _initialLocalPos.y;
                         float offset_p2_y = Mathf.Abs(p2_x);	// 計算しやすい絶対座標に変更
 
-                        bool isTopMost = (p2_x >= 0) ? true : false;
+                        bool isTopMost = (p2_x <= 0) ? true : false;
                         if (!isTopMost) {
                             float scrollViewCenterPos_absY = (float)(offset_p2_y + (scrollViewSize.y * 0.5));	// スクロールビューの中央の表示位置を特定
                             currentIndex = (int)(scrollViewCenterPos_absY / cellH); // 現在の位置を特定
