@@ -205,6 +205,7 @@ public class HomeGachaStage : MonoBehaviour {
 	public void Reset()
 	{	// 初期化
 		this.skip = false;
+		this.next = false;
 		this._stage_animator.Rebind();
 		this._book_animator.Rebind();
 		this._box_animator.Rebind();
@@ -215,13 +216,15 @@ public class HomeGachaStage : MonoBehaviour {
 		_stage_animator.SetBool(ANIM_PROP_BOOL_START, true);
 
 		// 本が出現
+		bool appeared = false;
 		while(_object_animator.GetCurrentAnimatorStateInfo(0).IsTag(ANIM_PROP_TAG_IDLE))
 		{
 			if( _stage_animator.GetCurrentAnimatorStateInfo(0).IsTag(ANIM_PROP_TAG_STAY) )
 				{
 					_object_animator.SetBool(ANIM_PROP_BOOL_START, true);
-					if( skip == false )
+					if( skip == false && appeared == false )
 					{
+						appeared = true;
 						if( _eEventType == Network.GameDef.eGACHA_TYPE.ROOM_ITEM )
 						{	// ルームアイテム
 							Framework.CriSeManager<sound.eSE_ID>.Play(sound.eSE_ID.gacha_audition_box_appear);
