@@ -27,7 +27,10 @@ public class SysNoahHandler : MonoBehaviour
     private static void raise(OnHandlerCompleted handler, string msg)
     {
         int code;
-        int.TryParse(msg, out code);
+        string s = msg ?? "";
+        int len = 0;
+        while (len < s.Length && s[len] >= '0' && s[len] <= '9') len++;
+        int.TryParse(s.Substring(0, len), out code);
         if (handler != null)
         {
             handler((NoahUnity.Noah.ResultState)code, msg);
