@@ -311,6 +311,9 @@ namespace Framework
 			{
 				uiData.disabled = false;
 			}
+			if( _Stack.Count > 0 && this.gameObject.activeSelf == false ){
+				this.gameObject.SetActive(true);
+			}
 			this.update();
 		}
 		
