@@ -133,7 +133,7 @@ namespace TALVORA.Http {
 			this.connection.EncryptKey = this.EncryptKey;
 			this.connection.IsPostMethod = this.IsPostMethod;
 			/* 送る */
-			this.connection.Request(System.IO.Path.Combine(this.Server,this.Url), null);
+			this.connection.Request(this.Server.TrimEnd('/') + "/" + this.Url.TrimStart('/'), null);
 			this.accessTimer = 0f;	// タイムアウト待ちカウント用にリセット
 			this.phase = Phase.ReqWait;
 			goto FINISH;
