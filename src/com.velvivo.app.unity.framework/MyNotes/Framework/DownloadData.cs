@@ -394,7 +394,7 @@ namespace Framework
 		private bool AssetCheck(WWW www)
 		{
 			// アセットで失敗したのに、返り値がnullでないならエラー対策をする
-			if(isAsset && asset == null)
+			if((isAsset || isEncryptedAsset) && asset == null)
 			{
 				if(asset)
 				{
