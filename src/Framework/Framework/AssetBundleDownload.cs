@@ -150,6 +150,7 @@ namespace Framework
         {
             EndProcess();
 
+			m_DownloadDelegate = null;
 			m_Exception = null;
         }
 
