@@ -103,6 +103,11 @@ namespace Telrorex{
         {
             while(this.m_personalData == null)
             {
+                if(this.GetComponent<SimServerComm>().isCommunicating == false)
+                {
+                    this.selfPrepared = true;
+                    yield break;
+                }
                 yield return null;
             }
 
