@@ -56,7 +56,7 @@ namespace Telrorex
 				}
 				if (comm.isSuccess == false)
 				{
-					yield break;
+					m_rankingDataArray = new Network.EventRankingData[0];
 				}
 			}
 			switch (PorthosComm.Event.eventType)
