@@ -764,6 +764,9 @@ namespace Framework
             if (!ResourceLoader.NeedDownloadData)
                 return null;
 
+            if (!ABD.DirectoryDictionary.ContainsKey(path))
+                return null;
+
             List<DownloadData> ret = new List<DownloadData>();
             var data2 = ABD.DirectoryDictionary[path];
             foreach (DownloadData data in data2)
@@ -947,6 +950,8 @@ namespace Framework
         public static void UnloadDirectory(string path, bool unloadAllLoadedObjects)
         {
             if (!ResourceLoader.NeedDownloadData)
+                return;
+            if (!ABD.DirectoryDictionary.ContainsKey(path))
                 return;
 
 			var data2 = ABD.DirectoryDictionary[path];
