@@ -272,6 +272,25 @@ namespace Telrorex.Tests
 			HomeUi.Restart(HomeUi.ShippedHome());
 		}
 
+		// The retry opens the item selection once, not opened, closed and opened again.
+		[Fact]
+		public void RetryOpensTheItemSelectionOnce()
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			home["stamina"]["stamina"] = 3;
+			Game.Answer("game/Home", home.ToJsonString());
+			Play(GameClear(false, false, false));
+			var result = Shown("HomeResult");
+			Assert.True(Game.RunUntil(() => result.transform.Find("retry").GetComponent<UIButton>().isEnabled, 1800));
+			HomeUi.Tap(result.transform, "retry", 1);
+			var opened = new System.Collections.Generic.HashSet<HomeSelectItem>();
+			Game.RunUntil(() => { opened.UnionWith(Object.FindObjectsOfType<HomeSelectItem>()); return false; }, 400);
+			Assert.Single(opened);
+			HomeUi.Close(HomeUi.Window<HomeSelectItem>());
+			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
+			HomeUi.Restart(HomeUi.ShippedHome());
+		}
+
 		// A round that clears a limited mission and brings a new cast, completes the critic's missions, clears a beginner
 		// mission, first reaches a story's review stage and clears a first mission: a window each, in the chain's order.
 		[Fact]
