@@ -229,6 +229,19 @@ namespace Telrorex.Tests
 			BackHome(result, home);
 		}
 
+		// A travel stage with fewer sub missions than the travel result has rows: the result still opens and closes.
+		[Fact]
+		public void TravelResultOpensForAStageWithTwoSubMissions()
+		{
+			var home = EventHome(HomeUi.TravelEventBase());
+			var stage = JsonNode.Parse(TravelEventTests.Stage(1, 1, 1)).AsObject();
+			stage["sub_mission_list"].AsArray().RemoveAt(2);
+			Play(Cleared(("travel_event_base", home["event_base"].ToJsonString()), ("travel_stage_data", stage.ToJsonString()), ("travel_area_data", TravelEventTests.Area(1, 1))).ToJsonString(), 3);
+			var result = Shown("HomeResult");
+			Close(Shown("HomeTravelEventResult"));
+			BackHome(result, home);
+		}
+
 		// A pre-release event's round that clears its round: the completion, then, with the event complete, the new cast's scout.
 		[Fact]
 		public void PrereleaseRoundShowsTheCompletionThenTheScout()
