@@ -81,6 +81,29 @@ namespace Telrorex.Tests
 			});
 		}
 
+		// An unreadable manifest on the asset server: the download asks for it once and reaches the error dialog instead of
+		// asking again every frame; once the manifest is readable, the dialog's button retries and the download finishes.
+		[Fact]
+		public void UnreadableManifestOpensErrorDialogAndItsButtonRetries()
+		{
+			AtHomeWithBackgroundSuspended(() =>
+			{
+				bool done = false;
+				int before = Downloads(ABD.DOWNLOAD_MANIFEST_FILE);
+				Game.Serve(ServerPath(ABD.DOWNLOAD_MANIFEST_FILE), Encoding.UTF8.GetBytes("not a manifest"));
+				StartReadList(() => done = true);
+				var button = HomeUi.ClickableButton<DialogButton>("center_btn");
+				Assert.False(done);
+				Assert.Equal(before + 1, Downloads(ABD.DOWNLOAD_MANIFEST_FILE));
+
+				Game.Serve(ServerPath(ABD.DOWNLOAD_MANIFEST_FILE), File.ReadAllBytes(Path.Combine(Engine.ProjectRoot, "stubs/GameServer/data/jp/WebPlayer/1", ABD.DOWNLOAD_MANIFEST_FILE)));
+				button.SendMessage("OnClick");
+				Assert.True(Game.RunUntil(() => done));
+				Assert.Equal(before + 2, Downloads(ABD.DOWNLOAD_MANIFEST_FILE));
+				Assert.NotNull(AssetBundleData.AssetBundleManifestObject);
+			});
+		}
+
 		// Idle at the home, the background download fetches a listed file nobody asked for yet.
 		[Fact]
 		public void BackgroundDownloadPrefetchesWhileIdle()
