@@ -66,6 +66,19 @@ namespace Telrorex.Tests
 			});
 		}
 
+		// The asset server's banner list naming a banner twice: the home still comes up with that banner's picture.
+		[Fact]
+		public void BannerListWithARepeatedLineStillShowsTheHomesBanner()
+		{
+			var home = ReachHome();
+			home["login_bonus_list"] = new JsonArray();
+			home["banner_list"] = JsonNode.Parse("[{\"path\":\"home01.png\",\"type\":0,\"action\":0,\"param\":\"\"}]");
+			Game.Serve("banner/WebTextureList.txt", System.Text.Encoding.UTF8.GetBytes("home01.png\nhome01.png\n"));
+			Game.Serve("banner/home01.png", new byte[] { 137, 80, 78, 71 });
+			Reopen(home, Home.eStartup.Home, () => Assert.True(Game.RunUntil(() => Game.AtHome() && PorthosHome.Instance.GetComponentInChildren<UiBanner>()?.m_uiTexture.mainTexture != null, 3000),
+				"the home did not come up with its banner"));
+		}
+
 		// A start-up that opens a screen of its own (the character list, the menu) skips the day's pop-ups.
 		[Theory]
 		[InlineData(Home.eStartup.CharaList)]
