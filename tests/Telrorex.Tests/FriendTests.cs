@@ -52,6 +52,20 @@ namespace Telrorex.Tests
 			HomeUi.Close(awards, detail, list, top);
 		}
 
+		// A refused profile call still opens the friend's detail (empty), and it closes back to the list.
+		[Fact]
+		public void RefusedFriendProfileStillOpensTheDetail()
+		{
+			var top = MenuTop();
+			Game.Answer("game/FriendList", "{\"res_code\":0,\"friend_list\":[" + Friend(11, "Alice", 300) + "]}");
+			HomeUi.Tap(top, "grid/list");
+			var list = HomeUi.Window<PartyFriendList>();
+			Game.Answer("game/UserPersonalData", "{\"res_code\":10,\"client_wait\":0}");
+			HomeUi.Tap(list.m_grid.GetComponentInChildren<PartyFriendListCell>().gameObject);
+			HomeUi.Answer("DialogError", "center_btn");
+			HomeUi.Close(HomeUi.Window<PartyFriendDetail>(), list, top);
+		}
+
 		// The search: an empty field is refused (the input dialog stays, the search button stays off, nothing is sent);
 		// an invite ID that finds a user opens the results, and the checked user gets a friend request.
 		[Fact]
