@@ -67,6 +67,23 @@ namespace Telrorex.Tests
 			Assert.Equal(PorthosHome.eRankingKind._num, home.rankingKind);
 		}
 
+		// A refused ranking still opens the window (empty), its tabs tappable.
+		[Fact]
+		public void RefusedCastRankingStillOpensWithItsTabs()
+		{
+			Restart(Home());
+			Assert.True(Game.RunUntil(Game.AtHome, 3000));
+			var home = PorthosHome.Instance;
+			HomeUi.Tap(home, "ranking/cast_btn");
+			Game.Answer("game/CastRankingInfo", "{\"res_code\":10,\"client_wait\":0}");
+			HomeUi.Tap(home, "ranking/cast/1");
+			HomeUi.Answer("DialogError", "center_btn");
+			var list = HomeUi.Window<HomeCastRankingList>();
+			Assert.Equal(new[] { true, true }, new[] { "top100_btn", "my_btn" }.Select(b => list.transform.Find(b).GetComponent<UIButton>().isEnabled));
+			HomeUi.Close(list);
+			HomeUi.Tap(home, "ranking/cast_btn");
+		}
+
 		// The reset rewards shown at the home's start: the rank reward (world and/or cast), the high-score reward, then the
 		// cast ranking's news; each only when the home data carries it.
 		[Theory]
