@@ -160,5 +160,27 @@ namespace Telrorex.Tests
 			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
 			HomeUi.Restart(home);
 		}
+
+		// A refused event ranking still opens the window, empty.
+		[Fact]
+		public void RefusedEventRankingStillOpensTheWindow()
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			home["event_base"] = HomeUi.CollectionEventBase(1);
+			HomeUi.Restart(home);
+			Game.Answer("game/CollectionEventInfo", "{\"res_code\":0,\"collection_event_info\":{\"is_enable\":1,\"event_base\":" + home["event_base"].ToJsonString() +
+				",\"status\":{\"now_round\":1,\"round_max\":3,\"round_clear\":0,\"all_complete\":0,\"text_reword\":\"Gift\",\"collection_max\":3,\"have_collection_list\":[]," +
+				"\"prize_list\":[{\"prize_type\":2,\"prize_id\":0,\"prize_num\":300}],\"ranking_enable\":1,\"my_ranking\":" + User(57, PorthosComm.userData.user_id, "Me", 1200) + "}}}");
+			HomeUi.Tap(PorthosHome.Instance, "play/event");
+			var coll = HomeUi.Window<HomeEventCollectionList>();
+			Game.Answer("game/EventRankingInfo", "{\"res_code\":10,\"client_wait\":0}");
+			HomeUi.Tap(coll, "ranking_btn");
+			HomeUi.Answer("DialogError", "center_btn");
+			var list = HomeUi.Window<HomeEventRanking2Tab>();
+			Assert.Empty(EventCells(list, "top100"));
+			HomeUi.Close(list, coll);
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
+		}
 	}
 }
