@@ -269,6 +269,22 @@ namespace Telrorex.Tests
 			ReturnHome();
 		}
 
+		// A refused slot list still opens the save window, without slots, and it closes back to the room.
+		[Fact]
+		public void RefusedSlotListStillOpensAnEmptySaveWindow()
+		{
+			OpenRoom();
+			Game.Answer("game/RoomSaveList", @"{ ""res_code"": 10, ""client_wait"": 0 }");
+			Press(RoomDef.eMenuButton.Edit);
+			Press(RoomDef.eMenuButton.Save);
+			HomeUi.Answer("DialogError", "center_btn");
+			var window = HomeUi.Window<UiRoomLoadSave>();
+			Assert.Empty(window.GetComponentsInChildren<RoomLoadSaveSaveCell>());
+			HomeUi.Close(window);
+			Press(RoomDef.eMenuButton.FinishEdit);
+			ReturnHome();
+		}
+
 		// A 6x4 grid with 0.5 x 0.25 world cells from (-1, -0.5), as the room UI's two UIGrids lay it out.
 		static RoomDef.Grid MakeGrid()
 		{
