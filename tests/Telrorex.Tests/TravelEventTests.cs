@@ -76,6 +76,24 @@ namespace Telrorex.Tests
 			HomeUi.Restart(home);
 		}
 
+		// A refused event start still opens the stage select, without pages to turn, and it closes back to the home.
+		[Fact]
+		public void RefusedEventStartStillOpensTheStageSelect()
+		{
+			var home = HomeUi.Home(1, 500, HomeUi.Chara(1, 1, 20, 0));
+			home["event_base"] = HomeUi.TravelEventBase();
+			HomeUi.Restart(home);
+			Game.Answer("game/PreEventStart", "{\"res_code\":10,\"client_wait\":0}");
+			HomeUi.Tap(PorthosHome.Instance, "play/event");
+			HomeUi.Answer("DialogError", "center_btn");
+			var select = HomeUi.Window<HomeTravelEventStageSelect>();
+			Assert.Equal(new[] { false, false }, new[] { "prev_btn", "next_btn" }.Select(p => select.transform.Find(p).gameObject.activeSelf));
+			HomeUi.Close(select);
+			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
+		}
+
 		// A travel round's pause menu is the event's page: the stage's area and number, its cell, its main and sub missions
 		// (the one cleared marked); quit leaves the round for the home.
 		[Fact]
