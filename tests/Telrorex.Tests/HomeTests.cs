@@ -119,5 +119,18 @@ namespace Telrorex.Tests
 			HomeUi.Close(awards, data);
 			Assert.True(Game.RunUntil(Game.AtHome), "the home did not come back");
 		}
+
+		// A refused personal data call still opens the player's data (empty), and it closes back to the home.
+		[Fact]
+		public void RefusedPersonalDataStillOpensThePlayersData()
+		{
+			Game.Start();
+			Assert.True(Game.RunUntil(Game.AtHome, 6000), "the boot did not reach the home");
+			Game.Answer("game/UserPersonalData", "{\"res_code\":10,\"client_wait\":0}");
+			HomeUi.Tap(HomeStatus.Instance, "player");
+			HomeUi.Answer("DialogError", "center_btn");
+			HomeUi.Close(HomeUi.Window<HomePersonalData>());
+			Assert.True(Game.RunUntil(Game.AtHome), "the home did not come back");
+		}
 	}
 }
