@@ -105,7 +105,19 @@ namespace Telrorex.Tests
 
 			// the next challenges, each on the page the stamped dialog turns to
 			select = Challenge(select, home, GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_5MATCH, "TUTORIAL_PUZZLE_MOVIE_002_", Play);
-			select = Challenge(select, home, GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_SP_PEICE, "TUTORIAL_PUZZLE_003_", Play);
+			// the special pieces: the time-plus part's turn waits for the player (the 5-match's pinball does not count for it)
+			PuzzlePiece[] shown = null;
+			select = Challenge(select, home, GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_SP_PEICE, "TUTORIAL_PUZZLE_003_", () =>
+			{
+				if (shown == null)
+				{
+					shown = PuzzleRiver.GetTouchablePieceList().ToArray();
+					Game.RunUntil(() => false, 180);
+					Assert.Equal(shown, PuzzleRiver.GetTouchablePieceList());
+					Assert.NotEqual("TUTORIAL_PUZZLE_003_TALK_MAGNET_001", Object.FindObjectOfType<DialogTutorialHooBalloon>()?.currentKey);
+				}
+				Play();
+			});
 			Assert.Equal(new[] { 10003, 10001, 10002, 10003 }, s_setOff.ToArray());	// the 5-match's pinball, then the three kinds in turn
 			select = Challenge(select, home, GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_COMBO, "TUTORIAL_PUZZLE_005_", Play);
 			select = Challenge(select, home, GameDef.eTUTORIAL_FLAG_TYPE.PUZZLE_FEVER, "TUTORIAL_PUZZLE_006_", Play);
