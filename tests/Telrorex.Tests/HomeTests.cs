@@ -66,6 +66,19 @@ namespace Telrorex.Tests
 			});
 		}
 
+		// The asset server's banner list naming a banner twice: the home still comes up with that banner's picture.
+		[Fact]
+		public void BannerListWithARepeatedLineStillShowsTheHomesBanner()
+		{
+			var home = ReachHome();
+			home["login_bonus_list"] = new JsonArray();
+			home["banner_list"] = JsonNode.Parse("[{\"path\":\"home01.png\",\"type\":0,\"action\":0,\"param\":\"\"}]");
+			Game.Serve("banner/WebTextureList.txt", System.Text.Encoding.UTF8.GetBytes("home01.png\nhome01.png\n"));
+			Game.Serve("banner/home01.png", new byte[] { 137, 80, 78, 71 });
+			Reopen(home, Home.eStartup.Home, () => Assert.True(Game.RunUntil(() => Game.AtHome() && PorthosHome.Instance.GetComponentInChildren<UiBanner>()?.m_uiTexture.mainTexture != null, 3000),
+				"the home did not come up with its banner"));
+		}
+
 		// A start-up that opens a screen of its own (the character list, the menu) skips the day's pop-ups.
 		[Theory]
 		[InlineData(Home.eStartup.CharaList)]
@@ -104,6 +117,19 @@ namespace Telrorex.Tests
 			var awards = HomeUi.Window<HomeAwards>();
 			Assert.Equal(PorthosComm.userData.user_id.ToString(), Game.Server.Requests.Last(c => c.Path.EndsWith("game/UserAwardData.do")).Params["user_id"]);
 			HomeUi.Close(awards, data);
+			Assert.True(Game.RunUntil(Game.AtHome), "the home did not come back");
+		}
+
+		// A refused personal data call still opens the player's data (empty), and it closes back to the home.
+		[Fact]
+		public void RefusedPersonalDataStillOpensThePlayersData()
+		{
+			Game.Start();
+			Assert.True(Game.RunUntil(Game.AtHome, 6000), "the boot did not reach the home");
+			Game.Answer("game/UserPersonalData", "{\"res_code\":10,\"client_wait\":0}");
+			HomeUi.Tap(HomeStatus.Instance, "player");
+			HomeUi.Answer("DialogError", "center_btn");
+			HomeUi.Close(HomeUi.Window<HomePersonalData>());
 			Assert.True(Game.RunUntil(Game.AtHome), "the home did not come back");
 		}
 	}

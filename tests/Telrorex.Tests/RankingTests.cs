@@ -67,6 +67,23 @@ namespace Telrorex.Tests
 			Assert.Equal(PorthosHome.eRankingKind._num, home.rankingKind);
 		}
 
+		// A refused ranking still opens the window (empty), its tabs tappable.
+		[Fact]
+		public void RefusedCastRankingStillOpensWithItsTabs()
+		{
+			Restart(Home());
+			Assert.True(Game.RunUntil(Game.AtHome, 3000));
+			var home = PorthosHome.Instance;
+			HomeUi.Tap(home, "ranking/cast_btn");
+			Game.Answer("game/CastRankingInfo", "{\"res_code\":10,\"client_wait\":0}");
+			HomeUi.Tap(home, "ranking/cast/1");
+			HomeUi.Answer("DialogError", "center_btn");
+			var list = HomeUi.Window<HomeCastRankingList>();
+			Assert.Equal(new[] { true, true }, new[] { "top100_btn", "my_btn" }.Select(b => list.transform.Find(b).GetComponent<UIButton>().isEnabled));
+			HomeUi.Close(list);
+			HomeUi.Tap(home, "ranking/cast_btn");
+		}
+
 		// The reset rewards shown at the home's start: the rank reward (world and/or cast), the high-score reward, then the
 		// cast ranking's news; each only when the home data carries it.
 		[Theory]
@@ -139,6 +156,28 @@ namespace Telrorex.Tests
 			Assert.Equal(new[] { "56 Cy 1,300個", "57 Me 1,200個" }, EventCells(list, "my"));
 			Assert.Equal("ranking_cell_base_me", list.transform.Find("my/scroll/grid").GetComponentsInChildren<HomeEventRankingCell>().Last().GetComponent<UISprite>().spriteName);
 			Assert.Equal(new[] { true, false }, new[] { "top100_btn", "my_btn" }.Select(b => list.transform.Find(b).GetComponent<UIButton>().isEnabled));
+			HomeUi.Close(list, coll);
+			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
+			HomeUi.Restart(home);
+		}
+
+		// A refused event ranking still opens the window, empty.
+		[Fact]
+		public void RefusedEventRankingStillOpensTheWindow()
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			home["event_base"] = HomeUi.CollectionEventBase(1);
+			HomeUi.Restart(home);
+			Game.Answer("game/CollectionEventInfo", "{\"res_code\":0,\"collection_event_info\":{\"is_enable\":1,\"event_base\":" + home["event_base"].ToJsonString() +
+				",\"status\":{\"now_round\":1,\"round_max\":3,\"round_clear\":0,\"all_complete\":0,\"text_reword\":\"Gift\",\"collection_max\":3,\"have_collection_list\":[]," +
+				"\"prize_list\":[{\"prize_type\":2,\"prize_id\":0,\"prize_num\":300}],\"ranking_enable\":1,\"my_ranking\":" + User(57, PorthosComm.userData.user_id, "Me", 1200) + "}}}");
+			HomeUi.Tap(PorthosHome.Instance, "play/event");
+			var coll = HomeUi.Window<HomeEventCollectionList>();
+			Game.Answer("game/EventRankingInfo", "{\"res_code\":10,\"client_wait\":0}");
+			HomeUi.Tap(coll, "ranking_btn");
+			HomeUi.Answer("DialogError", "center_btn");
+			var list = HomeUi.Window<HomeEventRanking2Tab>();
+			Assert.Empty(EventCells(list, "top100"));
 			HomeUi.Close(list, coll);
 			home["event_base"] = HomeUi.ShippedHome()["event_base"].DeepClone();
 			HomeUi.Restart(home);

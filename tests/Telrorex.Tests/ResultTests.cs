@@ -229,6 +229,19 @@ namespace Telrorex.Tests
 			BackHome(result, home);
 		}
 
+		// A travel stage with fewer sub missions than the travel result has rows: the result still opens and closes.
+		[Fact]
+		public void TravelResultOpensForAStageWithTwoSubMissions()
+		{
+			var home = EventHome(HomeUi.TravelEventBase());
+			var stage = JsonNode.Parse(TravelEventTests.Stage(1, 1, 1)).AsObject();
+			stage["sub_mission_list"].AsArray().RemoveAt(2);
+			Play(Cleared(("travel_event_base", home["event_base"].ToJsonString()), ("travel_stage_data", stage.ToJsonString()), ("travel_area_data", TravelEventTests.Area(1, 1))).ToJsonString(), 3);
+			var result = Shown("HomeResult");
+			Close(Shown("HomeTravelEventResult"));
+			BackHome(result, home);
+		}
+
 		// A pre-release event's round that clears its round: the completion, then, with the event complete, the new cast's scout.
 		[Fact]
 		public void PrereleaseRoundShowsTheCompletionThenTheScout()
@@ -268,6 +281,25 @@ namespace Telrorex.Tests
 			Assert.True(Game.RunUntil(() => (next = (UiWindow)Object.FindObjectOfType(window)) != null && next.Opened), window.Name + " did not open");
 			Assert.True(Game.RunUntil(() => result == null && !HomeResultManager.Exists));
 			HomeUi.Close(next);
+			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
+			HomeUi.Restart(HomeUi.ShippedHome());
+		}
+
+		// The retry opens the item selection once, not opened, closed and opened again.
+		[Fact]
+		public void RetryOpensTheItemSelectionOnce()
+		{
+			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
+			home["stamina"]["stamina"] = 3;
+			Game.Answer("game/Home", home.ToJsonString());
+			Play(GameClear(false, false, false));
+			var result = Shown("HomeResult");
+			Assert.True(Game.RunUntil(() => result.transform.Find("retry").GetComponent<UIButton>().isEnabled, 1800));
+			HomeUi.Tap(result.transform, "retry", 1);
+			var opened = new System.Collections.Generic.HashSet<HomeSelectItem>();
+			Game.RunUntil(() => { opened.UnionWith(Object.FindObjectsOfType<HomeSelectItem>()); return false; }, 400);
+			Assert.Single(opened);
+			HomeUi.Close(HomeUi.Window<HomeSelectItem>());
 			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
 			HomeUi.Restart(HomeUi.ShippedHome());
 		}
