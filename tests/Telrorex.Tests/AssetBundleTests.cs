@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 5: the download list from the asset server, download into storage with md5 bookkeeping, load, and the cache.
+	// The download list from the asset server, download into storage with md5 bookkeeping, load, and the cache.
 	public class AssetBundleTests
 	{
 		[Fact]

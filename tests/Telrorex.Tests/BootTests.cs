@@ -8,7 +8,7 @@ using SE = Telrorex.sound.SE;
 
 namespace Telrorex.Tests
 {
-	// Jobs 1 and 3: the boot up to the title, then the title tap's first communication up to the home (run once by Game.Start).
+	// The boot up to the title, then the title tap's first communication up to the home (run once by Game.Start).
 	public class BootTests
 	{
 		[Fact]

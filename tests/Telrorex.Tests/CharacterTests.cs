@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 20: the character list from the home, a character's info, title role, skill up and level cap.
+	// The character list from the home, a character's info, title role, skill up and level cap.
 	public class CharacterTests
 	{
 		[Fact]

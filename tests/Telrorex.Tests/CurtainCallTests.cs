@@ -1,4 +1,4 @@
-// Job 10: the end of a round beyond the timer: the curtain call offered within reach of the weekly high score (bought
+// The end of a round beyond the timer: the curtain call offered within reach of the weekly high score (bought
 // with diamonds through game/CurtainCall, or declined), and the last bonuses for special pieces left and a full skill gauge.
 using System.Linq;
 using System.Text.Json.Nodes;

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 23: the debug setting window, opened from the home (the dip switch the round reads is in PuzzleTests).
+	// The debug setting window, opened from the home (the dip switch the round reads is in PuzzleTests).
 	public class DebugTests
 	{
 		// The home's debug button opens the window; its skill-button popup lists the positions, starts at the kept one and

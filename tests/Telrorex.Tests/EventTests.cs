@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 17: the travel event's medal boxes left unopened, offered again at the home's start; opening one, and a refused open;
+	// The travel event's medal boxes left unopened, offered again at the home's start; opening one, and a refused open;
 	// the collection event's box from the home's event button; the event play dialog of the home's play button; the theater
 	// week's season clear at the home's start.
 	public class EventTests

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 18: the home's weekly friend ranking: before the party's terms are agreed, its call to join (the friend invitation);
+	// The home's weekly friend ranking: before the party's terms are agreed, its call to join (the friend invitation);
 	// after, the friends' cells with the player's own rank and the invitation's cell, and a heart sent from a friend's cell.
 	public class FriendRankingTests
 	{

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 14: friends from the home's friend button (after the Noah party login): the menu top, the friend list, the
+	// Friends from the home's friend button (after the Noah party login): the menu top, the friend list, the
 	// search and friend request, and the approvals accepted or denied.
 	public class FriendTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 13: a gacha cell's list button shows its lineup (casts, or room items with the lesser ones on a page of their own).
+	// A gacha cell's list button shows its lineup (casts, or room items with the lesser ones on a page of their own).
 	public class GachaLineupTests
 	{
 		static string Gacha(int type, string lineup) => "{\"gacha_group_id\":5,\"name\":\"G\",\"gacha_type\":" + type + ",\"info\":\"\",\"disp_image_id\":0,\"banner_file\":\"\",\"now_step\":0,"

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 13: the gacha list from the home's gacha button (game/GachaBanner), a cell's price button and its checks.
+	// The gacha list from the home's gacha button (game/GachaBanner), a cell's price button and its checks.
 	public class GachaTests
 	{
 		static string Banner(int id, int type, string name, int coin, int cp, string ten = "") => "{\"gacha_group_id\":" + id + ",\"name\":\"" + name + "\",\"gacha_type\":" + type

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 9: the home screen: the server's home data in its labels, a badge, and the start-up pop-ups one after another.
+	// The home screen: the server's home data in its labels, a badge, and the start-up pop-ups one after another.
 	public class HomeTests
 	{
 		static JsonObject ReachHome()

@@ -1,4 +1,4 @@
-// Job 10: the items offered by PreGameStart in the play button's item selection (HomeSelectItem): shown with their
+// The items offered by PreGameStart in the play button's item selection (HomeSelectItem): shown with their
 // prices, chosen against the player's coins, sent with GameStart and used in the round.
 using System.Linq;
 using System.Text.Json.Nodes;

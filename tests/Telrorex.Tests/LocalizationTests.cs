@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 8: LocalizationManager loads the language table at start; keys give their text; popup lists take theirs.
+	// LocalizationManager loads the language table at start; keys give their text; popup lists take theirs.
 	public class LocalizationTests
 	{
 		public LocalizationTests() { Game.Start(); }

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 4: master data downloaded (encrypted), kept in the zlib cache, checked by version hash, read through the look-ups.
+	// Master data downloaded (encrypted), kept in the zlib cache, checked by version hash, read through the look-ups.
 	public class MasterDataTests : IDisposable
 	{
 		static string Shipped { get { return File.ReadAllText(Path.Combine(Engine.ProjectRoot, "stubs/GameServer/data/game/GetMasterData.json")); } }

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 19: a mission cell of the mission list opens the mission's detail dialog (UiDialogFactory.OpenOrder).
+	// A mission cell of the mission list opens the mission's detail dialog (UiDialogFactory.OpenOrder).
 	public class MissionDetailTests
 	{
 		[Fact]

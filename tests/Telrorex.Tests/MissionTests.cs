@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 19: missions from the home, the login bonus at the home's start; the rules under them.
+	// Missions from the home, the login bonus at the home's start; the rules under them.
 	public class MissionTests
 	{
 		static string Mission(int id, string title, int clear, int countType = 1, int value = 1, int target = 3)

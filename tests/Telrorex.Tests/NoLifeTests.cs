@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 9: the home's play button with fewer hearts than a round takes opens the no-life window instead of the item
+	// The home's play button with fewer hearts than a round takes opens the no-life window instead of the item
 	// selection: the time to a full heart count, and the heart shop.
 	public class NoLifeTests
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 22: options (volumes, OptionSet), rename, user info, terms of use.
+	// Options (volumes, OptionSet), rename, user info, terms of use.
 	public class OptionsTests
 	{
 		internal static T Opened<T>(string name) where T : UiBehaviour

@@ -1,4 +1,4 @@
-// Job 10: the round's pause menu (UiPauseMenu), opened with the round's menu button or the back key: the round stops,
+// The round's pause menu (UiPauseMenu), opened with the round's menu button or the back key: the round stops,
 // its volume sliders set the sound, Continue (or the back key again) resumes and Quit retires to the home.
 using System.Linq;
 using Framework;

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 19 (posters): the poster select from the home's mission top, with the server's posters and their covers from the
+	// The poster select from the home's mission top, with the server's posters and their covers from the
 	// asset server (the shipped covers and pictures of posters 999, the first, and 1).
 	public class PosterTests
 	{

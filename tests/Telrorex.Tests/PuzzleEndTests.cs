@@ -1,4 +1,4 @@
-// Job 10: the end of a round: the timer runs out, the round stops taking touches and GameClear carries its figures.
+// The end of a round: the timer runs out, the round stops taking touches and GameClear carries its figures.
 using System.Linq;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job 10: the puzzle round as the home's play button starts it (GameStart, then the "puzzle" scene), fed with touches like a player.
+// The puzzle round as the home's play button starts it (GameStart, then the "puzzle" scene), fed with touches like a player.
 using System.Linq;
 using System.Text.Json.Nodes;
 using Framework;

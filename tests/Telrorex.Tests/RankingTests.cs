@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 18: the cast ranking from the home's ranking button; the ranking-reset rewards at the home's start; the event ranking
+	// The cast ranking from the home's ranking button; the ranking-reset rewards at the home's start; the event ranking
 	// from the collection event's window.
 	public class RankingTests
 	{

@@ -1,4 +1,4 @@
-// Job 19: after a round the home comes back with the result chain (HomeResultManager): its windows, then the result's
+// After a round the home comes back with the result chain (HomeResultManager): its windows, then the result's
 // pop-ups in the code's order, from what GameClear answered.
 using System.Linq;
 using System.Text.Json.Nodes;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 21: the room opened from the home (RoomEditStart, RoomSetLoad, items from the asset server's bundles), items
+	// The room opened from the home (RoomEditStart, RoomSetLoad, items from the asset server's bundles), items
 	// moved by touches, sold from the warehouse, layouts saved to and loaded from slots; and the grid rules under them.
 	public class RoomTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 2: request -> queue -> HTTP -> JSON -> typed response, through the game's SimServerComm.
+	// Request -> queue -> HTTP -> JSON -> typed response, through the game's SimServerComm.
 	public class ServerCallTests
 	{
 		const string Agreement = "common/UserAgreement";

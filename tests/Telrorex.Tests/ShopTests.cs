@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 16: the coin/stamina shop (game/ShopList, game/ShopBuy), the point shop and the dia shop with its age check
+	// The coin/stamina shop (game/ShopList, game/ShopBuy), the point shop and the dia shop with its age check
 	// and the in-app purchase, which the billing stand-in refuses.
 	public class ShopTests
 	{

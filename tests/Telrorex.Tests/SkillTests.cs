@@ -1,4 +1,4 @@
-// Job 11: the character's skill: a full gauge, a tap on the skill button, and the skill's effect erasing pieces.
+// The character's skill: a full gauge, a tap on the skill button, and the skill's effect erasing pieces.
 // Cast N of the shipped master data has skill N (SkillDef_NNN), one kind of effect each; casts are grouped below by the
 // way their effect works.
 using System;
@@ -70,7 +70,7 @@ namespace Telrorex.Tests
 			Touch(TouchPhase.Ended, to);
 		}
 
-		// Jobs 22, 23: the skill button sits on the side the options set (the gauge's prefab under that anchor of the round's
+		// The skill button sits on the side the options set (the gauge's prefab under that anchor of the round's
 		// UI), the menu button on the other, and the skill fires from the button there.
 		[Fact]
 		public void TheSkillButtonSitsOnTheChosenSideAndTheMenuButtonOnTheOther()

@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 
 namespace Telrorex.Tests
 {
-	// Job 6: BGM and SE by id and name through the cue-sheet tables, the BGM priority stack, the SE pool, cue-sheet
+	// BGM and SE by id and name through the cue-sheet tables, the BGM priority stack, the SE pool, cue-sheet
 	// reference counts and the volumes per kind kept in PlayerPrefs.
 	public class SoundTests
 	{

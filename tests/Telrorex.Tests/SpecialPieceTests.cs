@@ -1,4 +1,4 @@
-// Job 10: the special pieces a big match makes that go off into an effect of their own (SpImpactMagnet, SpImpactPinball),
+// The special pieces a big match makes that go off into an effect of their own (SpImpactMagnet, SpImpactPinball),
 // set off by the player's touch.
 using System.Linq;
 using UnityEngine;

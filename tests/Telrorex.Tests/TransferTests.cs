@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 15: account transfer from the menu's TakeOver entry: this account's ID and password (over https), then another
+	// Account transfer from the menu's TakeOver entry: this account's ID and password (over https), then another
 	// account's ID and password sent with AccountTransfer2; either way the game goes back to the title.
 	public class TransferTests
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Telrorex.Tests
 {
-	// Job 17: the travel event from the home's event button: the stage select with the areas' maps (shipped with the
+	// The travel event from the home's event button: the stage select with the areas' maps (shipped with the
 	// server's asset files), then a stage's item selection.
 	public class TravelEventTests
 	{

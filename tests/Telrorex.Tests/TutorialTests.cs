@@ -1,4 +1,4 @@
-// Job 12: the puzzle tutorial as a new player meets it (no account yet): title, terms, registration, first login with
+// The puzzle tutorial as a new player meets it (no account yet): title, terms, registration, first login with
 // no tutorial flag set, Hoo's balloons, the first cast's choice, the gacha that greets the cast, then the challenges in
 // turn (each shown by Hoo and the guided finger, then played), the high-score round and the home's welcome.
 using System.IO;

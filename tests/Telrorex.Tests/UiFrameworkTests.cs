@@ -8,7 +8,7 @@ using Cmd = Framework.UiManager.eCommand;
 
 namespace Telrorex.Tests
 {
-	// Job 7: window and dialog stacks per panel, the modal wall, the command queue, fades and the factory's dialogs.
+	// Window and dialog stacks per panel, the modal wall, the command queue, fades and the factory's dialogs.
 	public class UiFrameworkTests
 	{
 		static Framework.UiManager Ui { get { return SingletonBase<Framework.UiManager>.Instance; } }
