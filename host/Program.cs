@@ -67,7 +67,7 @@ public static class Program
 	{
 		var go = new GameObject("Root");
 		go.SetActive(false);
-		var ui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/System/UIRoot"), go.transform);
+		var ui = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/System/UIRoot"), go.transform);
 		ui.name = "UI Root";
 		foreach (var name in RootComponents)
 		{

@@ -128,10 +128,10 @@ namespace Framework
 				// 進捗を表示
 				if (m_DataNum > 0)
 				{
-					m_Slider.value=  ((float)progressNum) / ((float)m_DataNum);
+					m_Slider.value=  progressNum / ((float)m_DataNum);
 
 					//表示
-					if(m_LabelProgress)m_LabelProgress.text= Mathf.FloorToInt(((float)progressNum) * 100f / ((float)m_DataNum)).ToString() + "%";
+					if(m_LabelProgress)m_LabelProgress.text= Mathf.FloorToInt(progressNum * 100f / ((float)m_DataNum)).ToString() + "%";
 				}
 			}
 		}

@@ -293,7 +293,7 @@ namespace Framework
 			var data = EncryptionTool.decrypt(www.bytes);
 			AssetBundleCreateRequest acr = AssetBundle.LoadFromMemoryAsync(data);
 			yield return acr;
-			asset = (acr.assetBundle as AssetBundle);
+			asset = acr.assetBundle;
 			AssetCheck(www);
 			
 			yield break;

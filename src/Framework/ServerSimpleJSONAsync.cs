@@ -266,7 +266,7 @@ namespace Framework
 
 			// 浮動小数点 long もしくは double か？
 			var iNumber = (long)0;
-			var fNumber = (float)0.0f;
+			var fNumber = 0.0f;
 
 			if( stNumber.IndexOf( '.' ) >= 0 ){
 				if( !Single.TryParse( stNumber, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fNumber ) ){

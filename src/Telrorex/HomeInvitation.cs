@@ -63,7 +63,7 @@ namespace Telrorex
 				foreach (FriendData friend in friendList)
 				{
 					GameObject go = UiManager.Instance.Instantiate(_invitationCellPrefab, UiManager.TAG_DEFAULT, _grid.transform);
-					HomeInvitationCell cell = go.GetComponent<HomeInvitationCell>() as HomeInvitationCell;
+					HomeInvitationCell cell = go.GetComponent<HomeInvitationCell>();
 					cell.onCellChecked += callbackOnInvitationCellChecked;
 					cell.RefData = friend;
 					_invitationCellList.Add(cell);

@@ -90,18 +90,18 @@ namespace Telrorex
 		{
 			if (isChangeToOn == true)
 			{
-				UIToggle toggle = m_toggle.GetComponent<UIToggle>() as UIToggle;
-				UISprite sprite = toggle.GetComponent<UISprite>() as UISprite;
+				UIToggle toggle = m_toggle.GetComponent<UIToggle>();
+				UISprite sprite = toggle.GetComponent<UISprite>();
 				sprite.color = Color.white;
-				Collider col = toggle.GetComponent<Collider>() as Collider;
+				Collider col = toggle.GetComponent<Collider>();
 				col.enabled = true;
 			}
 			else
 			{
-				UIToggle toggle = m_toggle.GetComponent<UIToggle>() as UIToggle;
-				UISprite sprite = toggle.GetComponent<UISprite>() as UISprite;
+				UIToggle toggle = m_toggle.GetComponent<UIToggle>();
+				UISprite sprite = toggle.GetComponent<UISprite>();
 				sprite.color = Color.gray;
-				Collider col = toggle.GetComponent<Collider>() as Collider;
+				Collider col = toggle.GetComponent<Collider>();
 				col.enabled = false;
 			}
 		}

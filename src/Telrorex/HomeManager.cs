@@ -351,13 +351,13 @@ namespace Telrorex
         public void SetOshiraseUID()
         {
             Framework.SingletonBase<HomeStatics>.Instance.m_oshirase_uid = PorthosComm.networkData.homeInformation.disp_uid_info_list;
-            PlayerPrefs.SetInt(OSHIRASE_UID, (int)PorthosComm.networkData.homeInformation.disp_uid_info_list);
+            PlayerPrefs.SetInt(OSHIRASE_UID, PorthosComm.networkData.homeInformation.disp_uid_info_list);
         }
 
         public void SetInformationUID()
         {
             Framework.SingletonBase<HomeStatics>.Instance.m_information_uid = PorthosComm.networkData.homeInformation.disp_uid;
-            PlayerPrefs.SetInt(INFORMATION_UID, (int)PorthosComm.networkData.homeInformation.disp_uid);
+            PlayerPrefs.SetInt(INFORMATION_UID, PorthosComm.networkData.homeInformation.disp_uid);
         }
 
 

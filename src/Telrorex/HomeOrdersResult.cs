@@ -38,7 +38,7 @@ namespace Telrorex
 
 			foreach (var data in normalMissions) {
 				var go = UiManager.Instance.Instantiate(m_cellPrefab, UiManager.TAG_DEFAULT, m_grid.transform);
-				var cell = go.GetComponent<HomeOrderCell>() as HomeOrderCell;
+				var cell = go.GetComponent<HomeOrderCell>();
 				cell.SetMissionData(HomeMissionTop.eMissionType.Limited, data);
 			}
 

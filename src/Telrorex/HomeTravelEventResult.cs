@@ -373,7 +373,7 @@ namespace Telrorex
 				while ( value < in_missionStatus.progressNow_NoBonus )
 				{
 					value += Util.deltaTime * m_gaugeAddSpeed;
-					int label_value = (int)( UnityEngine.Mathf.FloorToInt( value * in_missionStatus.rawClearValue ) );
+					int label_value = UnityEngine.Mathf.FloorToInt( value * in_missionStatus.rawClearValue );
 					
 					if ( value >= in_missionStatus.progressNow_NoBonus )
 					{
@@ -400,7 +400,7 @@ namespace Telrorex
 				while ( value < in_missionStatus.progressNow )
 				{
 					value += Util.deltaTime * m_gaugeAddSpeed;
-					int label_value = (int)( UnityEngine.Mathf.FloorToInt( value * in_missionStatus.rawClearValue ) );
+					int label_value = UnityEngine.Mathf.FloorToInt( value * in_missionStatus.rawClearValue );
 					if ( value >= in_missionStatus.progressNow )
 					{
 						value = in_missionStatus.progressNow;

@@ -1201,7 +1201,7 @@ namespace Telrorex
 
             foreach (var element in in_elementList)
             {
-                PieceParam.eSize piece_size = (PieceParam.eSize)(is_large_piece ? PieceParam.eSize.Large : element.m_size);
+                PieceParam.eSize piece_size = is_large_piece ? PieceParam.eSize.Large : element.m_size;
 
                 GameObject go = PuzzleContainer.CreatePiece(element.m_kindId, piece_size);
                 PuzzlePiece piece = go.GetComponent<PuzzlePiece>();

@@ -986,7 +986,7 @@ namespace Telrorex
 						}
 					}
 					if( m_fingerId != mouse_touch_t.c_invalidFingerId ){
-						m_oldPos = (Vector2)UICamera.mainCamera.ScreenToWorldPoint( (Vector2)touch.position );
+						m_oldPos = (Vector2)UICamera.mainCamera.ScreenToWorldPoint( touch.position );
 						break;
 					}
 				}
@@ -1016,7 +1016,7 @@ namespace Telrorex
 						switch( touch.phase ){
 						case TouchPhase.Moved:
 							is_move = true;
-							newPos = (Vector2)UICamera.mainCamera.ScreenToWorldPoint( (Vector2)touch.position );
+							newPos = (Vector2)UICamera.mainCamera.ScreenToWorldPoint( touch.position );
 							break;
 						case TouchPhase.Ended:
 						case TouchPhase.Canceled:

@@ -1918,7 +1918,7 @@ namespace Telrorex
 			UiSkillGauge.ignoreAddFillAmount = false;
 
 			// タッチからの使用を不可にする
-			(SingletonBase<UiSkillGauge>.Instance.m_buttonCollider2D as Collider2D).enabled = false;
+			SingletonBase<UiSkillGauge>.Instance.m_buttonCollider2D.enabled = false;
 
 			// スキルゲージを減らす
 			SingletonBase<UiSkillGauge>.Instance.Reset();
@@ -2195,7 +2195,7 @@ namespace Telrorex
 			PuzzleRiver.SetFlowStopFlag(PuzzleRiver.eFlowStopFlag.Sequence, true);
             PuzzleCursor.isControllable = false;
 			PuzzleCursor.FakeTouch.Enabled = false;
-			(SingletonBase<UiSkillGauge>.Instance.m_buttonCollider2D as Collider2D).enabled = true;
+			SingletonBase<UiSkillGauge>.Instance.m_buttonCollider2D.enabled = true;
 
 			// "レディ・ゴー"
 			m_readyGoObj = PuzzleContainer.CreateByPool(PuzzleContainer.ePrefab.UiReadyGo, PoolManager.ePOOL_TYPE.NGUI);
@@ -2242,7 +2242,7 @@ namespace Telrorex
 		{
 			PuzzleRiver.SetFlowStopFlag(PuzzleRiver.eFlowStopFlag.Sequence, true);
 			PuzzleCursor.isControllable = false;
-			(SingletonBase<UiSkillGauge>.Instance.m_buttonCollider2D as Collider2D).enabled = false;
+			SingletonBase<UiSkillGauge>.Instance.m_buttonCollider2D.enabled = false;
 
 			m_uiTutorialGood.Open();
 			yield return new WaitForSeconds(1.0f);
@@ -2261,7 +2261,7 @@ namespace Telrorex
 		{
 			PuzzleRiver.SetFlowStopFlag(PuzzleRiver.eFlowStopFlag.Sequence, true);
 			PuzzleCursor.isControllable = false;
-			(SingletonBase<UiSkillGauge>.Instance.m_buttonCollider2D as Collider2D).enabled = false;
+			SingletonBase<UiSkillGauge>.Instance.m_buttonCollider2D.enabled = false;
 
 			yield return new WaitForSeconds(1.0f);
 		}

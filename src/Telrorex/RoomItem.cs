@@ -112,7 +112,7 @@ namespace Telrorex
 				{
 					m_widget.depth = m_defaultDepth + 2;
 					m_widget.alpha = RoomDefinition.itemCursor.selectAlpha;
-					RoomHome.ItemCursor.Activate(this.m_boxCollider2D.size, (int)m_defaultDepth + 1);
+					RoomHome.ItemCursor.Activate(this.m_boxCollider2D.size, m_defaultDepth + 1);
 				}
 				else
 				{

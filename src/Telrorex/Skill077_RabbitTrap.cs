@@ -162,7 +162,7 @@ namespace Telrorex
                 {
                     if (Physics2D.OverlapPoint(p.transform.position, 1 << 17) != null)
                     {
-                        if ((p.oldPosition - (Vector3)p.transform.position).sqrMagnitude < stop_threshold)
+                        if ((p.oldPosition - p.transform.position).sqrMagnitude < stop_threshold)
                         {
                             erase_list.Add(p);
                         }

@@ -45,7 +45,7 @@ namespace Telrorex {
 			Vector2 centerPosOld	= m_centerTransform.position;
 
 			//位置を更新
-			transform.position	= UiPosition.MoveLimit.Modify( m_positionOld, touchOrigin + (Vector2)in_moveDir, radius );
+			transform.position	= UiPosition.MoveLimit.Modify( m_positionOld, touchOrigin + in_moveDir, radius );
 
 			//移動速度が閾値以上ならスイープして消す
 			Vector2 centerPosNew	= m_centerTransform.position;

@@ -141,7 +141,7 @@ namespace Telrorex
 			}
 
 			// 移動してくるピースの消滅チェック
-			List<PuzzlePiece> touchable_piece_list = PuzzleRiver.GetTouchablePieceList(before_pos, (Vector2)after_pos, param_pinball.m_radius);
+			List<PuzzlePiece> touchable_piece_list = PuzzleRiver.GetTouchablePieceList(before_pos, after_pos, param_pinball.m_radius);
 			if (touchable_piece_list.Count > 0)
 			{
 				float scoreRatio = PuzzleSkill.currentScoreRatioBySkill * RuleDefinition.basic.CalcScoreRatio(1, UiCombo.Count);

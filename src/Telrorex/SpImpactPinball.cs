@@ -71,7 +71,7 @@ namespace Telrorex
 			}
 
 			// 移動してくるピースの消滅チェック
-			List<PuzzlePiece> TouchablePieceList = PuzzleRiver.GetTouchablePieceList(before_pos, (Vector2)after_pos, param_pinball.m_radius);
+			List<PuzzlePiece> TouchablePieceList = PuzzleRiver.GetTouchablePieceList(before_pos, after_pos, param_pinball.m_radius);
 			if (TouchablePieceList.Count > 0)
 			{
 				PuzzlePiece.EraseOnSuccess(TouchablePieceList, m_scoreRatio * RuleDefinition.basic.CalcScoreRatio(1, UiCombo.Count), PuzzleContainer.GetPrefab(PuzzleContainer.ePrefab.EfcErase), PuzzlePiece.eScoreDispType.Individual, 0);

@@ -66,12 +66,12 @@ namespace Framework.CurveExtended
 
 			if (leftRight == 0)
 			{
-				tangentMode &= ~(int)6;
+				tangentMode &= ~6;
 				tangentMode |= (int)mode << 1;
 			}
 			else
 			{
-				tangentMode &= ~(int)24;
+				tangentMode &= ~24;
 				tangentMode |= (int)mode << 3;
 			}
 
@@ -96,12 +96,12 @@ namespace Framework.CurveExtended
 		{
 			if (leftRight == 0)
 			{
-				return (TangentMode)((int)(tangentMode & 6) >> 1);
+				return (TangentMode)((tangentMode & 6) >> 1);
 			}
 
 			else
 			{
-				return (TangentMode)((int)(tangentMode & 24) >> 3);
+				return (TangentMode)((tangentMode & 24) >> 3);
 			}
 		}
 
@@ -119,12 +119,12 @@ namespace Framework.CurveExtended
 
 			if (leftRight == 0)
 			{
-				return (TangentMode)((int)(tangentMode & 6) >> 1);
+				return (TangentMode)((tangentMode & 6) >> 1);
 			}
 
 				else
 			{
-				return (TangentMode)((int)(tangentMode & 24) >> 3);
+				return (TangentMode)((tangentMode & 24) >> 3);
 			}
 		}
 

@@ -19,11 +19,11 @@ namespace Telrorex.Network
 			this.ReqFactoryDelegate = this.RequestFactory;
 			this.RespFactoryDelegate = ResponseFactory;
 
-			this.takeover_id = (long)takeover_id;
+			this.takeover_id = takeover_id;
 			this.password = password;
 			this.uuid = uuid;
 			this.account_id = account_id;
-			this.platform = (int)platform;
+			this.platform = platform;
 		}
 
 		public static CommonAccountTransfer2Request Create(long takeover_id, string password, string uuid, string account_id, int platform)

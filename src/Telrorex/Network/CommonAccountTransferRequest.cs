@@ -19,11 +19,11 @@ namespace Telrorex.Network
 			this.ReqFactoryDelegate = this.RequestFactory;
 			this.RespFactoryDelegate = ResponseFactory;
 
-			this.transfer_id = (long)transfer_id;
+			this.transfer_id = transfer_id;
 			this.uuid = uuid;
 			this.account_id = account_id;
 			this.v_code = v_code;
-			this.platform = (int)platform;
+			this.platform = platform;
 		}
 
 		public static CommonAccountTransferRequest Create(long transfer_id, string uuid, string account_id, string v_code, int platform)

@@ -43,7 +43,7 @@ namespace UnityEngine.SceneManagement
 			}
 			string file = FolderSource.Resolve(Path.Combine(Engine.ProjectRoot, "Assets", "Scenes"), sceneName + ".prefab.json");
 			if (file == null) return;
-			var root = (GameObject)Object.Instantiate(Prefab.Read(File.ReadAllText(file, Encoding.UTF8), sceneName));
+			var root = Object.Instantiate(Prefab.Read(File.ReadAllText(file, Encoding.UTF8), sceneName));
 			root.name = sceneName;
 		}
 	}
