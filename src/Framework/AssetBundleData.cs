@@ -768,8 +768,7 @@ namespace Framework
                 return null;
 
             List<DownloadData> ret = new List<DownloadData>();
-            var data2 = ABD.DirectoryDictionary[path];
-            foreach (DownloadData data in data2)
+            foreach (DownloadData data in ABD.DirectoryDictionary[path])
             {
                 DownloadData data3 = AddUnload(data);
                 if (data3 != null)
@@ -800,8 +799,7 @@ namespace Framework
                 return null;
 
             List<DownloadData> ret = new List<DownloadData>();
-            var data1 = ABD.CategoryDictionary[category];
-            foreach (DownloadData data in data1)
+            foreach (DownloadData data in ABD.CategoryDictionary[category])
             {
                 DownloadData data3 = AddUnload(data);
                 if (data3 != null)
@@ -832,8 +830,7 @@ namespace Framework
                 return null;
 
             List<DownloadData> ret = new List<DownloadData>();
-            var data1 = ABD.TagDictionary[tag];
-            foreach (DownloadData data in data1)
+            foreach (DownloadData data in ABD.TagDictionary[tag])
             {
                 DownloadData data3 = AddUnload(data);
                 if (data3 != null)
@@ -849,8 +846,7 @@ namespace Framework
                 return null;
 
             List<DownloadData> ret = new List<DownloadData>();
-            var data1 = ABD.TagDictionary[tag];
-            foreach (DownloadData data in data1)
+            foreach (DownloadData data in ABD.TagDictionary[tag])
             {
                 if (string.Compare(data.category, category) != 0)
                     continue;
@@ -954,9 +950,7 @@ namespace Framework
             if (!ABD.DirectoryDictionary.ContainsKey(path))
                 return;
 
-			var data2 = ABD.DirectoryDictionary[path];
-
-            foreach (DownloadData data in data2)
+            foreach (DownloadData data in ABD.DirectoryDictionary[path])
 			{
 				Unload(data, unloadAllLoadedObjects);
 			}
@@ -978,9 +972,7 @@ namespace Framework
             if (!ResourceLoader.NeedDownloadData)
                 return;
 
-			var data1 = ABD.CategoryDictionary[category];
-
-            foreach (DownloadData data in data1)
+            foreach (DownloadData data in ABD.CategoryDictionary[category])
 			{
                 Unload(data, unloadAllLoadedObjects);
 			}
@@ -1002,8 +994,7 @@ namespace Framework
             if (!ResourceLoader.NeedDownloadData)
                 return;
 
-			var data1 = ABD.TagDictionary[tag];
-			foreach (DownloadData data in data1)
+			foreach (DownloadData data in ABD.TagDictionary[tag])
 			{
 				Unload(data, unloadAllLoadedObjects);
 			}
@@ -1014,8 +1005,7 @@ namespace Framework
             if (!ResourceLoader.NeedDownloadData)
                 return;
 
-			var data1 = ABD.TagDictionary[tag];
-			foreach (DownloadData data in data1)
+			foreach (DownloadData data in ABD.TagDictionary[tag])
 			{
 				if (string.Compare(data.category, category) != 0)
 					continue;

@@ -567,8 +567,7 @@ namespace Framework
 				state = STATE.LOADED;
 				return;
 			}
-			string tmpPath = storagePath;
-			if (File.Exists (tmpPath))
+			if (File.Exists (storagePath))
 			{
 				if (ABD.FileMD5.ContainsKey (id) && ABD.FileMD5 [id] == this.md5)
 				{

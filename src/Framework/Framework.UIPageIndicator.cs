@@ -154,8 +154,7 @@ namespace Framework
                 
                 if ( is_left == false )
                 {
-                    var tmp_x = dx + screen_size.x * 0.5f;
-                    num = ( int )( tmp_x / cell_width );
+                    num = ( int )( ( dx + screen_size.x * 0.5f ) / cell_width );
                 }
                 else
                 {
@@ -172,8 +171,7 @@ namespace Framework
                 
                 if ( is_top == false )
                 {
-                    var tmp_y = dy + screen_size.y * 0.5f;
-                    num = ( int )( tmp_y / cell_height );
+                    num = ( int )( ( dy + screen_size.y * 0.5f ) / cell_height );
                 }
                 else
                 {

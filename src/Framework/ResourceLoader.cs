@@ -139,9 +139,7 @@ namespace Framework
             // 最後のスラッシュがついているのでつけなくていいように改造した
             string fileName = Path.GetFileNameWithoutExtension(in_fileName);
             //ファイルパスと拡張子を入れる
-            string retPath = subName.Length > 0 ? subName + "/" + fileName : fileName;
-
-            return retPath;
+            return subName.Length > 0 ? subName + "/" + fileName : fileName;
         }
 
 		/// <summary>

@@ -1556,8 +1556,7 @@ namespace Framework
 			// UntouchableWall : 任意の Ui の操作無効区間の解除
 			UntouchableWall.Detach(data.panel, data.dialogObj);
 
-			var ret = _dialog_instances.Remove(data);
-			if (ret && _dialog_instances.Count == 0)
+			if (_dialog_instances.Remove(data) && _dialog_instances.Count == 0)
 			{
 				sendMessageUiDialogClosed(data.panel);
 			}

@@ -32,9 +32,7 @@ namespace Framework
 		/// <param name="s">文字列</param>
 		public static MemoryStream StringToMemoryStream( string s ) {
 			var buffer = System.Text.Encoding.UTF8.GetBytes(s);
-			var st = new MemoryStream(buffer);
-
-			return st;
+			return new MemoryStream(buffer);
 		}
 
 		/// <summary>

@@ -36,8 +36,7 @@ namespace Telrorex
 		private IEnumerator approvalFriendRequest()
 		{
 			//承認しますか？
-			string tmp_str = string.Format(LocalizationManager.Get("PARTY_APPROVAL_CONFIRM"),Name);
-			var handle = UiDialogFactory.OpenYesNo("PARTY_APPROVAL_TITLE", tmp_str, "DIALOG_NO", "DIALOG_YES");
+			var handle = UiDialogFactory.OpenYesNo("PARTY_APPROVAL_TITLE", string.Format(LocalizationManager.Get("PARTY_APPROVAL_CONFIRM"),Name), "DIALOG_NO", "DIALOG_YES");
 			yield return StartCoroutine(handle.WaitForResponse());
 
 			if (handle.Result != UiDialogHandle.eResult.Yes)
@@ -96,8 +95,7 @@ namespace Telrorex
 		private IEnumerator rejectFriendRequest()
 		{
 			//拒否しますか？
-			string tmp_str = string.Format(LocalizationManager.Get("PARTY_REJECT_CONFIRM"), Name);
-			var handle = UiDialogFactory.OpenYesNo("PARTY_APPROVAL_TITLE", tmp_str, "DIALOG_NO", "DIALOG_YES");
+			var handle = UiDialogFactory.OpenYesNo("PARTY_APPROVAL_TITLE", string.Format(LocalizationManager.Get("PARTY_REJECT_CONFIRM"), Name), "DIALOG_NO", "DIALOG_YES");
 			yield return StartCoroutine(handle.WaitForResponse());
 
 			if (handle.Result != UiDialogHandle.eResult.Yes)

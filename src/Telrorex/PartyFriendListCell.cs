@@ -42,8 +42,7 @@ namespace Telrorex
 		{
 			SimServerComm _comm = this.gameObject.AddComponent<SimServerComm>();
 
-			string tmp_str = string.Format(LocalizationManager.Get("HOME_PRESENT_HEART_CONFIRM"), Name);
-			UiDialogHandle handle = UiDialogFactory.OpenYesNo("HOME_PRESENT_HEART_TITLE", tmp_str, "DIALOG_NO", "DIALOG_YES");
+			UiDialogHandle handle = UiDialogFactory.OpenYesNo("HOME_PRESENT_HEART_TITLE", string.Format(LocalizationManager.Get("HOME_PRESENT_HEART_CONFIRM"), Name), "DIALOG_NO", "DIALOG_YES");
 			yield return StartCoroutine(handle.WaitForResponse());
 
 			if (handle.Result == UiDialogHandle.eResult.Yes)

@@ -85,8 +85,7 @@ namespace Telrorex
 
         public static RoomDef.ServerGridParam GetServerGridParam(RoomDef.eDisposeCategory in_category)
         {
-            RoomDef.ServerGridParam ret = Instance.m_serverGridParamArray[(int)in_category];
-            return ret;
+            return Instance.m_serverGridParamArray[(int)in_category];
         }
 
         public static Coroutine Initialize()

@@ -155,8 +155,7 @@ namespace Telrorex
                 if (PuzzleFever.isFever)
                 {
                     // フィーバー中比率.
-                    float d_temp = score * RuleDefinition.fever.m_scoreRatio;
-                    score = Mathf.RoundToInt(d_temp * 1000.0f) / 1000;
+                    score = Mathf.RoundToInt(score * RuleDefinition.fever.m_scoreRatio * 1000.0f) / 1000;
 
                     scoreObj = PieceScore.CreateFever(pos, score);
                 }

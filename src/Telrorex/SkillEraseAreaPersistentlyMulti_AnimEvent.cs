@@ -62,8 +62,7 @@ namespace Telrorex {
 				// 塗りつぶされた全ピースについて
 				foreach( PuzzlePiece piece in PuzzleRiver.GetTouchablePieceList() ) {
 					// Colliderからピースの当たりを取る
-					Collider2D wk = Physics2D.OverlapCircle( piece.transform.position, piece.radius, 1 << 17 );
-					if( wk == param.m_collider ) {
+					if( Physics2D.OverlapCircle( piece.transform.position, piece.radius, 1 << 17 ) == param.m_collider ) {
 						if( eraseList == null ) {
 							eraseList = new System.Collections.Generic.List<PuzzlePiece>();
 						}

@@ -96,8 +96,7 @@ namespace Telrorex {
 			// 塗りつぶされた全ピースについて
 			foreach( PuzzlePiece piece in PuzzleRiver.GetTouchablePieceList() ) {
 				// Colliderからピースの当たりを取る
-				Collider2D wk = Physics2D.OverlapCircle( piece.transform.position, piece.radius, 1 << 17 );
-				if( wk != null ) {
+				if( Physics2D.OverlapCircle( piece.transform.position, piece.radius, 1 << 17 ) != null ) {
 					eraseList.Add( piece );
 				}
 			}
@@ -119,8 +118,7 @@ namespace Telrorex {
 				// 全ピースのコライダー検査
 				foreach( PuzzlePiece piece in PuzzleRiver.GetTouchablePieceList() ) {
 					// Colliderからピースの当たりを取る
-					Collider2D wk = Physics2D.OverlapCircle( piece.transform.position, piece.radius, 1 << 17 );
-					if( wk == this.m_collider ) {
+					if( Physics2D.OverlapCircle( piece.transform.position, piece.radius, 1 << 17 ) == this.m_collider ) {
 						// 得点をつけて消去
 						eraseList.Add( piece );
 					}

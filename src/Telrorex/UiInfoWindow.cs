@@ -31,9 +31,7 @@ public class UiInfoWindow : UiWindow
         {
             if (UiBanner.IsActiveBanner(tmp_data) == false) continue;
             
-            GameObject tmp_banner = HomeContainer.CreateUi( this.m_tmpBannerPrefab, this.m_grid.transform );
-            UiBanner tmp_cell = tmp_banner.GetComponent<UiBanner>();
-            tmp_cell.bannerData	= tmp_data;
+            HomeContainer.CreateUi( this.m_tmpBannerPrefab, this.m_grid.transform ).GetComponent<UiBanner>().bannerData	= tmp_data;
         }
 
         this.m_grid.repositionNow = true;

@@ -109,14 +109,10 @@ namespace Telrorex
 			}
 
 			// 画面下部の説明テキスト
-			var tmp_str = LocalizationManager.Get("PUZZLE_PROGRESS_REVUE_EXPLANATION");
-			var tmp_scoreRatio = RuleDefinition.act.GetScoreRatio(PuzzleCutScene.eAct.Revue);
-			var tmp_explanationMessage = string.Format(tmp_str, tmp_scoreRatio);
-			set_text(m_explanationLabel, tmp_explanationMessage);
+			set_text(m_explanationLabel, string.Format(LocalizationManager.Get("PUZZLE_PROGRESS_REVUE_EXPLANATION"), RuleDefinition.act.GetScoreRatio(PuzzleCutScene.eAct.Revue)));
 
 			// 顔画像
-			var tmp_spriteId = CommonContainer.GetSpriteId(PorthosComm.currentCharaId);
-			CommonContainer.SetSpriteName(m_faceIconSprite, tmp_spriteId);
+			CommonContainer.SetSpriteName(m_faceIconSprite, CommonContainer.GetSpriteId(PorthosComm.currentCharaId));
 
 			// ゲージ
 			set_progress(m_totalTime, m_progressTime);
