@@ -164,9 +164,9 @@ namespace Framework
 				
 					switch (socketException.ErrorCode)
 					{
-						case 10051:
+						case SocketExceptionErrorCode.WSAENETUNREACH:
 							return string.Format("{0}\n({1:X8})", LocalizationManager.Get("ERROR_NETWORK_NOT_CONNECTED"), code);
-						case 10060:
+						case SocketExceptionErrorCode.WSAETIMEDOUT:
 							return string.Format("{0}\n({1:X8})", LocalizationManager.Get("ERROR_NETWORK_TIMEOUT"), code);
 						default:
 							if(id == CALLER_ID.WEBACCESS_RETRY)

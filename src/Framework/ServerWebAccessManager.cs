@@ -215,22 +215,22 @@ public class ServerWebAccessManager : MonoBehaviour
 					m_Exception = ret.exception;
 
 					// アプリ側がバージョンアップ
-					if (ret.res_code == -7) {
+					if (ret.res_code == CommonResCode.DATA_VERSION_UPDATE) {
 						m_DataUpdateFlg = true;
 						m_FatalErrorFlg = true;
 					// マスターデータ更新
-					}else if (ret.res_code == -8) {
+					}else if (ret.res_code == CommonDef.RES_CODE_MASTER_DATA_UPDATE) {
 						dataUpdateFlg = true;
 						m_FatalErrorFlg = true;
 					// アセットデータ更新
-					}else if (ret.res_code == -9) {
+					}else if (ret.res_code == CommonDef.RES_CODE_ASSET_DATA_UPDATE) {
 						assetDataUpdateFlg = true;
 						m_FatalErrorFlg = true;
-					} else if (ret.res_code == -4) {
+					} else if (ret.res_code == CommonResCode.MAINTENANCE_NOW) {
 						m_MaintenanceFlg = true;
 						m_FatalErrorFlg = true;
 					// 致命的なエラー・・・データ破損・・など
-					} else if (ret.res_code <= -2) {
+					} else if (ret.res_code <= CommonResCode.FATAL_ERROR) {
 						m_FatalErrorFlg = true;
 					// タイムアウトはリトライが無条件で可能
 					} else if (m_Exception is System.TimeoutException) {
@@ -239,9 +239,9 @@ public class ServerWebAccessManager : MonoBehaviour
 					else if (m_Exception is System.Net.Sockets.SocketException) {
 						System.Net.Sockets.SocketException	socketException = m_Exception as System.Net.Sockets.SocketException;
 						switch(socketException.ErrorCode) {
-						case 10051:	// ネットワークに到達出来ない
-						case 10060:	// 接続に失敗
-						case 11001:	// DNS至達失敗
+						case SocketExceptionErrorCode.WSAENETUNREACH:	// ネットワークに到達出来ない
+						case SocketExceptionErrorCode.WSAETIMEDOUT:	// 接続に失敗
+						case SocketExceptionErrorCode.WSAHOST_NOT_FOUND:	// DNS至達失敗
 							m_RetryFlg = true;
 							break;
 						default:
@@ -249,7 +249,7 @@ public class ServerWebAccessManager : MonoBehaviour
 							break;
 						}
 					}
-					else if (ret.res_code == -1) {
+					else if (ret.res_code == CommonResCode.ERROR) {
 						// ネットワークの遮断の場合
 						m_RetryFlg = true;
 					}
