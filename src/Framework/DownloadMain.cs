@@ -110,7 +110,7 @@ namespace Framework
 			m_Proc.Func = this.DownloadError;
 
 			NetworkExceptionDialog.Request(
-				mode == 0 ? NetworkExceptionDialog.CALLER_ID.DLMAIN_IOS : NetworkExceptionDialog.CALLER_ID.DLMAIN_ANDROID,
+				mode == AssetBundleData.eMODE.DOWNLOAD ? NetworkExceptionDialog.CALLER_ID.DLMAIN_IOS : NetworkExceptionDialog.CALLER_ID.DLMAIN_ANDROID,
 				exception,
 				() => {
 					m_Proc.Func = this.InitDownloadText;
@@ -157,7 +157,7 @@ namespace Framework
 
 		void InitDownloadContents()
 		{
-			string tag = mode == 0 ? "first_data" : "fixed";
+			string tag = mode == AssetBundleData.eMODE.DOWNLOAD ? "first_data" : "fixed";
 			SingletonBase<AssetBundleDownload>.Instance.AddDownloadTag(tag);
 
 			//追加のダウンロード

@@ -108,7 +108,7 @@ namespace Telrorex
 			//物語終了後
 			{
 				// 最後の幕が上がるのを待つ
-				while((int)PuzzleCutScene.currentAct < 5)
+				while(PuzzleCutScene.currentAct < PuzzleCutScene.eAct.Revue)
 				{
 					yield return null;
 				}

@@ -144,7 +144,7 @@ public class HomeCommon
 		public static void OpenWebView_RewardRanking( string in_titleKey )
 		{
 			string url	= null;
-			if( PorthosComm.Event.eventType != 0 )
+			if( PorthosComm.Event.eventType != Network.GameDef.eEVENT_TYPE.NONE )
 			{
 				url		= PorthosComm.networkData.eventBase.url_reward_ranking;
 			}

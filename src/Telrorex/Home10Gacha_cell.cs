@@ -45,7 +45,7 @@ public class Home10Gacha_cell : MonoBehaviour {
 			_button.isEnabled = false;
 			
 		
-			if( _data.prize.prize_type == 1000 ) //アイテム
+			if( _data.prize.prize_type == (int)GameDef.ePRIZE_TYPE.ROOM_ITEM ) //アイテム
 			{
 				_starRoot.SetActive(true);
 				Rarity = _data.rarity;

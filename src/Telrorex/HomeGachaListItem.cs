@@ -133,7 +133,7 @@ namespace Telrorex
 			{
                 _money_labels[kind].text = (in_price.price_cp > 0 ? in_price.price_cp : in_price.price_coin).ToString("#,0");
 
-                GameDef.ePRIZE_TYPE prize_type = (GameDef.ePRIZE_TYPE)(in_price.price_cp > 0 ? 700 : 600);
+                GameDef.ePRIZE_TYPE prize_type = in_price.price_cp > 0 ? GameDef.ePRIZE_TYPE.CP : GameDef.ePRIZE_TYPE.DP;
 				_money_icons[kind].spriteName = HomeStatics.PrizeNameToSpriteName( prize_type, 0 );
 			}
 		}

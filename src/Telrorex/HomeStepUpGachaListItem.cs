@@ -183,7 +183,7 @@ namespace Telrorex
 		public void OnClickExplanation()
 		{	//	解説タップ
 			string titleKey	= "GACHA_SELECT_STEP_UP_EXPLANATION_TITLE";
-			if (m_gachaData.gacha_type == 6)
+			if (m_gachaData.gacha_type == (int)GameDef.eGACHA_TYPE.ROOM_ITEM)
 			{	//	ロボット部屋ガチャかどうかでUIが変わる
 				titleKey = "GACHA_SELECT_ROOM_ITEM";
 			}

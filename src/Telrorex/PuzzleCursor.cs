@@ -378,7 +378,7 @@ namespace Telrorex
             }
 
             // ポーズ中、コントロールオフなら外す
-            if (PauseManager.isPaused || !m_isControllable || m_controlOffFlag != 0)
+            if (PauseManager.isPaused || !m_isControllable || m_controlOffFlag != eControlOffFlag.Controllable)
             {
                 return;
             }
@@ -592,7 +592,7 @@ namespace Telrorex
             if (in_onoff)
             {
                 // フラグが一つも立っていなければ動作を止める
-                if (m_controlOffFlag == 0)
+                if (m_controlOffFlag == eControlOffFlag.Controllable)
                 {
                     force_end_action();
                 }

@@ -791,7 +791,7 @@ namespace Telrorex
                 m_flowStopFlag &= ~in_flag;
 
                 // クリアされた時に、慣性値をリセットする
-                if (old_flow_stop_flag != 0 && m_flowStopFlag == 0)
+                if (old_flow_stop_flag != eFlowStopFlag.Flowing && m_flowStopFlag == eFlowStopFlag.Flowing)
                 {
                     reset_swipe_paging();
                 }

@@ -181,7 +181,7 @@ namespace Telrorex
 					{
 						isTapArea = true;
 
-						UnityEngine.Collider2D[] cols = UnityEngine.Physics2D.OverlapPointAll(touchPos, 32768);
+						UnityEngine.Collider2D[] cols = UnityEngine.Physics2D.OverlapPointAll(touchPos, (int)RoomDef.eLayer.ItemMask);
 						foreach(UnityEngine.Collider2D col in cols)
 						{
 							RoomItemReferer roomItemRef = col.GetComponent<RoomItemReferer>();
