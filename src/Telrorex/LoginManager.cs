@@ -92,7 +92,7 @@ namespace Telrorex
 				noah_id_str = string.Empty;
 
 			string device_id = UnityEngine.SystemInfo.deviceModel;
-			int platform = (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android) ? 2 : 1;
+			int platform = (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android) ? Framework.CommonDef.PLATFORM_ANDROID : Framework.CommonDef.PLATFORM_IOS;
 
 			int register_route = 0;
 			if( TALVORA.Common.Singleton<SysNoahFacade>.Instance != null && TALVORA.Common.Singleton<SysNoahFacade>.Instance.CommitResultState == NoahUnity.Noah.ResultState.SYS_SUCCESS )

@@ -569,7 +569,7 @@ namespace Telrorex
         {
             get
             { 
-                return SingletonBase<PorthosComm>.Instance.platform == 2 ? url_refund_android : url_refund_ios; 
+                return SingletonBase<PorthosComm>.Instance.platform == CommonDef.PLATFORM_ANDROID ? url_refund_android : url_refund_ios; 
             }
         }
 

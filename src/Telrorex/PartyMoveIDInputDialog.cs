@@ -89,7 +89,7 @@ namespace Telrorex
 				// アカウント引継応答が来るまで待つ.
 				SimServerComm	comm = this.gameObject.AddComponent<SimServerComm>();
 				comm.RequestComm(
-					CommonAccountTransfer2Request.Create( transferId, accountPass, SaveContext.uuid, SaveContext.loginAccount, (Application.platform==RuntimePlatform.Android) ? 2 : 1 ),
+					CommonAccountTransfer2Request.Create( transferId, accountPass, SaveContext.uuid, SaveContext.loginAccount, (Application.platform==RuntimePlatform.Android) ? CommonDef.PLATFORM_ANDROID : CommonDef.PLATFORM_IOS ),
 					(bool success, ServerWebResponse response) =>
 					{
 						if(success == false) { return; }
