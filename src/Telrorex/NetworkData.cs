@@ -596,7 +596,7 @@ namespace Telrorex
 
         public bool CheckTutorialFlagChallengeAll()
         {
-            long result = 254L;
+            long result = Constants.TutorialChallengeAllFlags;
             return ((user_data.tutorial_flag & result) == result);
         }
 

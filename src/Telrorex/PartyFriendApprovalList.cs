@@ -157,7 +157,7 @@ namespace Telrorex
 			//全員
 			m_noFriendObj.SetActive(m_friendApprovalList.Count <= 0);
 			m_friendListObj.SetActive(m_friendApprovalList.Count > 0);
-			m_numberOfPeople.text = string.Format(LocalizationManager.Get("PARTY_APPROVAL_COUNT"), m_friendApprovalList.Count, 50);
+			m_numberOfPeople.text = string.Format(LocalizationManager.Get("PARTY_APPROVAL_COUNT"), m_friendApprovalList.Count, PartyDef.MAX_APPROVAL_COUNT);
 		}
 
 

@@ -153,7 +153,7 @@ namespace Telrorex
 		{
 			if (m_totalLabel != null)
 			{
-				m_totalLabel.text = string.Format(LocalizationManager.Get("PARTY_FRIEND_LIST_COUNT"), m_friendDataList.Count, 200);
+				m_totalLabel.text = string.Format(LocalizationManager.Get("PARTY_FRIEND_LIST_COUNT"), m_friendDataList.Count, PartyDef.MAX_FRIEND_COUNT);
 			}
 		}
 
