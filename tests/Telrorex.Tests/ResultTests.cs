@@ -263,7 +263,8 @@ namespace Telrorex.Tests
 			BackHome(result, home);
 		}
 
-		// The result's retry: the item selection again when the hearts the home data has after the round allow one, no-life otherwise.
+		// The result's retry: the item selection again when the hearts the home data has after the round allow one, no-life otherwise;
+		// either opens once, not opened, closed and opened again.
 		[Theory]
 		[InlineData(3, typeof(HomeSelectItem))]
 		[InlineData(0, typeof(HomeNoLife))]
@@ -276,30 +277,13 @@ namespace Telrorex.Tests
 			Play(GameClear(false, false, false));
 			var result = Shown("HomeResult");
 			Assert.True(Game.RunUntil(() => result.transform.Find("retry").GetComponent<UIButton>().isEnabled, 1800));
-			HomeUi.Tap(result.transform, "retry");
-			UiWindow next = null;
-			Assert.True(Game.RunUntil(() => (next = (UiWindow)Object.FindObjectOfType(window)) != null && next.Opened), window.Name + " did not open");
+			HomeUi.Tap(result.transform, "retry", 1);
+			var opened = new System.Collections.Generic.HashSet<Object>();
+			Game.RunUntil(() => { opened.UnionWith(Object.FindObjectsOfType(window)); return false; }, 400);
+			var next = (UiWindow)Assert.Single(opened);
+			Assert.True(next.Opened, window.Name + " did not open");
 			Assert.True(Game.RunUntil(() => result == null && !HomeResultManager.Exists));
 			HomeUi.Close(next);
-			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
-			HomeUi.Restart(HomeUi.ShippedHome());
-		}
-
-		// The retry opens the item selection once, not opened, closed and opened again.
-		[Fact]
-		public void RetryOpensTheItemSelectionOnce()
-		{
-			var home = HomeUi.Home(1, 0, HomeUi.Chara(1, 1, 20, 0));
-			home["stamina"]["stamina"] = 3;
-			Game.Answer("game/Home", home.ToJsonString());
-			Play(GameClear(false, false, false));
-			var result = Shown("HomeResult");
-			Assert.True(Game.RunUntil(() => result.transform.Find("retry").GetComponent<UIButton>().isEnabled, 1800));
-			HomeUi.Tap(result.transform, "retry", 1);
-			var opened = new System.Collections.Generic.HashSet<HomeSelectItem>();
-			Game.RunUntil(() => { opened.UnionWith(Object.FindObjectsOfType<HomeSelectItem>()); return false; }, 400);
-			Assert.Single(opened);
-			HomeUi.Close(HomeUi.Window<HomeSelectItem>());
 			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the home did not come back");
 			HomeUi.Restart(HomeUi.ShippedHome());
 		}
