@@ -130,6 +130,11 @@ namespace Telrorex
                 yield return null;
             }
 
+            if (edit_start_response == null)
+            {
+                yield break;
+            }
+
             initialize_server_grid_param(RoomDef.eDisposeCategory.Interior, edit_start_response.room_max_x + 1, edit_start_response.room_max_y + 1, edit_start_response.floor_max_y);
             initialize_server_grid_param(RoomDef.eDisposeCategory.Award, edit_start_response.award_max_x + 1, 1, 0);
 

@@ -57,6 +57,14 @@ namespace Telrorex
 			}
 
 			yield return RoomData.Initialize();
+
+			// 部屋の情報を取得できなかったらホームに戻す
+			if (RoomData.GetServerGridParam(RoomDef.eDisposeCategory.Interior) == null)
+			{
+				HomeManager.ChangeHome(Home.eStartup.Home);
+				yield break;
+			}
+
 			yield return RoomData.Load(0);
 			RoomContainer.LoadReq();
 

@@ -285,6 +285,18 @@ namespace Telrorex.Tests
 			ReturnHome();
 		}
 
+		// A refused room start goes back to the home once its error dialog closes, instead of leaving a room that never finishes.
+		[Fact]
+		public void RefusedRoomStartReturnsToTheHome()
+		{
+			HomeUi.Home(1, 1200, HomeUi.Chara(1, 1, 20, 0));
+			Assert.True(Game.RunUntil(Game.AtHome, 3000));
+			Game.Answer("game/RoomEditStart", @"{ ""res_code"": 10, ""client_wait"": 0 }");
+			HomeUi.Tap(PorthosHome.Instance, "menu/room", 1);
+			HomeUi.Answer("DialogError", "center_btn");
+			Assert.True(Game.RunUntil(Game.AtHome, 3000), "the refused room did not return to the home");
+		}
+
 		// A 6x4 grid with 0.5 x 0.25 world cells from (-1, -0.5), as the room UI's two UIGrids lay it out.
 		static RoomDef.Grid MakeGrid()
 		{
