@@ -54,7 +54,7 @@ namespace Telrorex
 
 		void initializeFriendList()
 		{
-			if (_friendListResponse.friend_list.Length > 0)
+			if (_friendListResponse != null && _friendListResponse.friend_list.Length > 0)
 			{
 				_noFriendObj.SetActive(false);
 
@@ -139,10 +139,7 @@ namespace Telrorex
 				yield return null;
 			}
 
-			if (comm.isSuccess)
-			{
-				selfPrepared = true;
-			}
+			selfPrepared = true;
 
 			Destroy(comm);
 		}

@@ -406,6 +406,24 @@ namespace Telrorex.Tests
 			BackHome(result);
 		}
 
+		// A refused friend list still opens the invitation, with no friend to pick, and it closes back to the level-up.
+		[Fact]
+		public void RefusedFriendListStillOpensAnEmptyInvitation()
+		{
+			Play(false, true, false);
+			var result = Shown("HomeResult");
+			var high = Shown("HomeHighScoreLevelUp");
+			Game.Answer("game/FriendList", "{\"res_code\":10,\"client_wait\":0}");
+			HomeUi.Tap(high.transform, "root/notify");
+			HomeUi.Answer("DialogError", "center_btn");
+			var invitation = Shown("HomeInvitation");
+			Assert.True(invitation.transform.Find("no_friend").gameObject.activeSelf);
+			Assert.False(invitation.transform.Find("send_btn").GetComponent<UIButton>().isEnabled);
+			Close(invitation);
+			Close(high);
+			BackHome(result);
+		}
+
 		// A rise of ten places or more: the rank-up lists the top, dots, then the player's old place, which rises to the top.
 		[Fact]
 		public void BigRankUpSkipsTheMiddleWithDots()
