@@ -165,10 +165,7 @@ namespace Telrorex
                 yield return null;
             }
 
-            if( comm.isSuccess == true )
-            {
-                selfPrepared = true;
-            }
+            selfPrepared = true;
 
             Destroy( comm );
         }
