@@ -87,6 +87,12 @@ namespace Framework
         {
 			WaitForAssetBundleLoading handler = CheckPreviousHandler ();
 			if (handler != null) {
+				if (dlgt != null && handler.isDone) {
+					dlgt (null);
+				} else if (dlgt != null) {
+					m_DownloadDelegate -= dlgt;
+					m_DownloadDelegate += dlgt;
+				}
 				return handler;
 			}
 

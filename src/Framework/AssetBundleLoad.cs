@@ -112,6 +112,12 @@ namespace Framework
 		{
 			WaitForAssetBundleLoading handler = CheckPreviousHandler ();
 			if (handler != null) {
+				if (dlgt != null && handler.isDone) {
+					dlgt (AssetBundleDownloadException.ERRORCODE.SUCCESS);
+				} else if (dlgt != null) {
+					m_LoadDelegate -= dlgt;
+					m_LoadDelegate += dlgt;
+				}
 				return handler;
 			}
 

@@ -104,6 +104,29 @@ namespace Telrorex.Tests
 			});
 		}
 
+		// A start's callbacks come back at once when nothing is queued, and once the files are done when every queued file
+		// is already on its way.
+		[Fact]
+		public void StartCallbacksComeBackWhenNothingIsLeftToStart()
+		{
+			const string name = "Callback", file = "assets/assetbundleres/test/callback.prefab";
+			AtHomeWithBackgroundSuspended(() =>
+			{
+				int downloaded = 0, loaded = 0;
+				AssetBundleManager.LoadStorageOrDownloadStart(e => downloaded++, c => loaded++);
+				Assert.Equal((1, 1), (downloaded, loaded));
+				Game.Serve(ServerPath(file), Bundle(name));
+				ReadList(Line(name, "md5c", "abtest"));
+				AssetBundleManager.LoadStorageOrDownloadFile(file);
+				var first = AssetBundleManager.LoadStorageOrDownloadStart();
+				AssetBundleManager.LoadStorageOrDownloadStart(e => downloaded++, c => loaded++);
+				Assert.Equal(1, downloaded);
+				Assert.True(Game.RunUntil(() => first.isDone));
+				Assert.Equal((2, 2), (downloaded, loaded));
+				Assert.Equal(name, ResourceLoader.Load<GameObject>(file).name);
+			});
+		}
+
 		// Idle at the home, the background download fetches a listed file nobody asked for yet.
 		[Fact]
 		public void BackgroundDownloadPrefetchesWhileIdle()
