@@ -120,11 +120,11 @@ public abstract class SysNoahFacade : TALVORA.Common.Singleton<SysNoahFacade>
                     {
                         case DeviceOrientation.LandscapeLeft:
                         case DeviceOrientation.LandscapeRight:
-                            return NoahUnity.Noah.Orientation.P;
+                            return NoahUnity.Noah.Orientation.L;
 
                         case DeviceOrientation.Portrait:
                         case DeviceOrientation.PortraitUpsideDown:
-                            return NoahUnity.Noah.Orientation.L;
+                            return NoahUnity.Noah.Orientation.P;
 
                         default:
                             break;
