@@ -12,7 +12,7 @@ for file in tests/Telrorex.Tests/*Tests.cs; do
 	summary=$(printf '%s\n' "$out" | grep -E "^(Passed|Failed)!" | tail -1)
 	p=$(printf '%s' "$summary" | sed -nE 's/.*Passed: *([0-9]+).*/\1/p'); f=$(printf '%s' "$summary" | sed -nE 's/.*Failed: *([0-9]+),.*/\1/p')
 	if [ -z "$summary" ]; then f=1; p=0; fi
-	[ "${f:-0}" -eq 0 ] || printf '%s\n' "$out" | grep -vE "^\s+at |^$" | tail -40
+	[ "${f:-0}" -eq 0 ] || printf '%s\n' "$out" | awk 'NF && (!/^[[:space:]]+at / || /Telrorex\.Tests\./)' | tail -40
 	echo "$class: ${p:-0} passed, ${f:-0} failed"
 	passed=$((passed + ${p:-0})); failed=$((failed + ${f:-0}))
 done

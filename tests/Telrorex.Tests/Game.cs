@@ -32,11 +32,11 @@ namespace Telrorex.Tests
 			Engine.Step();
 			// The boot as the player sees it, once: logo and first download up to the title, then the title tap's first
 			// communication up to the home (what each reached is kept for the boot's tests).
-			TitleReached = RunUntil(() => UnityEngine.Object.FindObjectOfType<Telrorex.UiHomeStartButton>()?.GetComponent<UIButton>()?.isEnabled == true, 3000);
+			TitleReached = RunUntilInRealTime(() => UnityEngine.Object.FindObjectOfType<Telrorex.UiHomeStartButton>()?.GetComponent<UIButton>()?.isEnabled == true, 3000);
 			LogoShown = SceneManager.IsPrevScene("logo") && SceneManager.IsCurrentScene("home");
 			FixedDownloaded = AssetBundleData.Instance.IsComplete;
 			int from = s_server.Requests.Count;
-			HomeReached = TitleReached && Program.TapTitle() && RunUntil(AtHome, 3000);
+			HomeReached = TitleReached && Program.TapTitle() && RunUntilInRealTime(AtHome, 3000);
 			lock (s_server.Requests) TitleTapCalls = s_server.Requests.Skip(from).Select(c => c.Path).Where(p => p.EndsWith(".do")).ToArray();
 			if (HomeReached) HomeLabels = new[] { Telrorex.HomeStatus.Instance.m_player.m_nameLabel.text, Telrorex.HomeStatus.Instance.m_money.m_coinLabel.text };
 		}
@@ -68,6 +68,15 @@ namespace Telrorex.Tests
 		}
 
 		public static bool RunUntil(Func<bool> done, int frames = 1200) { return Engine.Run(done, frames); }
+
+		// The game reads and writes its master data on threads of its own (at the boot and at each load): frames here run far
+		// faster than a device's, so a wait on them is bounded by the real time that its frames take on a device (60 a second).
+		public static bool RunUntilInRealTime(Func<bool> done, int frames = 1200)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			while (!done()) { if (clock.Elapsed.TotalSeconds > frames / 60.0) return false; Engine.Step(); }
+			return true;
+		}
 
 		// The project folder (holding Assets/), from this file's place in the source tree: the build output may be anywhere.
 		static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "") { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", "..")); }

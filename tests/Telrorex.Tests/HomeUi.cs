@@ -56,7 +56,7 @@ namespace Telrorex.Tests
 			Game.Answer("game/Home", home.ToJsonString());
 			bool done = false;
 			MasterDataManagerLilith.Instance.LoadMasterData();
-			Assert.True(Game.RunUntil(() => MasterDataManagerLilith.Instance.IsValid()));
+			Assert.True(Game.RunUntilInRealTime(() => MasterDataManagerLilith.Instance.IsValid()));
 			PorthosComm.Instance.StartCoroutine(Run(PorthosComm.Instance.RequestTopPage(true, false), () => done = true));
 			Assert.True(Game.RunUntil(() => done));
 		}

@@ -47,7 +47,7 @@ namespace Telrorex.Tests
 			go.AddComponent<MasterDataManagerLilith>();
 			int before = Game.Server.Requests.Count;
 			MasterDataManagerLilith.LoadMasterData(false);
-			Assert.True(Game.RunUntil(() => MasterDataManagerLilith.Instance.IsValid()), "master data did not become valid");
+			Assert.True(Game.RunUntilInRealTime(() => MasterDataManagerLilith.Instance.IsValid()), "master data did not become valid");
 			lock (Game.Server.Requests) return Game.Server.Requests.Skip(before).Last(c => c.Path.EndsWith("game/GetMasterData.do")).Params["mVer"];
 		}
 
